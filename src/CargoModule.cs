@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Cargo hold whose effects come from its stat list.
+/// </summary>
+public class CargoModule : StatModule
+{
+}

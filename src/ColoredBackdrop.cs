@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class ColoredBackdrop : Backdrop {
+
+    public Color current;
+
+    /// <summary>
+    /// Stores the colour and applies it as the material's _TintColor.
+    /// </summary>
+    public void UpdateColor(Color color)
+    {
+        Color actualColor = color;
+        current = actualColor;
+        material.SetColor("_TintColor", actualColor);
+    }
+
+}

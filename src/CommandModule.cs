@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Command module whose effects come from its stat list.
+/// </summary>
+public class CommandModule : StatModule {
+}

@@ -1,0 +1,136 @@
+using UnityEngine;
+using Edgedar;
+
+/// <summary>
+/// Survey mission that counts the unexplored planets in the player's sector and marks each one as
+/// an objective.
+/// </summary>
+public class Mission100Survey : Mission
+{
+
+	[TextArea(2, 4)]
+	public string departureCheckMessage;
+	public CrewMessage startHint;
+	public CrewMessage oneLeft;
+	public CrewMessage noneLeft;
+
+    private bool inStationSector = false;
+    private int unexplored = 0;
+
+
+    public override void MissionTestSetup()
+    {
+        base.MissionTestSetup();
+    }
+
+
+    public override void SlowCheck()
+	{
+		base.SlowCheck();
+
+        // Both values are reset on every check, so with no player sector the mission reads zero
+        // unexplored planets.
+        inStationSector = false;
+        unexplored = 0;
+        if (GameWorld.PlayerSector == null)
+        {
+            return;
+        }
+
+        foreach (Transform obj in GameWorld.PlayerSector.transform)
+        {
+            PlanetInteractable planet = obj.GetComponent<PlanetInteractable>();
+            if (planet != null)
+            {
+                if (!planet.IsExplored)
+                {
+                    unexplored++;
+                    // The objective markers are refreshed on every check, so a planet loses its
+                    // marker as soon as it is explored.
+                    planet.Planet.EdgedarTarget.Icon.IsObjective = true;
+                }
+                else
+                {
+                    planet.Planet.EdgedarTarget.Icon.IsObjective = false;
+                }
+            }
+
+            DockingStation station = obj.GetComponent<DockingStation>();
+            if (station != null)
+            {
+                inStationSector = true;
+            }
+        }
+
+	}
+
+	public override void Activate()
+	{
+		base.Activate();
+
+		Manager<UIManager>.Instance.stationScreen.CommanderAttract();
+		Manager<UIManager>.Instance.stationScreen.departureCheck = DepartureCheck;
+
+        AddPhase(OutOfStation);
+        AddPhase(OneLeft);
+        AddPhase(NoneLeft);
+		AddPhase(DoNothing);
+	}
+
+    void OutOfStation()
+    {
+        // Runs only after launching into a sector that contains a docking station.
+        if (GameManager.Context == GameManager.GameContext.GAME && inStationSector)
+        {
+            ShowCrewMessage(startHint);
+            NextPhase();
+        }
+    }
+
+	void OneLeft()
+	{
+		if (unexplored == 1)
+		{
+			ShowCrewMessage(oneLeft);
+			NextPhase();
+		}
+	}
+
+	void NoneLeft()
+	{
+		// Zero also results when the player sector is null, because SlowCheck resets the count
+		// before returning.
+		if (unexplored == 0)
+		{
+			ShowCrewMessage(noneLeft);
+			NextPhase();
+			Manager<UIManager>.Instance.stationScreen.CommanderAttract();
+
+			done = true;
+		}
+	}
+
+	public override void Complete()
+	{
+		base.Complete();
+        // Warp gateways are switched on here, after XenoEntry switched them off.
+        foreach (PersistentObject poly in GameWorld.ActivePersistents)
+        {
+            if (poly is WarpNexus)
+                (poly as WarpNexus).active = true;
+        }
+
+        LogManager.AddItem("Kite station welcomes " + Player.Instance.playerName + " and the crew of the " + Player.Instance.shipName + ". It's good to have you here, wherever this is.", LogType.CAPTAIN);
+    }
+
+	bool DepartureCheck()
+	{
+		if (!given)
+		{
+			Manager<UIManager>.Instance.alert.ShowAlert(departureCheckMessage, "Attention");
+			return false;
+		}
+		return true;
+	}
+
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using PixelCrushers.DialogueSystem;
+
+namespace PixelCrushers.DialogueSystem
+{
+    /// <summary>
+    /// Raised with the Usable that became selected.
+    /// </summary>
+    public delegate void SelectedUsableObjectDelegate(Usable usable);
+}
