@@ -148,37 +148,37 @@ public class BlueprintPanel : MonoBehaviour
         // than 45 needs HULL_SIZE_8; 8 or fewer needs none.
         if (blueprint.moduleData.Count > 45) {
             Technology tech = TechnologyManager.GetTech("HULL_SIZE_8");
-            if (!Player.PlayerHasTech(tech.techName)) {
+            if (!Player.PlayerHasTech(tech.name)) {
                 missingTechs.Add(tech);
             }
         } else if (blueprint.moduleData.Count > 36) {
             Technology tech = TechnologyManager.GetTech("HULL_SIZE_7");
-            if (!Player.PlayerHasTech(tech.techName)) {
+            if (!Player.PlayerHasTech(tech.name)) {
                 missingTechs.Add(tech);
             }
         } else if (blueprint.moduleData.Count > 28) {
             Technology tech = TechnologyManager.GetTech("HULL_SIZE_6");
-            if (!Player.PlayerHasTech(tech.techName)) {
+            if (!Player.PlayerHasTech(tech.name)) {
                 missingTechs.Add(tech);
             }
         } else if (blueprint.moduleData.Count > 21) {
             Technology tech = TechnologyManager.GetTech("HULL_SIZE_5");
-            if (!Player.PlayerHasTech(tech.techName)) {
+            if (!Player.PlayerHasTech(tech.name)) {
                 missingTechs.Add(tech);
             }
         } else if (blueprint.moduleData.Count > 16) {
             Technology tech = TechnologyManager.GetTech("HULL_SIZE_4");
-            if (!Player.PlayerHasTech(tech.techName)) {
+            if (!Player.PlayerHasTech(tech.name)) {
                 missingTechs.Add(tech);
             }
         } else if (blueprint.moduleData.Count > 12) {
             Technology tech = TechnologyManager.GetTech("HULL_SIZE_3");
-            if (!Player.PlayerHasTech(tech.techName)) {
+            if (!Player.PlayerHasTech(tech.name)) {
                 missingTechs.Add(tech);
             }
         } else if (blueprint.moduleData.Count > 8) {
             Technology tech = TechnologyManager.GetTech("HULL_SIZE_2");
-            if (!Player.PlayerHasTech(tech.techName)) {
+            if (!Player.PlayerHasTech(tech.name)) {
                 missingTechs.Add(tech);
             }
         }

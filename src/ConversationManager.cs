@@ -159,6 +159,16 @@ public class ConversationManager : Manager<ConversationManager> {
             TeamId.PLAYER, (float)delta);
     }
 
+    public double GetPlayerOffense() {
+        // The player's weapon modules, turrets and missile launchers, as a count.
+        if (Player.PlayerShip == null) return 0;
+        double result = 0;
+        foreach (ShipModule module in Player.PlayerShip.Modules) {
+            if (module is TurretModule || module is MissileModule) result++;
+        }
+        return result;
+    }
+
     public void SetDisposition(double value) {
         // Expressed as an adjustment so the team's adjust logic is the only path changing
         // disposition.

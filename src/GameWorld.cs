@@ -281,7 +281,7 @@ public class GameWorld : Manager<GameWorld> {
     }
 
     public void OrderedUpdate() {
-        if (GameManager.Context != GameContext.IN_GAME) return;
+        if (GameManager.Context != GameManager.GameContext.IN_GAME) return;
 
         if (_playerCoordinates != null) {
             // Copies the current coordinates so the PlayerCoordinates setter can still compare old

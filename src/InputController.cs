@@ -66,7 +66,7 @@ public class InputController : MonoBehaviour {
 		_playerShip = Player.PlayerShip;
 		if (_playerShip == null) return;
 
-		if (GameManager.Context == LoadContext.SECTOR) {
+		if (GameManager.Context == GameManager.GameContext.IN_GAME) {
 
 			if (GameManager.Transition != null)
 				cruiseOn = false;
@@ -94,7 +94,7 @@ public class InputController : MonoBehaviour {
 	void KeyboardControl() {
 
 		if (Input.GetKeyDown (KeyCode.Escape)) {
-			if (GameManager.Context == LoadContext.SECTOR) {
+			if (GameManager.Context == GameManager.GameContext.IN_GAME) {
 				OptionsMenu();
 			}
 		}

@@ -17,7 +17,7 @@ public class Mission000Turbo : Mission {
     }
 
     private void CheckForTurboTech() {
-        if (Player.PlayerHasTech("ENGINES_TURBO") && GameManager.Context == GameContext.IN_GAME) {
+        if (Player.PlayerHasTech("ENGINES_TURBO") && GameManager.Context == GameManager.GameContext.IN_GAME) {
             // don't show any new message until all else cleared
             if (ShowCrewMessage(helpMessage)) {
                 NextPhase();

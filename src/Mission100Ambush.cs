@@ -40,7 +40,7 @@ public class Mission100Ambush : Mission {
     }
 
     private void AwaitInGame() {
-        if (GameManager.Context == GameContext.IN_GAME) NextPhase();
+        if (GameManager.Context == GameManager.GameContext.IN_GAME) NextPhase();
     }
 
     private void DelayedSpawn() {

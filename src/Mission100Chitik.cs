@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Edgedar;
 
 /// <summary>
 /// Tutorial mission that ends either when the player learns the Chitik lore or when the player's
@@ -44,7 +43,7 @@ public class Mission100Chitik : Mission
     {
         // Waits until play is back in the game context; the CHITIK_KILLED flag stops this step
         // from advancing once that outcome is already recorded.
-        if (GameManager.Context == GameManager.GameContext.GAME &&
+        if (GameManager.Context == GameManager.GameContext.IN_GAME &&
             !missionFlags.Contains("CHITIK_KILLED"))
             NextPhase();
     }

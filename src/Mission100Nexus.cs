@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Edgedar;
 
 /// <summary>
 /// Mission that switches on one warp gateway, marks it as the objective and records a discovery
@@ -35,7 +34,7 @@ public class Mission100Nexus : Mission
 
 	void InGame()
 	{
-		if (GameManager.Context == GameManager.GameContext.GAME)
+		if (GameManager.Context == GameManager.GameContext.IN_GAME)
 		{
 			// The gateway may not be loaded yet, so this step retries on each check until
 			// GetPersistent finds it.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Edgedar;
 
 /// <summary>
 /// Shipyard tutorial. It grants starting resources, keeps the player at the shipyard until three

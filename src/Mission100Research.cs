@@ -1,5 +1,4 @@
 using UnityEngine;
-using Edgedar;
 
 /// <summary>
 /// Research tutorial that sends the player to the research area and locks the other station buttons

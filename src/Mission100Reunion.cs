@@ -1,5 +1,4 @@
 using UnityEngine;
-using Edgedar;
 
 /// <summary>
 /// Points the player at the commander and locks research and shipyard access.

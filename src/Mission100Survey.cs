@@ -1,5 +1,4 @@
 using UnityEngine;
-using Edgedar;
 
 /// <summary>
 /// Survey mission that counts the unexplored planets in the player's sector and marks each one as
@@ -80,7 +79,7 @@ public class Mission100Survey : Mission
     void OutOfStation()
     {
         // Runs only after launching into a sector that contains a docking station.
-        if (GameManager.Context == GameManager.GameContext.GAME && inStationSector)
+        if (GameManager.Context == GameManager.GameContext.IN_GAME && inStationSector)
         {
             ShowCrewMessage(startHint);
             NextPhase();

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Edgedar;
 
 /// <summary>
 /// Scripted arrival beside the Chitik hive. The player ship starts hidden and damaged, the Chitik

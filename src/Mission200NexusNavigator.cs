@@ -1,5 +1,4 @@
 using UnityEngine;
-using Edgedar;
 
 /// <summary>
 /// Mission about warp gateways: it waits for the Nexus Navigator tech, then for an active gateway,
@@ -60,7 +59,7 @@ public class Mission200NexusNavigator : Mission
             LoreManager.TellPlayer(Lore.GATEWAY_DISCOVERED);
         }
        
-        if (Player.PlayerHasTech("NEXUS_NAVIGATOR") && GameManager.Context == GameManager.GameContext.GAME)
+        if (Player.PlayerHasTech("NEXUS_NAVIGATOR") && GameManager.Context == GameManager.GameContext.IN_GAME)
         {
             // Revealing these two gateways tells the player where the navigator can take them.
             GameWorld.MarkDiscovered("XENO_START_GATEWAY");

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Edgedar;
 
 /// <summary>
 /// Owns every mission, keyed by the name of its child object. It runs each active mission's

@@ -61,7 +61,6 @@ public class SharedLUAUtil : Manager<SharedLUAUtil> {
         Lua.RegisterFunction("GivePlayerTech", this,
             typeof(SharedLUAUtil).GetMethod("GivePlayerTech"));
 
-        // No public Log method exists in this class, so GetMethod returns null for this one.
         Lua.RegisterFunction("Log", this,
             typeof(SharedLUAUtil).GetMethod("Log"));
 
@@ -76,7 +75,7 @@ public class SharedLUAUtil : Manager<SharedLUAUtil> {
             Debug.LogWarning("No such mission: " + missionId);
         } else {
             // Only starts missions not yet started; repeated calls just log a warning.
-            if(mission.CurrentState == MissionState.NOT_STARTED) {
+            if(mission.CurrentState == Mission.State.UNSTARTED) {
                 mission.Activate();
             } else {
                 Debug.LogWarning("Mission already activated");
@@ -209,6 +208,10 @@ public class SharedLUAUtil : Manager<SharedLUAUtil> {
         } else {
             TechnologyManager.AddTech(Player.Team, tech);
         }
+    }
+
+    public void Log(string news) {
+        LogManager.AddItem(news);
     }
 
     public void LuaDebug(string message) {

@@ -308,7 +308,7 @@ public class Ship : PersistentObject
 	{
 		base.Update ();
 
-		if (GameManager.Context != GameContext.PLAY)
+		if (GameManager.Context != GameManager.GameContext.IN_GAME)
 		{
 			return;
 		}

@@ -69,7 +69,7 @@ public class Shipbuilder : Manager<Shipbuilder>
 	public static List<ShipModule> GetNeighbors(Ship ship, HexCoordinates coordinates)
 	{
 		List<ShipModule> modules = new List<ShipModule> ();
-		List<HexCoordinates> neighbors = Instance.shipGrid.GetNeighbors (coordinates);
+		HexCoordinates[] neighbors = Instance.shipGrid.GetNeighbors (coordinates);
 		foreach (HexCoordinates coord in neighbors) {
 			ShipModule module = ship.GetModuleAt (coord);
 			if (module != null) {

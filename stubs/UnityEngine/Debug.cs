@@ -1,0 +1,55 @@
+// Stand-in for UnityEngine.Debug: the log goes to standard output.
+using System;
+
+namespace UnityEngine
+{
+    public static class Debug
+    {
+        public static bool isDebugBuild
+        {
+            get { return true; }
+        }
+
+        static void Write(string level, object message)
+        {
+            string line = level + (message == null ? "Null" : message.ToString());
+            Engine.Log.Add(line);
+            Console.WriteLine(line);
+        }
+
+        public static void Log(object message)
+        {
+            Write("", message);
+        }
+
+        public static void Log(object message, Object context)
+        {
+            Write("", message);
+        }
+
+        public static void LogWarning(object message)
+        {
+            Write("Warning: ", message);
+        }
+
+        public static void LogWarning(object message, Object context)
+        {
+            Write("Warning: ", message);
+        }
+
+        public static void LogError(object message)
+        {
+            Write("Error: ", message);
+        }
+
+        public static void LogError(object message, Object context)
+        {
+            Write("Error: ", message);
+        }
+
+        public static void LogException(Exception exception)
+        {
+            Write("Exception: ", exception);
+        }
+    }
+}
