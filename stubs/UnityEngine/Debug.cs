@@ -49,7 +49,9 @@ namespace UnityEngine
 
         public static void LogException(Exception exception)
         {
-            Write("Exception: ", exception);
+            // The exception and where in the game it was thrown, as the console's first lines show it.
+            string[] frames = (exception.StackTrace ?? "").Split('\n');
+            Write("Exception: ", exception.GetType().Name + ": " + exception.Message + "\n" + string.Join("\n", frames, 0, System.Math.Min(3, frames.Length)).TrimEnd());
         }
     }
 }
