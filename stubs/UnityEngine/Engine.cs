@@ -121,13 +121,27 @@ namespace UnityEngine
             Input.mousePositionValue = position;
         }
 
-        // Runs onClick of the active, interactable Button whose GameObject has that name or path.
-        public static bool Click(string nameOrPath)
+        // Runs onClick of the active, interactable Button whose GameObject has that name or path, or else that label;
+        // what the listeners throw is logged, as the player's event system does.
+        public static bool Click(string name)
         {
-            foreach (UI.Button b in Object.FindObjectsOfType<UI.Button>())
-                if ((b.name == nameOrPath || PathOf(b.gameObject).EndsWith(nameOrPath)) && b.Press())
-                    return true;
-            return false;
+            UI.Button[] buttons = Object.FindObjectsOfType<UI.Button>();
+            UI.Button button = buttons.FirstOrDefault(b => (b.name == name || PathOf(b.gameObject).EndsWith("/" + name)) && b.IsInteractable())
+                ?? buttons.FirstOrDefault(b => b.IsInteractable() && b.GetComponentsInChildren<UI.Graphic>().Any(g => Label(g) == name));
+            try
+            {
+                return button != null && button.Press();
+            }
+            catch (Exception e)
+            {
+                Report(e);
+                return true;
+            }
+        }
+
+        static string Label(Object o)
+        {
+            return o is UI.Text t ? t.text : o is TMPro.TMP_Text tmp ? tmp.text : null;
         }
 
         // The text of every active Text and TextMeshProUGUI, with its object's path.
@@ -136,7 +150,7 @@ namespace UnityEngine
             List<string> lines = new List<string>();
             foreach (Object o in FindAll(typeof(UI.Graphic)))
             {
-                string text = o is UI.Text t ? t.text : o is TMPro.TMP_Text tmp ? tmp.text : null;
+                string text = Label(o);
                 if (text != null && ((Behaviour)o).enabled)
                     lines.Add(PathOf(((Component)o).gameObject) + ": " + text);
             }
