@@ -51,6 +51,7 @@ namespace UnityEngine
             Input.Reset();
             Resources.Reset();
             Physics.Reset();
+            Random.InitState(0);
         }
 
         internal static void ReloadScene()

@@ -15,6 +15,24 @@ static class Play
         return root;
     }
 
+    // A new game from the start menu, with the help menu that opens on it closed again.
+    public static void NewGame()
+    {
+        Load();
+        Assert.True(Engine.Click("New Game"));
+        Engine.Wait(3);
+        Assert.True(Engine.Click("Close"));
+        Engine.Frames(30);
+    }
+
+    public static void Hold(KeyCode key, float seconds)
+    {
+        Engine.SetKey(key, true);
+        Engine.Wait(seconds);
+        Engine.SetKey(key, false);
+        Engine.Frame();
+    }
+
     public static bool ScreenShows(string text)
     {
         return Engine.ScreenText().Any(line => line.Contains(text));

@@ -1,8 +1,35 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class StartTests
 {
+    static string Universe()
+    {
+        return string.Join(";", GameManager.GameData.sectors.Select(s => s.sectorId + ":" +
+            string.Join(",", s.persistents.Select(p => p.prefabName + "@" + p.x + "," + p.z))));
+    }
+
+    [Fact]
+    public void NewGameBuildsTheSeededUniverseAndThePlayerShipNearTheStation()
+    {
+        Play.Load();
+        Assert.True(Play.ScreenShows("New Game"));
+        Play.NewGame();
+        string first = Universe();
+        Assert.Contains(Engine.Log, line => line.StartsWith("Total # sectors: 3"));
+        Ship ship = Player.PlayerShip;
+        Assert.Equal("Player Ship", ship.prefabName);
+        Assert.Equal(8, ship.Modules.Count);
+        Assert.NotNull(ship.Bridge);
+        Assert.InRange(Vector3.Distance(ship.transform.position, GameWorld.GetPersistent("KITE_STATION").transform.position), 0f, 500f);
+        Assert.True(Play.ScreenShows("Crew: 10"));
+        Assert.Empty(Engine.Exceptions);
+
+        Play.NewGame();
+        Assert.Equal(first, Universe());
+    }
+
     [Fact]
     public void ModalContextEasesTimeToZeroAndBack()
     {
