@@ -88,7 +88,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsInitOnly || f.IsLiteral)
+                    if (f.IsNotSerialized || f.IsInitOnly || f.IsLiteral)
                         continue;
                     if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true))
                         continue;
@@ -112,8 +112,8 @@ namespace UnityEngine
             if (t.IsArray)
                 return Serializable(t.GetElementType());
             if (t.IsGenericType)
-                return t.GetGenericArguments().All(Serializable) && (typeof(IList).IsAssignableFrom(t) || typeof(IDictionary).IsAssignableFrom(t) || (t.Attributes & TypeAttributes.Serializable) != 0);
-            return (t.Attributes & TypeAttributes.Serializable) != 0;
+                return t.GetGenericArguments().All(Serializable) && (typeof(IList).IsAssignableFrom(t) || typeof(IDictionary).IsAssignableFrom(t) || t.IsSerializable);
+            return t.IsSerializable;
         }
 
         static void CopyFields(object source, object target, Dictionary<object, object> map)
