@@ -7,6 +7,8 @@ using UnityEngine;
 public class CameraController : MonoBehaviour
 {
     public Camera gameCamera;
+    [Tooltip("The map's camera: kept over the player's map position, at the same height in map units")]
+    public Camera mapCamera;
 
     public float minGameElevation = 50f;
     public float maxGameElevation = 250f;
@@ -77,6 +79,14 @@ public class CameraController : MonoBehaviour
         else
         {
             _elevation = Mathf.Lerp(_elevation, TargetElevation, Mathf.Clamp01(Time.unscaledDeltaTime * easing));
+        }
+
+        if (mapCamera != null && GameWorld.PlayerCoordinates != null)
+        {
+            // The map lays each sector out as one unit (SuperCoordinates.MapCoordinates).
+            Vector3 mapTarget = GameWorld.PlayerCoordinates.MapCoordinates;
+            mapCamera.transform.position = new Vector3(mapTarget.x, _elevation / SuperCoordinates.SECTOR_SIZE, mapTarget.z);
+            mapCamera.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
         }
 
         if (gameCamera == null)

@@ -1,8 +1,9 @@
 using UnityEngine;
+using UnityEngine.Events;
 
 /// <summary>
 /// A view of sourceCamera shown in part of the screen; finds what lies under the mouse in that
-/// view.
+/// view and reports a left click in it.
 /// </summary>
 public class CameraTexture : MonoBehaviour
 {
@@ -10,6 +11,8 @@ public class CameraTexture : MonoBehaviour
     [Tooltip("The part of the screen the view fills, from (0,0) bottom left to (1,1) top right")]
     public Rect screenRect = new Rect(0f, 0f, 1f, 1f);
     public LayerMask targetLayers = -1;
+    [Tooltip("Run when the left mouse button goes down inside the view")]
+    public UnityEvent onClick = new UnityEvent();
 
     /// <summary>
     /// The mouse in sourceCamera's viewport coordinates, (0,0) to (1,1) inside the view, z 0.
@@ -42,6 +45,19 @@ public class CameraTexture : MonoBehaviour
             RaycastHit[] hits = Physics.RaycastAll(ray, Mathf.Infinity, targetLayers);
             System.Array.Sort(hits, (a, b) => a.distance.CompareTo(b.distance));
             return hits;
+        }
+    }
+
+    // After every Update, so what lies under the mouse is already known this frame.
+    void LateUpdate()
+    {
+        if (Input.GetMouseButtonDown(0))
+        {
+            Vector3 mouse = MousePosition;
+            if (mouse.x >= 0 && mouse.x <= 1 && mouse.y >= 0 && mouse.y <= 1)
+            {
+                onClick.Invoke();
+            }
         }
     }
 }

@@ -46,6 +46,7 @@ public class Edgedar : MonoBehaviour
         right.Clear();
         bottom.Clear();
         top.Clear();
+        icons.RemoveWhere(icon => icon == null);
 
         foreach (EdgedarIcon edgedar in icons)
         {
@@ -131,7 +132,7 @@ public class Edgedar : MonoBehaviour
     public EdgedarIcon RegisterEdgedarTarget(EdgedarTarget target)
     {
         // Keeps world position when parenting. Callers must release the returned icon, since this
-        // class never removes from icons.
+        // class only drops destroyed icons.
         EdgedarIcon icon = Object.Instantiate(target.edgedarPrefab);
         icon.transform.SetParent(canvas.transform, true);
         icon.edgedar = this;

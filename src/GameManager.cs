@@ -321,6 +321,8 @@ public class GameManager : Manager<GameManager>, ISaveable<GameData>
         MapManager.LoadFromGameData(data);
         Manager<Player>.Instance.LoadFromData(data.playerData);
         Manager<TechnologyManager>.Instance.LoadFromData(data.technologyData);
+        foreach (TeamId teamId in Enum.GetValues(typeof(TeamId)))
+            TeamManager.GetTeam(teamId).UpdateTechnologies();
         Manager<LoreManager>.Instance.LoadFromData(data.loreData);
         Manager<MissionManager>.Instance.LoadFromData(data.missionManagerData);
     }

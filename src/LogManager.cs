@@ -7,7 +7,7 @@ using UnityEngine;
 public class LogManager : Manager<LogManager> {
 
     // all logged news items
-    public List<LogItem> logItems;
+    public List<LogItem> logItems = new List<LogItem>();
 
     /// <summary>
     /// Factory function for creaing log items

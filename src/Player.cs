@@ -177,7 +177,7 @@ public class Player : Manager<Player>, ISaveable<PlayerData> {
 			Debug.Log ("Loaded player ship at " + data.playerCoordinates);
             // Set its position in the sector. Note what player ship might not be right on top
 			// of the station it is docked to - it will be close by.
-			obj.transform.position = data.playerCoordinates.LocalCoordinates;
+			obj.transform.position += data.playerCoordinates.LocalCoordinates - obj.transform.TransformPoint(obj.GetComponent<Rigidbody>().centerOfMass);
 			Ship ship = obj.GetComponent<Ship> ();
 			PlayerShip = ship;
 			playerName = data.playerName;

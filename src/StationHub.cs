@@ -71,12 +71,15 @@ public class StationHub : MonoBehaviour {
 		grid.position = ship.moduleContainer.position;
 		grid.rotation = ship.moduleContainer.rotation;
 		grid.localScale = ship.moduleContainer.lossyScale;
+		shipyard.shipGrid = Manager<Shipbuilder>.Instance.shipGrid;
 		Camera shipCamera = Manager<Shipbuilder>.Instance.shipCamera;
 		if (shipCamera != null) {
-			// The ship camera looks straight down on the ship from its own height.
+			// The ship camera looks straight down on the ship from its own height, bow up the view.
 			Vector3 cameraPosition = ship.transform.position;
 			cameraPosition.y += Mathf.Max (shipCamera.transform.position.y - ship.transform.position.y, 10f);
 			shipCamera.transform.position = cameraPosition;
+			shipCamera.transform.rotation = Quaternion.Euler (90f, ship.moduleContainer.eulerAngles.y, 0f);
+			shipyard.cameraTexture.sourceCamera = shipCamera;
 		}
 		shipyard.Ship = ship;
 		OpenArea (shipyard);

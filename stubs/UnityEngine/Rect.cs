@@ -9,10 +9,10 @@ namespace UnityEngine
     [Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)]
     public struct Rect
     {
-        float m_XMin;
-        float m_YMin;
-        float m_Width;
-        float m_Height;
+        [SerializeField] float m_XMin;
+        [SerializeField] float m_YMin;
+        [SerializeField] float m_Width;
+        [SerializeField] float m_Height;
 
         public Rect(float x, float y, float width, float height)
         {

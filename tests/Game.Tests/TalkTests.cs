@@ -1,0 +1,182 @@
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// Conversations through the real dialogue panel and database: the station by F3, the Chitik hive by X.
+public class TalkTests
+{
+    // A new game; the mission lookup and the registered conversations are static in the game and
+    // outlive Engine.Reset, so they are cleared first as a fresh process would have them.
+    static void NewGame()
+    {
+        typeof(MissionManager).GetField("initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        typeof(ConversationManager).GetField("missionConversations", BindingFlags.NonPublic | BindingFlags.Static)
+            .SetValue(null, new Dictionary<ActorId, List<MissionConversation>>());
+        Play.NewGame();
+    }
+
+    // Lets the teletype finish the line.
+    static void Talk(string click)
+    {
+        Assert.True(Engine.Click(click), "no button " + click);
+        Engine.Wait(3);
+    }
+
+    static void Hail(KeyCode key)
+    {
+        Engine.SetKey(key, true);
+        Engine.Frame();
+        Engine.SetKey(key, false);
+        Engine.Wait(3);
+    }
+
+    static bool PanelOpen
+    {
+        get { return Manager<ConversationManager>.Instance.dialoguePanel.gameObject.activeInHierarchy; }
+    }
+
+    static float Chitik
+    {
+        get { return TeamManager.GetDisposition(TeamId.CHITIK, TeamId.PLAYER); }
+    }
+
+    // Beside the hive, as flying there would leave the ship, until the hail prompt shows.
+    static void ToHive()
+    {
+        Ship hive = (Ship)GameWorld.GetPersistent("CHITIK_HIVE_1");
+        Player.PlayerShip.transform.position = hive.Position + new Vector3(-30, 0, 0);
+        Engine.Wait(1);
+        Assert.True(Play.ScreenShows("Press 'X' to Hail"));
+    }
+
+    static void AssertClosed()
+    {
+        Engine.Wait(2);
+        Assert.False(PanelOpen);
+        Assert.Equal(GameManager.GameContext.IN_GAME, GameManager.Context);
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void F3HailsTheStationAndASuppliesResponseGivesTitaniumThroughLua()
+    {
+        NewGame();
+        Hail(KeyCode.F3);
+        Assert.True(Play.ScreenShows("Kite Station to Kestrel. Good to see you in one piece, Commander."));
+        Assert.Equal(GameManager.GameContext.MODAL_DIALOG, GameManager.Context);
+        Assert.Equal(0f, Time.timeScale);
+
+        Talk("Continue");
+        Talk("Requesting supplies.");
+        Assert.Equal(20, Player.GetResourceQty(Commodity.TITANIUM));
+        Assert.True(Play.ScreenShows("Titanium/Value: 20"));
+        Assert.True(Play.ScreenShows("Twenty units of titanium"));
+        Talk("Continue");
+        AssertClosed();
+
+        // Given once: the flag set by the script hides the response on the next hail.
+        Hail(KeyCode.F3);
+        Assert.True(Play.ScreenShows("Kite Station here. Go ahead, Commander."));
+        Talk("Continue");
+        Assert.False(Play.ScreenShows("Requesting supplies."));
+        Talk("Kite Station, out.");
+        AssertClosed();
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void HailingTheHiveTalksThroughTheMissionsConversationAndItsScriptsMoveDispositionAndMissions()
+    {
+        NewGame();
+        var started = new List<string>();
+        var ended = new List<string>();
+        System.EventHandler<ConversationArgs> onStart = (s, a) => started.Add(a.conversationId + "/" + a.actorId + "/" + a.teamId);
+        System.EventHandler<ConversationArgs> onEnd = (s, a) => ended.Add(a.conversationId);
+        GameEventManager.ConversationStartedEvent += onStart;
+        GameEventManager.ConversationEndedEvent += onEnd;
+        try
+        {
+            Mission contact = MissionManager.GetMission("CHITIK_CONTACT");
+            Hail(KeyCode.F3);
+            Talk("Continue");
+            Talk("Any news?");
+            Assert.Equal(Mission.State.ACTIVE, contact.CurrentState);
+            Talk("Continue");
+            AssertClosed();
+
+            ToHive();
+            Assert.True(Play.ScreenShows("Alien Hive (Neutral)"));
+            Hail(KeyCode.X);
+            Assert.True(Play.ScreenShows("Small ship. You are far from your hive."));
+            Assert.Equal(GameManager.GameContext.MODAL_DIALOG, GameManager.Context);
+            Talk("Continue");
+            Assert.False(Play.ScreenShows("Will you trade with us?"));
+            Talk("We come in peace. Kite Station sends greetings.");
+            Assert.Equal(5f, Chitik);
+            Talk("Continue");
+            Talk("Will you trade with us?");
+            Assert.Equal(10, Player.GetResourceQty(Commodity.CHIRALITE));
+            Talk("Continue");
+            Talk("Farewell.");
+            AssertClosed();
+            Assert.True(LoreManager.PlayerKnows(Lore.CHITIK_MET));
+            Engine.Wait(1);
+            Assert.True(Play.ScreenShows("CHITIK Hive (Friendly)"));
+
+            // The mission's station conversation outranks the standing channel until it completes it.
+            Hail(KeyCode.F3);
+            Assert.True(Play.ScreenShows("You made friends with the Chitik?"));
+            Talk("Continue");
+            Talk("Thank you, Commander.");
+            Assert.Equal(Mission.State.COMPLETE, contact.CurrentState);
+            Assert.Equal(30, Player.GetResourceQty(Commodity.TITANIUM));
+            AssertClosed();
+            Hail(KeyCode.F3);
+            Assert.True(Play.ScreenShows("Kite Station here."));
+            Talk("Continue");
+            Assert.False(Play.ScreenShows("Any news?"));
+            Talk("How do the Chitik regard us?");
+            Assert.True(Play.ScreenShows("Warmly, for once."));
+            Talk("Continue");
+            AssertClosed();
+
+            Assert.Equal(new[] { "Station Channel/STATION/STARCOM", "Chitik First Contact/CHITIK/CHITIK",
+                "Chitik Report/STATION/STARCOM", "Station Channel/STATION/STARCOM" }, started);
+            Assert.Equal(new[] { "Station Channel", "Chitik First Contact", "Chitik Report", "Station Channel" }, ended);
+        }
+        finally
+        {
+            GameEventManager.ConversationStartedEvent -= onStart;
+            GameEventManager.ConversationEndedEvent -= onEnd;
+        }
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void AHiveInsultedBelowMinHailDispositionRefusesTheHailUntilRaisedToIt()
+    {
+        NewGame();
+        ToHive();
+        Hail(KeyCode.X);
+        Assert.True(Play.ScreenShows("State your purpose."));
+        Talk("Continue");
+        Talk("Keep your distance, bug.");
+        Assert.Equal(-5f, Chitik);
+        Talk("Continue");
+        AssertClosed();
+
+        Hail(KeyCode.X);
+        Assert.False(PanelOpen);
+        Assert.True(Play.ScreenShows("CHITIK Hive (Hostile)"));
+        Assert.True(Play.ScreenShows("Our hail was ignored"));
+        Assert.Equal(GameManager.GameContext.IN_GAME, GameManager.Context);
+
+        // At exactly minHailDisposition the hail is taken.
+        Team chitik = TeamManager.GetTeam(TeamId.CHITIK);
+        chitik.AdjustDisposition(TeamId.PLAYER, chitik.minHailDisposition - Chitik);
+        Hail(KeyCode.X);
+        Assert.True(PanelOpen);
+        Assert.Empty(Engine.Exceptions);
+    }
+}
