@@ -193,6 +193,7 @@ public class MapManager : Manager<MapManager>
         }
         foreach (Transform child in mapContainer)
         {
+            child.gameObject.SetActive(false);
             Destroy(child.gameObject);
         }
         nexusSelection.Selection = null;

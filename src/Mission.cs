@@ -214,12 +214,15 @@ public class Mission : MonoBehaviour, ISaveable<MissionData> {
         given = data.given;
         done = data.done;
         missionFlags = new HashSet<string>(data.missionFlags);
+        // Whatever ran before the load stops: only a mission saved active is activated again.
+        UnregisterConversations();
+        phases.Clear();
+        gameObject.SetActive(false);
         // State is forced back to UNSTARTED so Activate passes its check and rebuilds the phase
         // list; currentPhase keeps the loaded value, so the mission resumes at the saved phase.
         if (data.currentState == State.ACTIVE) {
             // hacky hack to deactivate the phase system just a bit, without changing our number magnitudes
             _currentState = State.UNSTARTED;
-            phases.Clear();
             Activate();
         } else {
             _currentState = data.currentState;

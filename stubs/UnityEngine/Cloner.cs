@@ -132,7 +132,9 @@ namespace UnityEngine
                 return map.TryGetValue(o, out mapped) ? mapped : o;
             }
             Type t = value.GetType();
-            if (t.IsValueType || value is string)
+            // A struct holding references (a [Serializable] struct with a list or an Object) is copied
+            // field by field, so its references into the copied hierarchy point at the copies.
+            if (value is string || (t.IsValueType && SerializedFields(t).All(f => f.FieldType.IsValueType)))
                 return value;
             if (value is Array a)
             {

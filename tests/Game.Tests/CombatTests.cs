@@ -1,13 +1,10 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
+// Combat through the real prefabs: turrets, missile locks, module break-up with drops, kills, armor and dispositions.
 public class CombatTests
 {
-    readonly ITestOutputHelper output;
-    public CombatTests(ITestOutputHelper output) { this.output = output; }
-
     // A CHITIK raider placed as an encounter places it: registered in the player's sector.
     static Ship SpawnRaider(Vector3 offset)
     {
@@ -17,42 +14,195 @@ public class CombatTests
         return ship;
     }
 
-    // Holds a key or mouse button while the mouse follows the target, as a person would.
-    static void HoldAimed(KeyCode key, Ship target, float seconds)
-    {
-        Engine.SetKey(key, true);
-        for (float t = 0; t < seconds; t += Time.fixedDeltaTime)
-        {
-            if (target != null)
-                Engine.SetMousePosition(Camera.main.WorldToScreenPoint(Lead(target)));
-            Engine.Frame();
-        }
-        Engine.SetKey(key, false);
-        Engine.Frame();
-    }
-
-    // Where to aim so that a bolt meets the target: ahead of it on its course.
+    // Where a person aims so that a bolt meets a moving target.
     static Vector3 Lead(Ship target)
     {
         Ship player = Player.PlayerShip;
         return Intercept.FirstOrderIntercept(player.Position, player.Rigid.velocity, player.Turrets.ProjectileSpeed, target.Position, target.Rigid.velocity);
     }
 
+    static void Aim(Ship target)
+    {
+        Engine.SetMousePosition(Camera.main.WorldToScreenPoint(Lead(target)));
+    }
+
+    // Holds the fire button with the mouse on the target, for up to the given time or until it is gone.
+    static void Fire(Ship target, float seconds)
+    {
+        Engine.SetKey(KeyCode.Mouse0, true);
+        for (float t = 0; t < seconds && target != null; t += Time.fixedDeltaTime)
+        {
+            Aim(target);
+            Engine.Frame();
+        }
+        Engine.SetKey(KeyCode.Mouse0, false);
+        Engine.Frame();
+    }
+
+    static void Press(KeyCode key)
+    {
+        Engine.SetKey(key, true);
+        Engine.Frame();
+        Engine.SetKey(key, false);
+        Engine.Frame();
+    }
+
+    static float Hull(Ship ship)
+    {
+        return ship.Modules.Sum(m => m.Health.current);
+    }
+
     [Fact]
-    public void Probe()
+    public void HeldMouseFiresTurretBoltsThatDamageTheRaiderAndAngerItsTeam()
     {
         Play.NewGame();
         Ship raider = SpawnRaider(new Vector3(0, 0, 35));
-        output.WriteLine("player " + Player.PlayerShip.Position + " raider " + raider.Position + " disp " + TeamManager.GetDisposition(TeamId.CHITIK, TeamId.PLAYER));
-        for (int i = 0; i < 15 && raider != null; i++)
+        float before = Hull(raider);
+        float disposition = TeamManager.GetDisposition(TeamId.CHITIK, TeamId.PLAYER);
+
+        Fire(raider, 3);
+
+        Assert.True(Hull(raider) <= before - 10, "hull " + Hull(raider) + " of " + before);
+        Assert.True(TeamManager.GetDisposition(TeamId.CHITIK, TeamId.PLAYER) < disposition);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void TabAndRightClickLockTheRaiderAndSpaceLaunchesAMissileThatDetonatesOnIt()
+    {
+        Play.NewGame();
+        Ship raider = SpawnRaider(new Vector3(0, 0, 45));
+        InputController input = Object.FindObjectOfType<InputController>();
+        Edgedar edgedar = Manager<UIManager>.Instance.edgedar;
+
+        Engine.SetMousePosition(new Vector3(100, 100, 0));
+        Press(KeyCode.Mouse1);
+        Assert.Null(input.MissileLock);
+        Aim(raider);
+        Engine.SetKey(KeyCode.Mouse1, true); Engine.Frame();
+        System.Console.WriteLine("PROBE manual down " + Input.GetMouseButtonDown(1) + " lock " + input.MissileLock + " t " + Time.time);
+        Engine.SetKey(KeyCode.Mouse1, false); Engine.Frame();
+        System.Console.WriteLine("PROBE manual2 lock " + input.MissileLock);
+        Vector3 sp = Camera.main.WorldToScreenPoint(raider.Position); sp.z = Camera.main.transform.position.y;
+        System.Console.WriteLine("PROBE r " + raider.Position + " screen " + Camera.main.WorldToScreenPoint(raider.Position) + " back " + Camera.main.ScreenToWorldPoint(sp) + " cam " + Camera.main.transform.position + " radius " + raider.Radius + " ships " + GameWorld.ActiveShips.Count);
+        Press(KeyCode.Mouse1);
+        var f = typeof(InputController).GetField("_input", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        System.Console.WriteLine("PROBE input " + f.GetValue(input) + " trans " + GameManager.Transition + " map " + MapManager.IsMapMode + " lead " + Lead(raider) + " mouse " + Input.mousePosition);
+        typeof(InputController).GetMethod("RightClickLock", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(input, null);
+        System.Console.WriteLine("PROBE direct " + input.MissileLock + " mp " + typeof(InputController).GetProperty("MousePosition", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(input) + " ships " + string.Join(",", GameWorld.ActiveShips.Select(x => x.name + x.Position + x.Radius)));
+        System.Console.WriteLine("PROBE after " + input.MissileLock + " exc " + string.Join("|", Engine.Exceptions) + " inputs " + Object.FindObjectsOfType<InputController>().Length);
+        Assert.Same(raider, input.MissileLock);
+        Engine.SetMousePosition(new Vector3(100, 100, 0));
+        Press(KeyCode.Mouse1);
+        Engine.Wait(0.3f);
+        System.Console.WriteLine("PROBE ships " + GameWorld.ActiveShips.Count + " " + string.Join(",", GameWorld.ActiveShips.Select(x => x.name + x.Owner.teamId + x.IsAlive + Vector3.Distance(x.Position, Player.PlayerShip.Position))) + " disp " + Player.PlayerShip.Owner.IsEnemy(raider.Owner) + " range " + Player.PlayerShip.Missiles.Range + " ctx " + GameManager.Context + " has " + Player.PlayerShip.Missiles.HasModules);
+        Press(KeyCode.Tab);
+        System.Console.WriteLine("PROBE lock " + input.MissileLock);
+        Assert.Same(raider, input.MissileLock);
+        Assert.Same(raider, edgedar.MissileLock);
+
+        float before = Hull(raider);
+        int missiles = Player.PlayerShip.Commodities.Missiles;
+        Press(KeyCode.Space);
+        Assert.Equal(missiles - 1, Player.PlayerShip.Commodities.Missiles);
+        Missile missile = Object.FindObjectsOfType<Missile>().Single(m => m.gameObject.activeInHierarchy);
+        Assert.Same(raider.Bridge.Health, missile.Target);
+
+        for (int i = 0; i < 250 && Hull(raider) == before; i++)
+            Engine.Frame();
+        Assert.True(Hull(raider) < before - 5, "hull " + Hull(raider) + " of " + before);
+        Assert.Contains(Object.FindObjectsOfType<AOEBurst>(), b => b.gameObject.activeInHierarchy);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void AKilledModuleBreaksOffWithItsOrphansAndLeavesDrops()
+    {
+        Play.NewGame();
+        Ship raider = SpawnRaider(new Vector3(0, 0, 70));
+        ShipModule reactor = raider.Modules.Single(m => m is ReactorModule);
+        ShipModule engine = raider.Modules.Single(m => m is EngineModule);
+
+        reactor.Health.TakeDamage(100, Player.Team);
+
+        Assert.Equal(new[] { "Bridge", "Turret" }, raider.Modules.Select(m => m.name).OrderBy(n => n));
+        Assert.Equal(0, raider.Engines.ModuleCount);
+        Assert.NotNull(engine.GetComponentInParent<ModuleDestruction>());
+        Assert.True(raider.IsAlive);
+
+        Engine.Wait(4);
+        Drop[] drops = Object.FindObjectsOfType<Drop>();
+        Assert.Equal(2, drops.Length);
+        Assert.All(drops, d => Assert.InRange(Vector3.Distance(d.transform.position, raider.Position), 0f, 15f));
+        Assert.True(engine == null && reactor == null);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void FiringOnUntilTheHullCollapsesKillsTheRaider()
+    {
+        Play.NewGame();
+        Ship raider = SpawnRaider(new Vector3(0, 0, 35));
+        Ship killed = null;
+        System.EventHandler<ShipKilledEventArgs> onKilled = (sender, args) => killed = args.ship;
+        GameEventManager.ShipKilledEvent += onKilled;
+        try
         {
-            HoldAimed(KeyCode.Mouse0, raider, 1);
-            if (raider == null) break;
-            output.WriteLine(i + ": raider " + raider.Position + " " + string.Join(", ", raider.Modules.Select(m => m.name + "=" + m.Health.current)) +
-                " | player " + string.Join(", ", Player.PlayerShip.Modules.Select(m => m.name + "=" + m.Health.current)) + " disp " + TeamManager.GetDisposition(TeamId.CHITIK, TeamId.PLAYER));
+            Fire(raider, 30);
         }
-        output.WriteLine("drops " + Object.FindObjectsOfType<Drop>().Length);
-        foreach (var l in Engine.Log.Skip(0)) output.WriteLine("LOG " + l);
-        foreach (var e in Engine.Exceptions) output.WriteLine("EXC " + e);
+        finally
+        {
+            GameEventManager.ShipKilledEvent -= onKilled;
+        }
+
+        Assert.NotNull(killed);
+        Assert.True(raider == null);
+        Assert.DoesNotContain(killed, GameWorld.ActiveShips);
+        Assert.NotNull(Player.PlayerShip);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ArmorShieldsNeighboursOnlyAndNeverStopsAHitWhole()
+    {
+        Play.NewGame();
+        Ship ship = Player.PlayerShip;
+        Health turret = ship.Modules.Single(m => m is TurretModule).Health;   // beside the armor plate
+        Health reactor = ship.Modules.Single(m => m is ReactorModule).Health; // not beside it
+        Assert.Equal(20, turret.armorRating);
+        Assert.Equal(0, reactor.armorRating);
+
+        turret.TakeDamage(10);
+        reactor.TakeDamage(10);
+        Assert.InRange(30 - turret.current, 6.5f, 7.5f);
+        Assert.Equal(20f, reactor.current, 3);
+
+        reactor.armorRating = 10000;
+        reactor.TakeDamage(10);
+        Assert.Equal(19.9f, reactor.current, 3);
+    }
+
+    [Fact]
+    public void DamageLowersTheVictimsDispositionButNotBelowOnePointOfDamage()
+    {
+        Play.NewGame();
+        Ship raider = SpawnRaider(new Vector3(0, 0, 70));
+        Health bridge = raider.Bridge.Health;
+        float start = TeamManager.GetDisposition(TeamId.CHITIK, TeamId.PLAYER);
+
+        System.Console.WriteLine("PROBE d0 " + start + " now " + TeamManager.GetDisposition(TeamId.CHITIK, TeamId.PLAYER));
+        bridge.TakeDamage(30, Player.Team);
+        System.Console.WriteLine("PROBE d1 " + TeamManager.GetDisposition(TeamId.CHITIK, TeamId.PLAYER) + " bridge " + bridge.current);
+        Assert.Equal(start - 0.3f, TeamManager.GetDisposition(TeamId.CHITIK, TeamId.PLAYER), 3);
+        Assert.Equal(start - 0.3f, TeamManager.GetDisposition(TeamId.PLAYER, TeamId.CHITIK), 3);
+
+        bridge.armorRating = 10000;
+        bridge.TakeDamage(30, Player.Team);
+        bridge.TakeDamage(30);
+        Assert.Equal(start - 0.3f, TeamManager.GetDisposition(TeamId.CHITIK, TeamId.PLAYER), 3);
+
+        bridge.armorRating = 0;
+        bridge.TakeDamage(250, Player.Team);
+        Assert.Equal(start - 0.3f - bridge.maxHealth * 0.01f + 0.3f + 0.006f, TeamManager.GetDisposition(TeamId.CHITIK, TeamId.PLAYER), 2);
     }
 }

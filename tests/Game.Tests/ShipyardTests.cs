@@ -26,7 +26,15 @@ public class ShipyardTests
         Rect r = view.screenRect;
         Engine.SetMousePosition(new Vector3((r.x + at.x * r.width) * Screen.width, (r.y + at.y * r.height) * Screen.height, 0f));
         Engine.Frame();
-        Play.Hold(KeyCode.Mouse0, 0f);
+        Press(KeyCode.Mouse0);
+    }
+
+    static void Press(KeyCode key)
+    {
+        Engine.SetKey(key, true);
+        Engine.Frame();
+        Engine.SetKey(key, false);
+        Engine.Frame();
     }
 
     static Ship Ship { get { return Player.PlayerShip; } }
@@ -69,7 +77,7 @@ public class ShipyardTests
         Assert.True(Play.ScreenShows("Module List/Module Selection(Clone)/Name: Turret"));
         ClickCell(-1, 1);
         Assert.True(Play.ScreenShows("Instance Details/Name: Armor"));
-        Play.Hold(KeyCode.Delete, 0f);
+        Press(KeyCode.Delete);
         Assert.Equal(12, Titanium);
         Assert.Equal(7, Ship.Modules.Count);
 
@@ -82,13 +90,13 @@ public class ShipyardTests
         Engine.Frames(20);
         Assert.True(Play.ScreenShows("Shipyard Screen/Resources/Titanium/Value: 4"));
 
-        Play.Hold(KeyCode.RightBracket, 0f);
+        Press(KeyCode.RightBracket);
         Assert.Equal(60, turret.Rotation);
-        Play.Hold(KeyCode.LeftBracket, 0f);
+        Press(KeyCode.LeftBracket);
         Assert.Equal(0, turret.Rotation);
 
-        Play.Hold(KeyCode.Delete, 0f);
-        Play.Hold(KeyCode.Delete, 0f);
+        Press(KeyCode.Delete);
+        Press(KeyCode.Delete);
         Assert.Equal(12, Titanium);
         Assert.Equal(7, Ship.Modules.Count);
         Engine.Wait(3.5f);
@@ -139,7 +147,7 @@ public class ShipyardTests
     {
         OpenShipyard();
         ClickCell(0, 0);
-        Play.Hold(KeyCode.Delete, 0f);
+        Press(KeyCode.Delete);
         Assert.True(Play.ScreenShows("Build Error/Text: Bridge cannot be recycled"));
         Assert.Equal(8, Ship.Modules.Count);
 

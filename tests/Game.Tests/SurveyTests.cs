@@ -1,24 +1,196 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 public class SurveyTests
 {
-    ITestOutputHelper o; public SurveyTests(ITestOutputHelper o) { this.o = o; }
-    [Fact]
-    public void Scratch()
+    // A new game with no discoveries or lore left over from an earlier game in this process (both are
+    // static in the game).
+    static void NewGame()
     {
         Play.NewGame();
-        var n = GameWorld.GetPersistent("XENO_START_NEXUS_2");
-        o.WriteLine("nexus " + n.transform.position);
-        Engine.SetKey(KeyCode.W, true);
-        for (int i = 0; i < 25; i++) { Engine.Wait(1); o.WriteLine(i + " ship " + Player.PlayerShip.transform.position + " " + GameWorld.PlayerCoordinates + " fwd " + Player.PlayerShip.transform.forward); }
-        Engine.SetKey(KeyCode.W, false);
+        ((HashSet<string>)typeof(DiscoveryManager).GetField("playerDiscoveries", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+        Manager<LoreManager>.Instance.LoadFromData(new List<Lore>());
+        AnomalyManager.GetAnomaly("Ancient Ruins").visits = 0;
+    }
+
+    // The ship stopped over the planet.
+    static PlanetInteractable MoveTo(string planetId)
+    {
+        PersistentObject planet = GameWorld.GetPersistent(planetId);
+        Player.PlayerShip.transform.position = planet.transform.position + new Vector3(5, 0, 5);
+        Player.PlayerShip.Rigid.velocity = Vector3.zero;
+        Engine.Frames(5);
+        return planet.GetComponent<PlanetInteractable>();
+    }
+
+    static void Press(KeyCode key)
+    {
+        Engine.SetKey(key, true);
+        Engine.Frame();
+        Engine.SetKey(key, false);
+        Engine.Frame();
+    }
+
+    // True once the text is on screen (lines are typed out), within 10 seconds.
+    static bool Shows(string text)
+    {
+        for (int i = 0; i < 20 && !Play.ScreenShows(text); i++)
+            Engine.Wait(0.5f);
+        return Play.ScreenShows(text);
+    }
+
+    // Scans, launches the lander and waits for the anomaly's first line on the survey panel.
+    static void Land(PlanetInteractable planet)
+    {
+        Press(KeyCode.X);
         Engine.Wait(3);
-        foreach (var s in Object.FindObjectsOfType<LightningStorm>()) o.WriteLine("storm " + s.transform.position + " range " + s.GetComponent<Nebula>().maxRange + " p " + s.probability);
-        o.WriteLine("ship " + Player.PlayerShip.transform.position + " " + GameWorld.PlayerCoordinates);
-        for (int i = 0; i < 30; i++) { Engine.Wait(1); foreach (var l in Object.FindObjectsOfType<Lightning>()) o.WriteLine(i + " bolt " + l.transform.position + " d " + Vector3.Distance(l.transform.position, Player.PlayerShip.transform.position)); }
-        foreach (var l in Engine.Log) o.WriteLine(l);
+        Press(KeyCode.X);
+        Assert.True(Play.ScreenShows("Xeno Prime: Surface anomaly detected"));
+        Assert.True(Shows("The survey team sets down among broken towers"));
+        Assert.True(Engine.Click("Continue"));
+        Engine.Frames(5);
+    }
+
+    [Fact]
+    public void ScanGrantsTheAnomalysDiscoveryOnceAndABarrenPlanetNothing()
+    {
+        NewGame();
+        PlanetInteractable planet = MoveTo("XENO_START_PLANET_1");
+        Assert.True(Play.ScreenShows("Xeno Prime: Unsurveyed"));
+        Assert.True(Play.ScreenShows("Press 'X' to Scan"));
+        int points = Player.ResearchPoints;
+
+        Press(KeyCode.X);
+        Assert.NotNull(Object.FindObjectOfType<ScanEffect>());
+        Engine.Wait(3);
+        Assert.Null(Object.FindObjectOfType<ScanEffect>());
+        Assert.True(planet.IsScanned);
+        Assert.True(Play.ScreenShows("Discovery: Ancient Ruins"));
+        Assert.Equal(points + 50, Player.ResearchPoints);
+        Assert.True(Play.ScreenShows("Press 'X' to launch survey team"));
+
+        // Scanned again (as a loaded save with the scan lost would be): the discovery is not paid twice.
+        planet.IsScanned = false;
+        Press(KeyCode.X);
+        Engine.Wait(3);
+        Assert.True(planet.IsScanned);
+        Assert.Equal(points + 50, Player.ResearchPoints);
+
+        // The gas giant carries no anomaly and can't be landed on: its scan finds nothing and X sends no lander.
+        MoveTo("XENO_START_PLANET_2");
+        points = Player.ResearchPoints;
+        Press(KeyCode.X);
+        Engine.Wait(3);
+        Assert.True(Play.ScreenShows("Xeno Major: Scan Complete"));
+        Assert.True(Play.ScreenShows("Surface Landing Impossible"));
+        Press(KeyCode.X);
+        Engine.Frames(10);
+        Assert.Null(Object.FindObjectOfType<SurveyLander>());
+        Assert.Equal(points, Player.ResearchPoints);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void SurveyRunsTheAnomalysConversationGivesResourcesAndCompletes()
+    {
+        NewGame();
+        PlanetInteractable planet = MoveTo("XENO_START_PLANET_1");
+        PlanetSurveyArgs surveyed = null;
+        System.EventHandler<PlanetSurveyArgs> onSurvey = (s, a) => surveyed = a;
+        GameEventManager.PlanetSurveyEvent += onSurvey;
+        try
+        {
+            Land(planet);
+        }
+        finally
+        {
+            GameEventManager.PlanetSurveyEvent -= onSurvey;
+        }
+        Assert.Equal("Ancient Ruins", surveyed.anomaly.name);
+        Assert.Equal(GameManager.GameContext.MODAL_DIALOG, GameManager.Context);
+        Assert.True(Play.ScreenShows("Study the glyphs."));
+        Assert.True(Engine.Click("Salvage the plating."));
+        Assert.True(Shows("The team strips the towers"));
+        Assert.Equal(20, Player.GetResourceQty(Commodity.TITANIUM));
+        Assert.InRange(Player.GetResourceQty(Commodity.PLATINUM), 5, 10);
+        Assert.True(Play.ScreenShows("Value: 20"));
+
+        Assert.True(Engine.Click("Continue"));
+        Engine.Wait(1);
+        Assert.False(Play.ScreenShows("The team strips the towers"));
+        Assert.True(Play.ScreenShows("Xeno Prime: Survey complete"));
+        Assert.True(planet.IsExplored);
+        Assert.Equal(1, planet.anomaly.visits);
+        // The lander flies back to the ship and is gone; X on a surveyed planet sends no other.
+        for (int i = 0; i < 15 && Object.FindObjectOfType<SurveyLander>() != null; i++)
+            Engine.Wait(1);
+        Assert.Null(Object.FindObjectOfType<SurveyLander>());
+        Press(KeyCode.X);
+        Engine.Frames(10);
+        Assert.Null(Object.FindObjectOfType<SurveyLander>());
+        Assert.Equal(GameManager.GameContext.IN_GAME, GameManager.Context);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void TheGlyphsTellLoreAndLogItAndASecondVisitBranchesOnWhatIsKnown()
+    {
+        NewGame();
+        PlanetInteractable planet = MoveTo("XENO_START_PLANET_1");
+        Land(planet);
+        int points = Player.ResearchPoints;
+        Assert.True(Engine.Click("Study the glyphs."));
+        Engine.Frames(5);
+        Assert.True(LoreManager.PlayerKnows(Lore.SAURID_KNOWN));
+        Assert.Equal(points + 25, Player.ResearchPoints);
+        Assert.True(GameWorld.GetPersistent("XENO_START_GATEWAY").HasPlayerDiscovered);
+        Assert.Contains(Manager<LogManager>.Instance.logItems, item => item.text == "Ancient ruins: the Saurid built them");
+        Assert.True(Play.ScreenShows("Ancient ruins: the Saurid built them"));
+        Assert.True(Engine.Click("Continue"));
+        Engine.Wait(1);
+        Assert.True(Play.ScreenShows("Xeno Prime: Survey complete"));
+
+        // The same anomaly met again, now visited and with the lore known, takes the other branches.
+        AnomalyManager.OpenAnomaly(planet.anomaly);
+        Assert.True(Shows("another field of broken towers"));
+        Assert.True(Engine.Click("Continue"));
+        Engine.Frames(5);
+        Assert.True(Engine.Click("Study the glyphs."));
+        Assert.True(Shows("More Saurid writing"));
+        Assert.Equal(5, Player.GetResourceQty(Commodity.ADAMANTINE));
+        Assert.Equal(points + 25, Player.ResearchPoints);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void LightningInTheStormSectorDamagesAModuleAndGrantsItsDiscovery()
+    {
+        NewGame();
+        SuperCoordinates here = GameWorld.PlayerCoordinates;
+        Player.JumpToSuperCoordinates(new SuperCoordinates(here.universe, 0, 1, 0, 0));
+        Engine.Frames(5);
+        LightningStorm storm = Object.FindObjectOfType<LightningStorm>();
+        Assert.NotNull(storm);
+        int points = Player.ResearchPoints;
+        float health = Player.PlayerShip.Modules.Sum(m => m.Health.current);
+
+        // The ship is put where the next bolt appears, before it strikes.
+        var seen = new HashSet<Lightning>(Object.FindObjectsOfType<Lightning>());
+        Lightning bolt = null;
+        for (int i = 0; i < 500 && bolt == null; i++)
+        {
+            Engine.Frame();
+            bolt = Object.FindObjectsOfType<Lightning>().FirstOrDefault(l => !seen.Contains(l));
+        }
+        Assert.NotNull(bolt);
+        Player.PlayerShip.transform.position = bolt.transform.position + new Vector3(10, 0, 0);
+        Engine.Wait(0.5f);
+        Assert.True(Player.PlayerShip.Modules.Sum(m => m.Health.current) < health);
+        Assert.True(Play.ScreenShows("Discovery: Lightning Storm"));
+        Assert.Equal(points + 30, Player.ResearchPoints);
+        Assert.Empty(Engine.Exceptions);
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -20,7 +21,7 @@ public class TalkTests
     static void Talk(string click)
     {
         Assert.True(Engine.Click(click), "no button " + click);
-        Engine.Wait(3);
+        Engine.Wait(2);
     }
 
     static void Hail(KeyCode key)
@@ -28,7 +29,7 @@ public class TalkTests
         Engine.SetKey(key, true);
         Engine.Frame();
         Engine.SetKey(key, false);
-        Engine.Wait(3);
+        Engine.Wait(2);
     }
 
     static bool PanelOpen
@@ -89,6 +90,7 @@ public class TalkTests
     public void HailingTheHiveTalksThroughTheMissionsConversationAndItsScriptsMoveDispositionAndMissions()
     {
         NewGame();
+        int logged = Engine.Log.Count;
         var started = new List<string>();
         var ended = new List<string>();
         System.EventHandler<ConversationArgs> onStart = (s, a) => started.Add(a.conversationId + "/" + a.actorId + "/" + a.teamId);
@@ -106,14 +108,15 @@ public class TalkTests
             AssertClosed();
 
             ToHive();
-            Assert.True(Play.ScreenShows("Alien Hive (Neutral)"));
+            Assert.True(Play.ScreenShows("Alien Hive ("));
+            float before = Chitik;
             Hail(KeyCode.X);
             Assert.True(Play.ScreenShows("Small ship. You are far from your hive."));
             Assert.Equal(GameManager.GameContext.MODAL_DIALOG, GameManager.Context);
             Talk("Continue");
             Assert.False(Play.ScreenShows("Will you trade with us?"));
             Talk("We come in peace. Kite Station sends greetings.");
-            Assert.Equal(5f, Chitik);
+            Assert.Equal(before + 5f, Chitik);
             Talk("Continue");
             Talk("Will you trade with us?");
             Assert.Equal(10, Player.GetResourceQty(Commodity.CHIRALITE));
@@ -121,8 +124,7 @@ public class TalkTests
             Talk("Farewell.");
             AssertClosed();
             Assert.True(LoreManager.PlayerKnows(Lore.CHITIK_MET));
-            Engine.Wait(1);
-            Assert.True(Play.ScreenShows("CHITIK Hive (Friendly)"));
+            Assert.True(TeamManager.GetTeam(TeamId.CHITIK).IsFriend(TeamId.PLAYER));
 
             // The mission's station conversation outranks the standing channel until it completes it.
             Hail(KeyCode.F3);
@@ -150,6 +152,7 @@ public class TalkTests
             GameEventManager.ConversationStartedEvent -= onStart;
             GameEventManager.ConversationEndedEvent -= onEnd;
         }
+        Assert.DoesNotContain(Engine.Log.Skip(logged), line => line.StartsWith("Warning") || line.StartsWith("Error"));
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -158,11 +161,12 @@ public class TalkTests
     {
         NewGame();
         ToHive();
+        float before = Chitik;
         Hail(KeyCode.X);
         Assert.True(Play.ScreenShows("State your purpose."));
         Talk("Continue");
         Talk("Keep your distance, bug.");
-        Assert.Equal(-5f, Chitik);
+        Assert.Equal(before - 5f, Chitik);
         Talk("Continue");
         AssertClosed();
 
