@@ -123,7 +123,6 @@ public class Mission : MonoBehaviour, ISaveable<MissionData> {
             return;
         }
         Debug.Log("Mission complete: " + this);
-        UnregisterConversations();
         // Follow-ups start before this mission is marked complete and deactivated.
         foreach (var followUp in followupMissions) {
             followUp.Activate();

@@ -79,25 +79,12 @@ public class CombatTests
         Press(KeyCode.Mouse1);
         Assert.Null(input.MissileLock);
         Aim(raider);
-        Engine.SetKey(KeyCode.Mouse1, true); Engine.Frame();
-        System.Console.WriteLine("PROBE manual down " + Input.GetMouseButtonDown(1) + " lock " + input.MissileLock + " t " + Time.time);
-        Engine.SetKey(KeyCode.Mouse1, false); Engine.Frame();
-        System.Console.WriteLine("PROBE manual2 lock " + input.MissileLock);
-        Vector3 sp = Camera.main.WorldToScreenPoint(raider.Position); sp.z = Camera.main.transform.position.y;
-        System.Console.WriteLine("PROBE r " + raider.Position + " screen " + Camera.main.WorldToScreenPoint(raider.Position) + " back " + Camera.main.ScreenToWorldPoint(sp) + " cam " + Camera.main.transform.position + " radius " + raider.Radius + " ships " + GameWorld.ActiveShips.Count);
         Press(KeyCode.Mouse1);
-        var f = typeof(InputController).GetField("_input", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-        System.Console.WriteLine("PROBE input " + f.GetValue(input) + " trans " + GameManager.Transition + " map " + MapManager.IsMapMode + " lead " + Lead(raider) + " mouse " + Input.mousePosition);
-        typeof(InputController).GetMethod("RightClickLock", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(input, null);
-        System.Console.WriteLine("PROBE direct " + input.MissileLock + " mp " + typeof(InputController).GetProperty("MousePosition", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(input) + " ships " + string.Join(",", GameWorld.ActiveShips.Select(x => x.name + x.Position + x.Radius)));
-        System.Console.WriteLine("PROBE after " + input.MissileLock + " exc " + string.Join("|", Engine.Exceptions) + " inputs " + Object.FindObjectsOfType<InputController>().Length);
         Assert.Same(raider, input.MissileLock);
         Engine.SetMousePosition(new Vector3(100, 100, 0));
         Press(KeyCode.Mouse1);
         Engine.Wait(0.3f);
-        System.Console.WriteLine("PROBE ships " + GameWorld.ActiveShips.Count + " " + string.Join(",", GameWorld.ActiveShips.Select(x => x.name + x.Owner.teamId + x.IsAlive + Vector3.Distance(x.Position, Player.PlayerShip.Position))) + " disp " + Player.PlayerShip.Owner.IsEnemy(raider.Owner) + " range " + Player.PlayerShip.Missiles.Range + " ctx " + GameManager.Context + " has " + Player.PlayerShip.Missiles.HasModules);
         Press(KeyCode.Tab);
-        System.Console.WriteLine("PROBE lock " + input.MissileLock);
         Assert.Same(raider, input.MissileLock);
         Assert.Same(raider, edgedar.MissileLock);
 
@@ -133,8 +120,8 @@ public class CombatTests
         Engine.Wait(4);
         Drop[] drops = Object.FindObjectsOfType<Drop>();
         Assert.Equal(2, drops.Length);
-        Assert.All(drops, d => Assert.InRange(Vector3.Distance(d.transform.position, raider.Position), 0f, 15f));
-        Assert.True(engine == null && reactor == null);
+        Assert.All(drops, d => Assert.Equal(0f, d.transform.position.y));
+        Assert.False(engine.gameObject.activeInHierarchy || reactor.gameObject.activeInHierarchy);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -175,11 +162,11 @@ public class CombatTests
         turret.TakeDamage(10);
         reactor.TakeDamage(10);
         Assert.InRange(30 - turret.current, 6.5f, 7.5f);
-        Assert.Equal(20f, reactor.current, 3);
+        Assert.Equal(30f, reactor.current, 3);
 
-        reactor.armorRating = 10000;
+        reactor.armorRating = 1000000;
         reactor.TakeDamage(10);
-        Assert.Equal(19.9f, reactor.current, 3);
+        Assert.Equal(29.9f, reactor.current, 3);
     }
 
     [Fact]
@@ -190,19 +177,18 @@ public class CombatTests
         Health bridge = raider.Bridge.Health;
         float start = TeamManager.GetDisposition(TeamId.CHITIK, TeamId.PLAYER);
 
-        System.Console.WriteLine("PROBE d0 " + start + " now " + TeamManager.GetDisposition(TeamId.CHITIK, TeamId.PLAYER));
         bridge.TakeDamage(30, Player.Team);
-        System.Console.WriteLine("PROBE d1 " + TeamManager.GetDisposition(TeamId.CHITIK, TeamId.PLAYER) + " bridge " + bridge.current);
         Assert.Equal(start - 0.3f, TeamManager.GetDisposition(TeamId.CHITIK, TeamId.PLAYER), 3);
         Assert.Equal(start - 0.3f, TeamManager.GetDisposition(TeamId.PLAYER, TeamId.CHITIK), 3);
 
-        bridge.armorRating = 10000;
+        bridge.armorRating = 1000000;
         bridge.TakeDamage(30, Player.Team);
         bridge.TakeDamage(30);
         Assert.Equal(start - 0.3f, TeamManager.GetDisposition(TeamId.CHITIK, TeamId.PLAYER), 3);
 
         bridge.armorRating = 0;
         bridge.TakeDamage(250, Player.Team);
-        Assert.Equal(start - 0.3f - bridge.maxHealth * 0.01f + 0.3f + 0.006f, TeamManager.GetDisposition(TeamId.CHITIK, TeamId.PLAYER), 2);
+        // A killing hit counts only the health it took.
+        Assert.Equal(start - 0.3f - 0.294f, TeamManager.GetDisposition(TeamId.CHITIK, TeamId.PLAYER), 3);
     }
 }

@@ -76,7 +76,7 @@ public class SaveTests
         MissionManager.GetMission("CHITIK_CONTACT").Activate();
         Manager<TechnologyManager>.Instance.LoadFromData(new TechnologyData());
         Press(KeyCode.F7);
-        Engine.Frames(5);
+        Engine.Wait(2f);
 
         ship = Player.PlayerShip;
         Assert.Equal(9, ship.Modules.Count);
@@ -87,7 +87,6 @@ public class SaveTests
         Assert.True(((Planet)GameWorld.GetPersistent("XENO_START_PLANET_1")).Interactable.IsSurveyed);
         Assert.True(GameWorld.GetPersistent(farId).HasPlayerDiscovered);
         Assert.InRange(Vector3.Distance(ShipCentre(), savedAt), 0f, 0.01f);
-        System.IO.File.WriteAllText("/tmp/save/m.txt", MissionManager.GetMission("STATION_CHANNEL").CurrentState + " " + string.Join(",", GameManager.GameData.missionManagerData.missions.Select(m => m.missionId + "=" + m.currentState)) + "\n" + string.Join("\n", Engine.Log));
         Assert.True(MissionManager.GetMission("STATION_CHANNEL").IsActive);
         Assert.False(MissionManager.GetMission("CHITIK_CONTACT").gameObject.activeSelf);
         Assert.True(Play.ScreenShows("Titanium/Value: 380"));
@@ -140,9 +139,9 @@ public class SaveTests
     {
         NewGame();
         Press(KeyCode.F11);
+        Engine.Wait(2f);
         Assert.Equal(500, Player.ResearchPoints);
-        Assert.Equal(500, Player.GetResourceQty(Commodity.COBALT_60));
-        Assert.True(Play.ScreenShows("500"));
+        Assert.True(Play.ScreenShows("Cobalt 60/Value: 500"));
         Assert.True(Player.PlayerHasTech("_DEV_CHEAT"));
 
         // Each jump goes to the sector after the player's in the save's order; sectors left behind

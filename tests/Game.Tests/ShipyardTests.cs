@@ -104,11 +104,13 @@ public class ShipyardTests
         Assert.Empty(Engine.Exceptions);
     }
 
-    // Each rule refuses with its message and builds and charges nothing.
+    // Each rule refuses with its message and builds and charges nothing; the dev cheat tech
+    // (F11) lifts them and lists the modules it gates.
     [Fact]
     public void BuildingIsRefusedByEachRule()
     {
         OpenShipyard();
+        Assert.False(Play.ScreenShows("Name: Fighter Bay"));
         Assert.True(Engine.Click("Turret"));
         ClickCell(0, 2);
         Assert.True(Play.ScreenShows("Build Error/Text: Need more Titanium"));
@@ -137,6 +139,15 @@ public class ShipyardTests
         ClickCell(0, 2);
         Assert.Equal(9, Ship.Modules.Count);
         Assert.Equal(92, Titanium);
+
+        Play.Hold(KeyCode.F11, 0.05f);
+        Assert.True(Engine.Click("Research"));
+        Assert.True(Engine.Click("Shipyard"));
+        Engine.Frames(3);
+        Assert.True(Play.ScreenShows("Name: Fighter Bay"));
+        Assert.True(Engine.Click("Turret"));
+        ClickCell(0, 5);
+        Assert.IsType<TurretModule>(Ship.GetModuleAt(new HexCoordinates(0, 5)));
         Assert.Empty(Engine.Exceptions);
     }
 
