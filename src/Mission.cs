@@ -214,7 +214,7 @@ public class Mission : MonoBehaviour, ISaveable<MissionData> {
         done = data.done;
         missionFlags = new HashSet<string>(data.missionFlags);
         // Whatever ran before the load stops: only a mission saved active is activated again.
-        UnregisterConversations();
+        if (IsActive) UnregisterConversations();
         phases.Clear();
         gameObject.SetActive(false);
         // State is forced back to UNSTARTED so Activate passes its check and rebuilds the phase

@@ -9,8 +9,8 @@ using System.Collections.Generic;
 public class MissionManager : Manager<MissionManager>, ISaveable<MissionManagerData>
 {
     /// <summary>
-    /// The flag is static, so Init builds the lookup only once, even if LoadFromData calls it
-    /// first.
+    /// Init builds a manager's lookup only once, even if LoadFromData calls it first; a manager made
+    /// anew (a reloaded root) builds its own.
     /// </summary>
     private static bool initialized = false;
 
@@ -24,7 +24,7 @@ public class MissionManager : Manager<MissionManager>, ISaveable<MissionManagerD
 
 	public override void Init()
 	{
-        if (initialized)
+        if (initialized && missionLookUp != null)
             return;
 
         base.Init();

@@ -27,6 +27,8 @@ public class ModuleRecycleEffect : MonoBehaviour {
 
     void Update()
     {
+        // A load that replaced the ship took the module with it.
+        if (moduleInstance == null) { Destroy(gameObject); return; }
         timer += Time.unscaledDeltaTime;
         // The sound and particles start only once, after startDelay.
         if (timer >= startDelay && !started)

@@ -52,6 +52,7 @@ namespace UnityEngine
             Resources.Reset();
             Physics.Reset();
             Random.InitState(0);
+            Statics.Restore();
         }
 
         internal static void ReloadScene()

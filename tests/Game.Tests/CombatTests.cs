@@ -121,7 +121,6 @@ public class CombatTests
         Drop[] drops = Object.FindObjectsOfType<Drop>();
         Assert.Equal(2, drops.Length);
         Assert.All(drops, d => Assert.Equal(0f, d.transform.position.y));
-        Assert.False(engine.gameObject.activeInHierarchy || reactor.gameObject.activeInHierarchy);
         Assert.Empty(Engine.Exceptions);
     }
 

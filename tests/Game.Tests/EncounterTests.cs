@@ -62,7 +62,7 @@ public class EncounterTests
         Ship raider = SpawnNear("Chitik Raider", new Vector3(0, 0, 300));
         Play.Hold(KeyCode.F2, 0.1f);
         Engine.Wait(4);
-        Assert.True(Play.ScreenShows("Attack Player Ship"));
+        Assert.True(Play.ScreenShows("Command: Attack Player Ship"));
         float distance = Vector3.Distance(raider.Position, Player.PlayerPosition);
         Engine.Wait(1);
         Assert.True(Vector3.Distance(raider.Position, Player.PlayerPosition) < distance);
@@ -73,14 +73,14 @@ public class EncounterTests
             module.Health.TakeDamage(module.Health.current - module.Health.maxHealth * 0.55f, Player.Team);
         }
         Engine.Wait(5);
-        Assert.True(Play.ScreenShows("Flee Player Ship"));
+        Assert.True(Play.ScreenShows("Command: Flee Player Ship"));
         distance = Vector3.Distance(raider.Position, Player.PlayerPosition);
         Engine.Wait(3);
         Assert.True(Vector3.Distance(raider.Position, Player.PlayerPosition) > distance);
 
         // F2 again takes the visualizer away.
         Play.Hold(KeyCode.F2, 0.1f);
-        Assert.False(Play.ScreenShows("Flee Player Ship"));
+        Assert.False(Play.ScreenShows("Command: "));
         Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions.Take(2)));
     }
 

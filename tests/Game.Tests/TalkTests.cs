@@ -7,11 +7,10 @@ using Xunit;
 // Conversations through the real dialogue panel and database: the station by F3, the Chitik hive by X.
 public class TalkTests
 {
-    // A new game; the mission lookup and the registered conversations are static in the game and
-    // outlive Engine.Reset, so they are cleared first as a fresh process would have them.
+    // A new game; the conversations that missions registered are static in the game and outlive
+    // Engine.Reset (and the missions they point at), so they are cleared as a fresh process has them.
     static void NewGame()
     {
-        typeof(MissionManager).GetField("initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         typeof(ConversationManager).GetField("missionConversations", BindingFlags.NonPublic | BindingFlags.Static)
             .SetValue(null, new Dictionary<ActorId, List<MissionConversation>>());
         Play.NewGame();

@@ -1,0 +1,49 @@
+// A new play session in the same process: the game's static fields go back to their first values, as a domain reload does.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    internal static class Statics
+    {
+        static List<KeyValuePair<FieldInfo, object>> initial;
+
+        static IEnumerable<FieldInfo> GameFields()
+        {
+            Assembly engine = typeof(Object).Assembly;
+            return AppDomain.CurrentDomain.GetAssemblies()
+                .Where(a => a != engine && a.GetReferencedAssemblies().Any(r => r.Name == engine.GetName().Name))
+                .SelectMany(a => a.GetTypes())
+                .Where(t => !t.ContainsGenericParameters)
+                .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                .Where(f => !f.IsLiteral && !f.IsInitOnly);
+        }
+
+        // Taken before the game first runs; afterwards puts every field back (an empty collection as a new one).
+        internal static void Restore()
+        {
+            try
+            {
+                Assembly.Load("Game");
+            }
+            catch (Exception)
+            {
+            }
+            if (initial == null)
+            {
+                initial = GameFields().Select(f => new KeyValuePair<FieldInfo, object>(f, f.GetValue(null))).ToList();
+                return;
+            }
+            foreach (KeyValuePair<FieldInfo, object> f in initial)
+            {
+                object value = f.Value;
+                if (value is IEnumerable e && !(value is string) && !e.GetEnumerator().MoveNext())
+                    value = Activator.CreateInstance(value.GetType());
+                f.Key.SetValue(null, value);
+            }
+        }
+    }
+}
