@@ -10,6 +10,8 @@ namespace UnityEngine
     internal static class Statics
     {
         static List<KeyValuePair<FieldInfo, object>> initial;
+        // Collections empty at first: the game may have filled that same object since.
+        static HashSet<FieldInfo> emptyAtFirst;
 
         static IEnumerable<FieldInfo> GameFields()
         {
@@ -35,12 +37,14 @@ namespace UnityEngine
             if (initial == null)
             {
                 initial = GameFields().Select(f => new KeyValuePair<FieldInfo, object>(f, f.GetValue(null))).ToList();
+                emptyAtFirst = new HashSet<FieldInfo>(initial.Where(f => f.Value is IEnumerable e && !(f.Value is string)
+                    && !e.GetEnumerator().MoveNext()).Select(f => f.Key));
                 return;
             }
             foreach (KeyValuePair<FieldInfo, object> f in initial)
             {
                 object value = f.Value;
-                if (value is IEnumerable e && !(value is string) && !e.GetEnumerator().MoveNext())
+                if (emptyAtFirst.Contains(f.Key))
                     value = Activator.CreateInstance(value.GetType());
                 f.Key.SetValue(null, value);
             }

@@ -1,8 +1,14 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class FlightTests
 {
+    static string Readout(string label)
+    {
+        return Engine.ScreenText().Single(line => line.Contains(label));
+    }
+
     [Fact]
     public void ThrustMovesTheShipTurnTurnsItAndTheReactorPaysForIt()
     {
@@ -11,12 +17,13 @@ public class FlightTests
         Vector3 start = ship.transform.position;
         float full = ship.Reactor.Energy;
         Assert.True(Play.ScreenShows("Player Speed: 0"));
+        string position = Readout("Player Position: ");
 
         Play.Hold(KeyCode.W, 3);
         Assert.True(ship.transform.position.z - start.z > 50f);
         Assert.InRange(ship.transform.position.x - start.x, -1f, 1f);
         Assert.False(Play.ScreenShows("Player Speed: 0"));
-        Assert.False(Play.ScreenShows("Player Position: 0.50 x 0.49"));
+        Assert.NotEqual(position, Readout("Player Position: "));
         float drained = ship.Reactor.Energy;
         Assert.True(drained < full - 5f);
 

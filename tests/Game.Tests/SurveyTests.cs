@@ -1,21 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 public class SurveyTests
 {
-    // A new game with no discoveries or lore left over from an earlier game in this process (both are
-    // static in the game).
-    static void NewGame()
-    {
-        Play.NewGame();
-        ((HashSet<string>)typeof(DiscoveryManager).GetField("playerDiscoveries", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
-        Manager<LoreManager>.Instance.LoadFromData(new List<Lore>());
-        AnomalyManager.GetAnomaly("Ancient Ruins").visits = 0;
-    }
-
     // The ship stopped over the planet.
     static PlanetInteractable MoveTo(string planetId)
     {
@@ -43,7 +32,7 @@ public class SurveyTests
     }
 
     // Scans, launches the lander and waits for the anomaly's first line on the survey panel.
-    static void Land(PlanetInteractable planet)
+    static void Land()
     {
         Press(KeyCode.X);
         Engine.Wait(3);
@@ -57,7 +46,7 @@ public class SurveyTests
     [Fact]
     public void ScanGrantsTheAnomalysDiscoveryOnceAndABarrenPlanetNothing()
     {
-        NewGame();
+        Play.NewGame();
         PlanetInteractable planet = MoveTo("XENO_START_PLANET_1");
         Assert.True(Play.ScreenShows("Xeno Prime: Unsurveyed"));
         Assert.True(Play.ScreenShows("Press 'X' to Scan"));
@@ -96,14 +85,14 @@ public class SurveyTests
     [Fact]
     public void SurveyRunsTheAnomalysConversationGivesResourcesAndCompletes()
     {
-        NewGame();
+        Play.NewGame();
         PlanetInteractable planet = MoveTo("XENO_START_PLANET_1");
         PlanetSurveyArgs surveyed = null;
         System.EventHandler<PlanetSurveyArgs> onSurvey = (s, a) => surveyed = a;
         GameEventManager.PlanetSurveyEvent += onSurvey;
         try
         {
-            Land(planet);
+            Land();
         }
         finally
         {
@@ -138,9 +127,9 @@ public class SurveyTests
     [Fact]
     public void TheGlyphsTellLoreAndLogItAndASecondVisitBranchesOnWhatIsKnown()
     {
-        NewGame();
+        Play.NewGame();
         PlanetInteractable planet = MoveTo("XENO_START_PLANET_1");
-        Land(planet);
+        Land();
         int points = Player.ResearchPoints;
         Assert.True(Engine.Click("Study the glyphs."));
         Engine.Frames(5);
@@ -168,7 +157,7 @@ public class SurveyTests
     [Fact]
     public void LightningInTheStormSectorDamagesAModuleAndGrantsItsDiscovery()
     {
-        NewGame();
+        Play.NewGame();
         SuperCoordinates here = GameWorld.PlayerCoordinates;
         Player.JumpToSuperCoordinates(new SuperCoordinates(here.universe, 0, 1, 0, 0));
         Engine.Frames(5);

@@ -1,21 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 // Conversations through the real dialogue panel and database: the station by F3, the Chitik hive by X.
 public class TalkTests
 {
-    // A new game; the conversations that missions registered are static in the game and outlive
-    // Engine.Reset (and the missions they point at), so they are cleared as a fresh process has them.
-    static void NewGame()
-    {
-        typeof(ConversationManager).GetField("missionConversations", BindingFlags.NonPublic | BindingFlags.Static)
-            .SetValue(null, new Dictionary<ActorId, List<MissionConversation>>());
-        Play.NewGame();
-    }
-
     // Lets the teletype finish the line.
     static void Talk(string click)
     {
@@ -61,7 +51,7 @@ public class TalkTests
     [Fact]
     public void F3HailsTheStationAndASuppliesResponseGivesTitaniumThroughLua()
     {
-        NewGame();
+        Play.NewGame();
         Hail(KeyCode.F3);
         Assert.True(Play.ScreenShows("Kite Station to Kestrel. Good to see you in one piece, Commander."));
         Assert.Equal(GameManager.GameContext.MODAL_DIALOG, GameManager.Context);
@@ -88,7 +78,7 @@ public class TalkTests
     [Fact]
     public void HailingTheHiveTalksThroughTheMissionsConversationAndItsScriptsMoveDispositionAndMissions()
     {
-        NewGame();
+        Play.NewGame();
         int logged = Engine.Log.Count;
         var started = new List<string>();
         var ended = new List<string>();
@@ -158,7 +148,7 @@ public class TalkTests
     [Fact]
     public void AHiveInsultedBelowMinHailDispositionRefusesTheHailUntilRaisedToIt()
     {
-        NewGame();
+        Play.NewGame();
         ToHive();
         float before = Chitik;
         Hail(KeyCode.X);
