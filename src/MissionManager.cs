@@ -9,8 +9,8 @@ using System.Collections.Generic;
 public class MissionManager : Manager<MissionManager>, ISaveable<MissionManagerData>
 {
     /// <summary>
-    /// Init builds a manager's lookup only once, even if LoadFromData calls it first; a manager made
-    /// anew (a reloaded root) builds its own.
+    /// The flag is static, so Init builds the lookup only once, even if LoadFromData calls it
+    /// first.
     /// </summary>
     private static bool initialized = false;
 
@@ -24,7 +24,7 @@ public class MissionManager : Manager<MissionManager>, ISaveable<MissionManagerD
 
 	public override void Init()
 	{
-        if (initialized && missionLookUp != null)
+        if (initialized)
             return;
 
         base.Init();

@@ -1,21 +1,14 @@
 using System.Linq;
-using System.Reflection;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
+// Saves and loads through the real game: F6/F7 through JSON, the refusal of a foreign $type, the
+// reload two seconds after the player's ship dies, and the dev keys that change the game (F11, F12).
 public class SaveTests
 {
     static GameManager Game { get { return Manager<GameManager>.Instance; } }
-
-    // The mission lookup is static in the game and outlives Engine.Reset; cleared as a fresh
-    // process has it.
-    static void NewGame()
-    {
-        typeof(MissionManager).GetField("initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-        Play.NewGame();
-    }
 
     static void Press(KeyCode key)
     {
@@ -46,7 +39,7 @@ public class SaveTests
     [Fact]
     public void F6SavesAndF7LoadsTheGameBackThroughJson()
     {
-        NewGame();
+        Play.NewGame();
         Play.Hold(KeyCode.W, 1f);
         Press(KeyCode.F11);
         Ship ship = Player.PlayerShip;
@@ -98,7 +91,7 @@ public class SaveTests
     [Fact]
     public void ASaveNamingATypeOutsideTheGameIsRefused()
     {
-        NewGame();
+        Play.NewGame();
         string json = Game.GetSaveJson(GameManager.QuickSave());
         Assert.NotNull(Game.GameDataFromJson(json).playerData.playerShipData as ShipData);
         string owner = "\"OwnerData, Game\"";
@@ -115,7 +108,7 @@ public class SaveTests
     [Fact]
     public void KillingThePlayerShipReloadsTheLastSaveTwoSecondsLater()
     {
-        NewGame();
+        Play.NewGame();
         Play.Hold(KeyCode.W, 1f);
         Press(KeyCode.F6);
         Vector3 savedAt = GameManager.GameData.playerData.playerCoordinates.LocalCoordinates;
@@ -137,7 +130,7 @@ public class SaveTests
     [Fact]
     public void F11GrantsResearchResourcesAndTheCheatAndF12JumpsToTheNextSector()
     {
-        NewGame();
+        Play.NewGame();
         Press(KeyCode.F11);
         Engine.Wait(2f);
         Assert.Equal(500, Player.ResearchPoints);
