@@ -35,6 +35,24 @@ public class FlightTests
     }
 
     [Fact]
+    public void FullThrustHeldPastCruiseDelayCruisesOnUntilPulledBack()
+    {
+        Play.NewGame();
+        Ship ship = Player.PlayerShip;
+        Play.Hold(KeyCode.W, 2);
+        Engine.Wait(3);
+        Assert.True(ship.Rigid.velocity.magnitude < 20f);
+
+        Play.Hold(KeyCode.W, 4);
+        float released = ship.Rigid.velocity.magnitude;
+        Engine.Wait(2);
+        Assert.True(ship.Rigid.velocity.magnitude > released);
+        Play.Hold(KeyCode.S, 0.5f);
+        Engine.Wait(3);
+        Assert.True(ship.Rigid.velocity.magnitude < released);
+    }
+
+    [Fact]
     public void TurboNeedsTheTechAndBurnsEnergyFaster()
     {
         Play.NewGame();
