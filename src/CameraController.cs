@@ -96,10 +96,5 @@ public class CameraController : MonoBehaviour
         Vector3 target = Player.PlayerPosition;
         gameCamera.transform.position = new Vector3(target.x, target.y + _elevation, target.z);
         gameCamera.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
-        if (gameCamera.orthographic)
-        {
-            // Shows what a perspective camera of the same field of view would at this height.
-            gameCamera.orthographicSize = _elevation * (float)System.Math.Tan(gameCamera.fieldOfView * 0.5f * Mathf.Deg2Rad);
-        }
     }
 }
