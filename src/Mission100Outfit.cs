@@ -55,7 +55,7 @@ public class Mission100Outfit : Mission
 			return;
 		if (Manager<UIManager>.Instance.stationScreen.CurrentArea == Manager<UIManager>.Instance.stationScreen.shipyard)
 		{
-			ShowCrewMessage(message1, true);
+			ShowCrewMessage(message1, true, true);
 			// Exit, command and research buttons stay locked until Complete. Complete unlocks exit
 			// and command but not research.
 			Manager<UIManager>.Instance.stationScreen.leaveButton.Button.interactable = false;

@@ -34,11 +34,12 @@ public class Mission100Research : Mission
         GameEventManager.ResearchEvent -= OnPlayerResearch;
         GameEventManager.ResearchEvent += OnPlayerResearch;
 
-        // AwaitResearch and ResearchComplete are not queued as phases, so the research result
-        // stored by OnPlayerResearch does not gate this sequence.
         AddPhase(AwaitPlayerEntry);
 		AddPhase(AwaitContinue);
 		AddPhase(Help2);
+		AddPhase(AwaitContinue);
+		AddPhase(AwaitResearch);
+		AddPhase(ResearchComplete);
 		AddPhase(AwaitContinue);
 		AddPhase(Complete);
 	}

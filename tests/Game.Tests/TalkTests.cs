@@ -21,6 +21,12 @@ public class TalkTests
         Engine.Wait(2);
     }
 
+    // A game past the survey's orders (loaded as a save with it unstarted): they outrank the standing channel.
+    static void SurveyAside()
+    {
+        MissionManager.GetMission("SURVEY").LoadFromData(new MissionData { missionFlags = new List<string>() });
+    }
+
     static bool PanelOpen
     {
         get { return Manager<ConversationManager>.Instance.dialoguePanel.gameObject.activeInHierarchy; }
@@ -52,6 +58,7 @@ public class TalkTests
     public void F3HailsTheStationAndASuppliesResponseGivesTitaniumThroughLua()
     {
         Play.NewGame();
+        SurveyAside();
         Hail(KeyCode.F3);
         Assert.True(Play.ScreenShows("Kite Station to Kestrel. Good to see you in one piece, Commander."));
         Assert.Equal(GameManager.GameContext.MODAL_DIALOG, GameManager.Context);
@@ -79,6 +86,7 @@ public class TalkTests
     public void HailingTheHiveTalksThroughTheMissionsConversationAndItsScriptsMoveDispositionAndMissions()
     {
         Play.NewGame();
+        SurveyAside();
         int logged = Engine.Log.Count;
         var started = new List<string>();
         var ended = new List<string>();
@@ -132,7 +140,7 @@ public class TalkTests
             Talk("Continue");
             AssertClosed();
 
-            Assert.Equal(new[] { "Station Channel/STATION/STARCOM", "Chitik First Contact/CHITIK/CHITIK",
+            Assert.Equal(new[] { "Station Channel/STATION/STARCOM", "Chitik First Contact/CHITIK_OUTPOST/CHITIK",
                 "Chitik Report/STATION/STARCOM", "Station Channel/STATION/STARCOM" }, started);
             Assert.Equal(new[] { "Station Channel", "Chitik First Contact", "Chitik Report", "Station Channel" }, ended);
         }

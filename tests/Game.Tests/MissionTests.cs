@@ -1,0 +1,314 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The missions under MissionManager, driven from a new game through the events and actions each waits for.
+public class MissionTests
+{
+    static Mission M(string id) { return MissionManager.GetMission(id); }
+
+    static void Press(KeyCode key)
+    {
+        Engine.SetKey(key, true);
+        Engine.Frame();
+        Engine.SetKey(key, false);
+        Engine.Frame();
+    }
+
+    static void Click(string name)
+    {
+        Assert.True(Engine.Click(name), "no button " + name);
+        Engine.Wait(2);
+    }
+
+    // The ship stopped beside the persistent object.
+    static void MoveTo(string id, float offset = 5)
+    {
+        Player.PlayerShip.transform.position = GameWorld.GetPersistent(id).transform.position + new Vector3(offset, 0, offset);
+        Player.PlayerShip.Rigid.velocity = Vector3.zero;
+        Engine.Frames(5);
+    }
+
+    static PlanetInteractable Planet(string id)
+    {
+        return GameWorld.GetPersistent(id).GetComponent<PlanetInteractable>();
+    }
+
+    // The shipyard's view of the ship: the mouse over the cell, then a click.
+    static void ClickCell(int x, int y)
+    {
+        CameraTexture view = Object.FindObjectOfType<ShipyardScreen>().cameraTexture;
+        Vector3 at = view.sourceCamera.WorldToViewportPoint(Manager<Shipbuilder>.Instance.shipGrid.GetCell(new HexCoordinates(x, y)).transform.position);
+        Rect r = view.screenRect;
+        Engine.SetMousePosition(new Vector3((r.x + at.x * r.width) * Screen.width, (r.y + at.y * r.height) * Screen.height, 0f));
+        Engine.Frame();
+        Press(KeyCode.Mouse0);
+    }
+
+    [Fact]
+    public void ANewGameStartsTheSurveyWhichHoldsDepartureUntilGivenAndCompletesAtTheCommanderIntoTheOutfit()
+    {
+        Play.NewGame();
+        Assert.True(new[] { "STATION_CHANNEL", "TURBO", "SURVEY", "AMBUSH" }.All(id => M(id).IsActive));
+        Assert.True(Play.ScreenShows("Kite Station wants the planets of this system charted."));
+
+        Press(KeyCode.F10);
+        Click("Leave");
+        Assert.True(Play.ScreenShows("Check in with the commander before you launch"));
+        Click("OK");
+        Click("Command");
+        Assert.True(Play.ScreenShows("Before anything else I need eyes on this system"));
+        Click("Continue");
+        Click("Understood.");
+        Click("Leave");
+        Assert.Equal(GameManager.GameContext.IN_GAME, GameManager.Context);
+
+        Engine.Wait(10);   // the orders' hint has had its time: a message showing would block the next
+        MoveTo("XENO_START_PLANET_2");
+        Press(KeyCode.X);
+        Engine.Wait(3);
+        Assert.True(Play.ScreenShows("One planet left to chart"));
+        Engine.Wait(8);
+        PlanetInteractable ruins = Planet("XENO_START_PLANET_1");
+        ruins.IsScanned = true;
+        ruins.IsSurveyed = true;
+        Engine.Wait(2);
+        Assert.True(Play.ScreenShows("Every planet in the system is charted."));
+
+        Press(KeyCode.F10);
+        Click("Command");
+        Click("Continue");
+        Click("On my way to the yard.");
+        Assert.True(M("SURVEY").IsComplete);
+        Assert.True(M("OUTFIT").IsActive);
+        Assert.Equal(100, Player.GetResourceQty(Commodity.TITANIUM));
+        Assert.True(((WarpNexus)GameWorld.GetPersistent("XENO_START_NEXUS")).active);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void TheOutfitHoldsThePlayerInTheShipyardUntilTheBlueprintAndAThirdTurretThenStartsTheResearch()
+    {
+        Play.NewGame();
+        M("SURVEY").CheatComplete();
+        StationHub hub = Manager<UIManager>.Instance.stationScreen;
+        Press(KeyCode.F10);
+        Click("Shipyard");
+        Assert.True(Play.ScreenShows("Welcome to the yard, Captain."));
+        Assert.False(hub.leaveButton.Button.interactable);
+        Click("Continue");
+        Assert.True(Play.ScreenShows("press Blueprints"));
+        Click("Blueprints");
+        Assert.True(Play.ScreenShows("Pick the Scout and press Build."));
+        Click("Scout");
+        Click("Build");
+        Assert.True(Play.ScreenShows("Make it three"));
+        ClickCell(-1, 1);
+        Click("Recycle");
+        Click("Turret");
+        ClickCell(-1, 1);
+        Assert.True(Play.ScreenShows("Three turrets."));
+        Assert.True(M("OUTFIT").IsActive);
+        Click("Continue");
+        Assert.True(M("OUTFIT").IsComplete);
+        Assert.True(M("RESEARCH").IsActive);
+        Assert.True(hub.leaveButton.Button.interactable);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ResearchWalksThroughTheLabAndCompletesOnlyOnceATechIsResearchedThenTheNexusFollows()
+    {
+        Play.NewGame();
+        M("SURVEY").CheatComplete();
+        M("OUTFIT").CheatComplete();
+        Press(KeyCode.F11);
+        Press(KeyCode.F10);
+        Click("Research");
+        Assert.True(Play.ScreenShows("This is the lab."));
+        Click("Continue");
+        Assert.True(Play.ScreenShows("Pick a technology and press Start Research."));
+        Click("Continue");
+        Engine.Wait(5);
+        Assert.True(M("RESEARCH").IsActive);
+        Click("ENGINES_TURBO");
+        Click("Start Research");
+        Engine.Wait(3);
+        Assert.True(Play.ScreenShows("Research complete!"));
+        Click("Continue");
+        Assert.True(M("RESEARCH").IsComplete);
+        Assert.True(M("NEXUS").IsActive);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void TurboWaitsForItsTechThenForShiftHeld()
+    {
+        Play.NewGame();
+        UIManager.CrewMessage = null;
+        Engine.SetKey(KeyCode.LeftShift, true);
+        Play.Hold(KeyCode.W, 1);
+        Assert.Equal(0, M("TURBO").currentPhase);
+        Engine.SetKey(KeyCode.LeftShift, false);
+        TechnologyManager.AddTech(Player.Team, TechnologyManager.GetTech("ENGINES_TURBO"));
+        Engine.Wait(1);
+        Assert.True(Play.ScreenShows("Hold Shift to overdrive the engines"));
+        Engine.SetKey(KeyCode.LeftShift, true);
+        Play.Hold(KeyCode.W, 1);
+        Engine.SetKey(KeyCode.LeftShift, false);
+        Assert.True(M("TURBO").IsComplete);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void TheNexusSwitchesOnItsGateAndCompletesWithADiscoveryOnTheWarpThenTheNavigatorFollows()
+    {
+        Play.NewGame();
+        UIManager.CrewMessage = null;
+        WarpNexus nexus = (WarpNexus)GameWorld.GetPersistent("XENO_START_NEXUS");
+        nexus.active = false;
+        M("NEXUS").Activate();
+        Engine.Wait(3);
+        Assert.True(nexus.active && nexus.EdgedarTarget.Icon.IsObjective);
+        Assert.True(Play.ScreenShows("fly into it to warp to the next system"));
+        Player.PlayerShip.transform.position = new Vector3(1000f, 0f, -100f);
+        Play.Hold(KeyCode.W, 3);
+        for (int i = 0; i < 60 && GameManager.Transition != null; i++)
+            Engine.Wait(1);
+        Engine.Wait(1);
+        Assert.Equal("sector_alpha_1_0", GameWorld.PlayerCoordinates.GetSectorId());
+        Assert.True(M("NEXUS").IsComplete);
+        Assert.True(Play.ScreenShows("Discovery: Warp Travel"));
+        Assert.True(M("NEXUS_NAVIGATOR").IsActive);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void SurveyingTheAmbushPlanetSpawnsTheRaidersThereAfterTheDelayAndOnlyThatPlanet()
+    {
+        Play.NewGame();
+        Planet gas = (Planet)GameWorld.GetPersistent("XENO_START_PLANET_2");
+        GameEventManager.PlanetSurveyed(gas, null);
+        Engine.Wait(1);
+        Assert.Equal(0, M("AMBUSH").currentPhase);
+        Planet ruins = (Planet)GameWorld.GetPersistent("XENO_START_PLANET_1");
+        GameEventManager.PlanetSurveyed(ruins, ruins.Interactable.anomaly);
+        Engine.Wait(4);
+        Assert.DoesNotContain(GameWorld.ActiveShips, s => s.Owner.teamId == TeamId.CHITIK && s.persistentId != "CHITIK_HIVE_1");
+        Engine.Wait(3);
+        Assert.True(M("AMBUSH").IsComplete);
+        Ship[] raiders = GameWorld.ActiveShips.Where(s => s.prefabName == "Chitik Raider").ToArray();
+        Assert.Equal(2, raiders.Length);
+        Assert.All(raiders, s => Assert.InRange(Vector3.Distance(s.Position, ruins.Position), 0f, 100f));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void TheNavigatorMissionMeetsTheGatewayThenTheTechThenTheMapAndHandsOnToTheSaurid()
+    {
+        Play.NewGame();
+        UIManager.CrewMessage = null;
+        M("NEXUS_NAVIGATOR").Activate();
+        MoveTo("XENO_START_GATEWAY", 15);
+        Engine.Wait(2);
+        Assert.True(Play.ScreenShows("A navigator gateway, Captain."));
+        Assert.True(LoreManager.PlayerKnows(Lore.GATEWAY_DISCOVERED));
+        Engine.Wait(6);
+        TechnologyManager.AddTech(Player.Team, TechnologyManager.GetTech("NEXUS_NAVIGATOR"));
+        Engine.Wait(6);
+        Assert.True(Play.ScreenShows("The Nexus Navigator is fitted."));
+        Assert.True(LoreManager.PlayerKnows(Lore.GATEWAY_ACTIVATED));
+        Assert.True(M("NEXUS_NAVIGATOR").IsActive);
+        Press(KeyCode.X);
+        Engine.Wait(2);
+        Assert.True(MapManager.IsMapMode);
+        Assert.True(M("NEXUS_NAVIGATOR").IsComplete);
+        Assert.True(M("SAURID_CONTACT").IsActive);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void TheChitikMissionLogsTheHiveRecordsWhoStruckFirstAndCountsTheHiveGoneAsKilled()
+    {
+        Play.NewGame();
+        M("CHITIK_CONTACT").Activate();
+        Engine.Wait(2);
+        Assert.True(Play.ScreenShows("long range sensors place an alien hive ship"));
+        Assert.Empty(M("CHITIK_CONTACT").missionFlags);
+        Ship hive = (Ship)GameWorld.GetPersistent("CHITIK_HIVE_1");
+        hive.Bridge.Health.TakeDamage(20, Player.Team);
+        Player.PlayerShip.Bridge.Health.TakeDamage(20, hive.Owner.Team);
+        Assert.Equal(new[] { "PLAYER_ATTACKED_FIRST" }, M("CHITIK_CONTACT").missionFlags);
+        hive.Bridge.Health.Kill();
+        Engine.Wait(4);
+        Assert.Contains("CHITIK_KILLED", M("CHITIK_CONTACT").missionFlags);
+        Assert.True(M("CHITIK_CONTACT").done);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void AMissionSavedMidPhaseLoadsBackActiveAtThatPhaseWithItsFollowUpUnstarted()
+    {
+        Play.NewGame();
+        Engine.Wait(10);
+        MoveTo("XENO_START_PLANET_2");
+        Press(KeyCode.X);
+        Engine.Wait(3);
+        Assert.Equal(2, M("SURVEY").currentPhase);
+        Press(KeyCode.F6);
+        M("SURVEY").CheatComplete();
+        Assert.True(M("OUTFIT").IsActive);
+
+        Press(KeyCode.F7);
+        Engine.Wait(2);
+        Assert.True(M("SURVEY").IsActive);
+        Assert.Equal(2, M("SURVEY").currentPhase);
+        Assert.Equal(Mission.State.UNSTARTED, M("OUTFIT").CurrentState);
+        Assert.False(M("OUTFIT").gameObject.activeSelf);
+        Engine.Wait(8);
+        PlanetInteractable ruins = Planet("XENO_START_PLANET_1");
+        ruins.IsScanned = true;
+        ruins.IsSurveyed = true;
+        Engine.Wait(2);
+        Assert.True(Play.ScreenShows("Every planet in the system is charted."));
+        Press(KeyCode.F3);
+        Engine.Wait(2);
+        Assert.True(Play.ScreenShows("Both planets charted."));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void XenoEntryArrivesBesideTheHiveIsHailedAndAttackedAndEndsWhenTheRaidersAreGoneIntoTheReunion()
+    {
+        Play.Load();
+        Object.FindObjectOfType<SectorStart>().testMission = M("XENO_ENTRY");
+        Assert.True(Engine.Click("New Game"));
+        Engine.Wait(3);
+        Assert.True(Engine.Click("Close"));
+        Ship hive = (Ship)GameWorld.GetPersistent("CHITIK_HIVE_1");
+        Assert.False(Player.PlayerShip.gameObject.activeSelf);
+        Ship[] raiders = { (Ship)GameWorld.SpawnPersistent("Chitik Raider", GameWorld.PlayerSector), (Ship)GameWorld.SpawnPersistent("Chitik Raider", GameWorld.PlayerSector) };
+        raiders[0].transform.position = hive.Position + new Vector3(0, 0, 400);
+        raiders[1].transform.position = hive.Position + new Vector3(40, 0, 400);
+        Engine.Wait(8);
+        Assert.True(Player.PlayerShip.gameObject.activeSelf);
+        Assert.True(Play.ScreenShows("the engines are wrecked"));
+        for (int i = 0; i < 60 && M("XENO_ENTRY").currentPhase < 9; i++)
+            Engine.Wait(1);
+        Engine.Wait(2);
+        Assert.True(Play.ScreenShows("our hive-mother burned"));
+        Click("Continue");
+        Click("We mean you no harm.");
+        Click("Continue");
+        Engine.Wait(6);
+        Assert.Equal(12, M("XENO_ENTRY").currentPhase);
+        Assert.True(TeamManager.GetTeam(TeamId.CHITIK).IsEnemy(TeamId.PLAYER));
+        foreach (Ship raider in raiders)
+            raider.Bridge.Health.Kill();
+        Engine.Wait(3);
+        Assert.True(M("XENO_ENTRY").IsComplete);
+        Assert.True(M("REUNION").IsActive);
+        Assert.True(GameWorld.GetPersistent("KITE_STATION").GetComponent<DockingStation>().enabled);
+        Assert.Empty(Engine.Exceptions);
+    }
+}
