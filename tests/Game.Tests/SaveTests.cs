@@ -53,6 +53,8 @@ public class SaveTests
         PersistentObject far = GameWorld.ActivePersistents.First(p => p.Sector != null && p.Sector.sectorId == "sector_alpha_1_0" && p.IsPermanent);
         far.HasPlayerDiscovered = true;
         string farId = far.persistentId;
+        // The survey mission notices the surveyed planet on its next check; the save comes after.
+        Engine.Wait(2f);
 
         Press(KeyCode.F6);
         string saved = Steady(GameManager.GameData);
