@@ -31,6 +31,21 @@ public class StartTests
     }
 
     [Fact]
+    public void BetaGeneratorInPlaceOfTheXenoOneGeneratesFromItsBranches()
+    {
+        Play.Load();
+        GameObject world = Manager<GameWorld>.Instance.gameObject;
+        Object.DestroyImmediate(world.GetComponent<XenoUniverseGenerator>());
+        world.AddComponent<BetaUniverseGenerator>().mainBranch = Resources.Load<SectorBranchDefinition>("Procedural/Main Branch");
+        Assert.True(Engine.Click("New Game"));
+        Engine.Wait(3);
+        Assert.True(GameManager.GameData.sectors.Count > 3);
+        Assert.Contains(GameManager.GameData.sectors, s => s.sectorPrefab == "Storm System");
+        Assert.NotNull(Player.PlayerShip);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void ModalContextEasesTimeToZeroAndBack()
     {
         Play.Load();
