@@ -6,8 +6,5 @@ namespace PixelCrushers.DialogueSystem
     [Serializable]
     public abstract class AbstractUIQTEControls
     {
-        public virtual void SetActive(bool value)
-        {
-        }
     }
 }

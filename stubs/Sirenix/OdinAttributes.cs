@@ -5,10 +5,7 @@ namespace Sirenix.OdinInspector
 {
     public enum ButtonSizes
     {
-        Small = 0,
-        Medium = 22,
-        Large = 31,
-        Gigantic = 62
+        Small = 0
     }
 
     [AttributeUsage(AttributeTargets.All, AllowMultiple = false, Inherited = true)]

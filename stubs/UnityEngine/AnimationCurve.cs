@@ -11,27 +11,10 @@ namespace UnityEngine
     {
         Keyframe[] m_Curve;
 
-        public AnimationCurve(params Keyframe[] keys)
-        {
-            this.keys = keys;
-        }
-
         public AnimationCurve()
         {
             m_Curve = new Keyframe[0];
         }
-
-        public Keyframe[] keys
-        {
-            get { return (Keyframe[])m_Curve.Clone(); }
-            set
-            {
-                m_Curve = value == null ? new Keyframe[0] : (Keyframe[])value.Clone();
-                Array.Sort(m_Curve, (p, q) => p.time.CompareTo(q.time));
-            }
-        }
-
-        public int length { get { return m_Curve.Length; } }
 
         public float Evaluate(float time)
         {

@@ -18,13 +18,6 @@ namespace UnityEngine
     {
     }
 
-    public sealed class HeaderAttribute : PropertyAttribute
-    {
-        public HeaderAttribute(string header)
-        {
-        }
-    }
-
     public sealed class TooltipAttribute : PropertyAttribute
     {
         public TooltipAttribute(string tooltip)
@@ -34,18 +27,7 @@ namespace UnityEngine
 
     public sealed class TextAreaAttribute : PropertyAttribute
     {
-        public TextAreaAttribute()
-        {
-        }
-
         public TextAreaAttribute(int minLines, int maxLines)
-        {
-        }
-    }
-
-    public sealed class RangeAttribute : PropertyAttribute
-    {
-        public RangeAttribute(float min, float max)
         {
         }
     }
@@ -55,7 +37,6 @@ namespace UnityEngine
     {
         public string fileName;
         public string menuName;
-        public int order;
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]

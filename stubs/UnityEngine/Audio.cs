@@ -51,13 +51,7 @@ namespace UnityEngine
             set { m_Pitch = value; }
         }
 
-        public bool loop
-        {
-            get { return m_Loop; }
-            set { m_Loop = value; }
-        }
-
-        // Playing the clip set by Play (not one-shots), until its length has passed or Stop.
+        // Playing the clip set by Play (not one-shots), until its length has passed.
         public bool isPlaying
         {
             get { return playing && isActiveAndEnabled; }
@@ -73,11 +67,6 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip clip)
         {
             Record(clip);
-        }
-
-        public void Stop()
-        {
-            playing = false;
         }
 
         void Record(AudioClip clip)

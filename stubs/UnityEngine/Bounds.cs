@@ -35,16 +35,6 @@ namespace UnityEngine
             set { m_Extents = value; }
         }
 
-        public Vector3 min { get { return m_Center - m_Extents; } }
-        public Vector3 max { get { return m_Center + m_Extents; } }
-
-        public bool Contains(Vector3 point)
-        {
-            Vector3 lo = min, hi = max;
-            return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y
-                && point.z >= lo.z && point.z <= hi.z;
-        }
-
         public override string ToString()
         {
             return "Center: " + m_Center + ", Extents: " + m_Extents;

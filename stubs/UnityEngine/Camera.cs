@@ -10,8 +10,6 @@ namespace UnityEngine
         [SerializeField] float m_OrthographicSize = 5f;
         [SerializeField] float m_NearClipPlane = 0.3f;
         [SerializeField] float m_FarClipPlane = 1000f;
-        [SerializeField] float m_Depth = 0f;
-        [SerializeField] int m_CullingMask = -1;
         // 0 means Screen.width / Screen.height.
         [NonSerialized] float aspectOverride;
 
@@ -60,27 +58,10 @@ namespace UnityEngine
             set { m_FarClipPlane = value; }
         }
 
-        public float depth
-        {
-            get { return m_Depth; }
-            set { m_Depth = value; }
-        }
-
-        public int cullingMask
-        {
-            get { return m_CullingMask; }
-            set { m_CullingMask = value; }
-        }
-
         public float aspect
         {
             get { return aspectOverride > 0f ? aspectOverride : (float)pixelWidth / pixelHeight; }
             set { aspectOverride = value; }
-        }
-
-        public void ResetAspect()
-        {
-            aspectOverride = 0f;
         }
 
         public int pixelWidth
@@ -156,11 +137,6 @@ namespace UnityEngine
             }
             Vector3 near = ViewportToWorldPoint(new Vector3(position.x, position.y, m_NearClipPlane));
             return new Ray(near, near - t.position);
-        }
-
-        public Ray ScreenPointToRay(Vector3 position)
-        {
-            return ViewportPointToRay(ScreenToViewportPoint(position));
         }
     }
 }

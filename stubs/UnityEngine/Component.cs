@@ -30,12 +30,6 @@ namespace UnityEngine
             }
         }
 
-        public string tag
-        {
-            get { return gameObject.tag; }
-            set { gameObject.tag = value; }
-        }
-
         public bool CompareTag(string tag)
         {
             return gameObject.tag == tag;
@@ -46,11 +40,6 @@ namespace UnityEngine
             return gameObject.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return gameObject.GetComponent(type);
-        }
-
         public Component GetComponent(string type)
         {
             return gameObject.GetComponent(type);
@@ -59,11 +48,6 @@ namespace UnityEngine
         public T[] GetComponents<T>()
         {
             return gameObject.GetComponents<T>();
-        }
-
-        public void GetComponents<T>(List<T> results)
-        {
-            gameObject.GetComponents(results);
         }
 
         public T GetComponentInChildren<T>(bool includeInactive = false)
@@ -79,11 +63,6 @@ namespace UnityEngine
         public T GetComponentInParent<T>()
         {
             return gameObject.GetComponentInParent<T>();
-        }
-
-        public T[] GetComponentsInParent<T>()
-        {
-            return gameObject.GetComponentsInParent<T>();
         }
 
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)

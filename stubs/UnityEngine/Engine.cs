@@ -55,15 +55,6 @@ namespace UnityEngine
             Statics.Restore();
         }
 
-        internal static void ReloadScene()
-        {
-            string path = rootPath;
-            foreach (GameObject go in scene.ToArray())
-                if (!go.destroyed && go.transform.parent == null)
-                    DestroyNow(go);
-            LoadRoot(path);
-        }
-
         public static void Frames(int count)
         {
             for (int i = 0; i < count; i++)
@@ -329,13 +320,6 @@ namespace UnityEngine
             coroutines.Add(co);
             Step(co);
             return co;
-        }
-
-        internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine co in coroutines)
-                if (co.owner == owner && (routine == null || co.routine == routine))
-                    co.stopped = true;
         }
 
         static void Step(Coroutine co)

@@ -19,24 +19,6 @@ namespace UnityEngine
             new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f)
         };
 
-        public GradientColorKey[] colorKeys
-        {
-            get { return (GradientColorKey[])m_ColorKeys.Clone(); }
-            set { m_ColorKeys = Sorted(value, k => k.time); }
-        }
-
-        public GradientAlphaKey[] alphaKeys
-        {
-            get { return (GradientAlphaKey[])m_AlphaKeys.Clone(); }
-            set { m_AlphaKeys = Sorted(value, k => k.time); }
-        }
-
-        public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
-        {
-            this.colorKeys = colorKeys;
-            this.alphaKeys = alphaKeys;
-        }
-
         public Color Evaluate(float time)
         {
             Color c = Color.white;
@@ -72,14 +54,6 @@ namespace UnityEngine
         static float Fraction(float t0, float t1, float time)
         {
             return t1 > t0 ? (time - t0) / (t1 - t0) : 0f;
-        }
-
-        static T[] Sorted<T>(T[] keys, Func<T, float> keyTime)
-        {
-            if (keys == null) return new T[0];
-            T[] copy = (T[])keys.Clone();
-            Array.Sort(copy, (p, q) => keyTime(p).CompareTo(keyTime(q)));
-            return copy;
         }
     }
 }

@@ -63,16 +63,6 @@ namespace UnityEngine
             }
         }
 
-        public static string LayerToName(int layer)
-        {
-            if (layer < 0 || layer >= names.Length)
-                return "";
-            lock (gate)
-            {
-                return names[layer] ?? "";
-            }
-        }
-
         public static int GetMask(params string[] layerNames)
         {
             int mask = 0;

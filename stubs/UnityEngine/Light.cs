@@ -7,12 +7,6 @@ namespace UnityEngine
         [SerializeField] float m_Intensity = 1f;
         [SerializeField] float m_Range = 10f;
 
-        public Color color
-        {
-            get { return m_Color; }
-            set { m_Color = value; }
-        }
-
         public float intensity
         {
             get { return m_Intensity; }

@@ -39,11 +39,6 @@ namespace UnityEngine
                 get { return m_Color; }
                 set { m_Color = value; }
             }
-
-            public static implicit operator MinMaxGradient(Color color)
-            {
-                return new MinMaxGradient(color);
-            }
         }
 
         // Writes through to its particle system, as Unity's module structs do.
@@ -92,11 +87,6 @@ namespace UnityEngine
         public int particleCount
         {
             get { return Particles.Count; }
-        }
-
-        public bool isPlaying
-        {
-            get { return playing; }
         }
 
         List<float> Particles

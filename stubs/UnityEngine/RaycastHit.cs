@@ -16,12 +16,6 @@ namespace UnityEngine
             set { m_Point = value; }
         }
 
-        public Vector3 normal
-        {
-            get { return m_Normal; }
-            set { m_Normal = value; }
-        }
-
         public float distance
         {
             get { return m_Distance; }
@@ -29,18 +23,5 @@ namespace UnityEngine
         }
 
         public Collider collider { get { return m_Collider; } }
-        public Rigidbody rigidbody { get { return m_Collider == null ? null : m_Collider.attachedRigidbody; } }
-
-        // The Rigidbody's transform when there is one, else the collider's.
-        public Transform transform
-        {
-            get
-            {
-                if (m_Collider == null)
-                    return null;
-                Rigidbody r = m_Collider.attachedRigidbody;
-                return r != null ? r.transform : m_Collider.transform;
-            }
-        }
     }
 }

@@ -26,11 +26,6 @@ namespace UnityEngine
             return (T)Load(path, typeof(T));
         }
 
-        public static Object Load(string path)
-        {
-            return Load(path, typeof(Object));
-        }
-
         public static Object Load(string path, Type type)
         {
             return Pick(LoadAsset(path), type);
@@ -39,11 +34,6 @@ namespace UnityEngine
         public static T[] LoadAll<T>(string path) where T : Object
         {
             return LoadAll(path, typeof(T)).Cast<T>().ToArray();
-        }
-
-        public static Object[] LoadAll(string path)
-        {
-            return LoadAll(path, typeof(Object));
         }
 
         public static Object[] LoadAll(string path, Type type)

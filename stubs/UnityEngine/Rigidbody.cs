@@ -10,7 +10,6 @@ namespace UnityEngine
         [SerializeField] float m_Mass = 1f;
         [SerializeField] float m_Drag = 0f;
         [SerializeField] float m_AngularDrag = 0.05f;
-        [SerializeField] bool m_UseGravity = true;
         [SerializeField] bool m_IsKinematic = false;
         [SerializeField] float m_MaxAngularVelocity = 7f;
         // Run-time motion state, not part of a prefab.
@@ -44,22 +43,10 @@ namespace UnityEngine
             set { m_AngularDrag = value; }
         }
 
-        public bool useGravity
-        {
-            get { return m_UseGravity; }
-            set { m_UseGravity = value; }
-        }
-
         public bool isKinematic
         {
             get { return m_IsKinematic; }
             set { m_IsKinematic = value; }
-        }
-
-        public float maxAngularVelocity
-        {
-            get { return m_MaxAngularVelocity; }
-            set { m_MaxAngularVelocity = value; }
         }
 
         public Vector3 velocity
@@ -127,16 +114,6 @@ namespace UnityEngine
             }
         }
 
-        public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force)
-        {
-            AddForce(new Vector3(x, y, z), mode);
-        }
-
-        public void AddRelativeForce(Vector3 f, ForceMode mode = ForceMode.Force)
-        {
-            AddForce(transform.TransformDirection(f), mode);
-        }
-
         // Torque uses the mass as a plain scalar inertia.
         public void AddTorque(Vector3 t, ForceMode mode = ForceMode.Force)
         {
@@ -149,17 +126,6 @@ namespace UnityEngine
                 case ForceMode.Impulse: angularVelocityChange += t / m_Mass; break;
                 case ForceMode.VelocityChange: angularVelocityChange += t; break;
             }
-        }
-
-        public void AddRelativeTorque(Vector3 t, ForceMode mode = ForceMode.Force)
-        {
-            AddTorque(transform.TransformDirection(t), mode);
-        }
-
-        public void AddForceAtPosition(Vector3 f, Vector3 position, ForceMode mode = ForceMode.Force)
-        {
-            AddForce(f, mode);
-            AddTorque(Vector3.Cross(position - worldCenterOfMass, f), mode);
         }
 
         // Pushes away from the explosion centre; radius 0 applies the full force at any distance.
@@ -182,16 +148,6 @@ namespace UnityEngine
         public Vector3 GetPointVelocity(Vector3 worldPoint)
         {
             return m_Velocity + Vector3.Cross(m_AngularVelocity, worldPoint - worldCenterOfMass);
-        }
-
-        public void MovePosition(Vector3 position)
-        {
-            transform.position = position;
-        }
-
-        public void MoveRotation(Quaternion rotation)
-        {
-            transform.rotation = rotation;
         }
 
         // One fixed step: forces into velocity, drag, then motion.

@@ -1,13 +1,7 @@
-// Stand-in for UnityEngine.TextAsset (plain engine stand-in: keeps the text from data).
+// Stand-in for UnityEngine.TextAsset (a type the game names in a field only).
 namespace UnityEngine
 {
     public class TextAsset : Object
     {
-        [SerializeField] string m_Text = "";
-
-        public string text
-        {
-            get { return m_Text; }
-        }
     }
 }

@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-    public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
+    public enum TextureWrapMode { Repeat }
 
     public class Texture : Object
     {

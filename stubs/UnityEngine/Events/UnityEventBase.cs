@@ -28,12 +28,6 @@ namespace UnityEngine.Events
                 Listeners.Add(d);
         }
 
-        internal void RemoveDelegate(Delegate d)
-        {
-            if (d != null)
-                Listeners.Remove(d);
-        }
-
         // Removes the runtime listeners only; persistent calls stay, as in Unity.
         public void RemoveAllListeners()
         {

@@ -1,11 +1,7 @@
-// Stand-in for UnityEngine.SceneManagement.SceneManager: the game has one scene; loading it reloads it.
+// Stand-in for UnityEngine.SceneManagement.SceneManager: the game imports the namespace and calls nothing in it.
 namespace UnityEngine.SceneManagement
 {
     public static class SceneManager
     {
-        public static void LoadScene(string sceneName)
-        {
-            Engine.ReloadScene();
-        }
     }
 }
