@@ -60,6 +60,7 @@ public class MissionTests
         Assert.True(Play.ScreenShows("Before anything else I need eyes on this system"));
         Click("Continue");
         Click("Understood.");
+        Assert.Equal(20, Player.GetResourceQty(Commodity.TITANIUM));
         Click("Leave");
         Assert.Equal(GameManager.GameContext.IN_GAME, GameManager.Context);
 
@@ -81,7 +82,7 @@ public class MissionTests
         Click("On my way to the yard.");
         Assert.True(M("SURVEY").IsComplete);
         Assert.True(M("OUTFIT").IsActive);
-        Assert.Equal(100, Player.GetResourceQty(Commodity.TITANIUM));
+        Assert.Equal(120, Player.GetResourceQty(Commodity.TITANIUM));
         Assert.True(((WarpNexus)GameWorld.GetPersistent("XENO_START_NEXUS")).active);
         Assert.Empty(Engine.Exceptions);
     }
