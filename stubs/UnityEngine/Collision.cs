@@ -6,10 +6,7 @@ namespace UnityEngine
     public struct ContactPoint
     {
         internal Vector3 m_Point;
-        internal Vector3 m_Normal;
         internal Collider m_ThisCollider;
-        internal Collider m_OtherCollider;
-        internal float m_Separation;
 
         public Vector3 point { get { return m_Point; } }
         public Collider thisCollider { get { return m_ThisCollider; } }
@@ -18,9 +15,7 @@ namespace UnityEngine
     public class Collision
     {
         internal Collider m_Collider;
-        internal Rigidbody m_Rigidbody;
         internal Vector3 m_Impulse;
-        internal Vector3 m_RelativeVelocity;
         internal ContactPoint[] m_Contacts = new ContactPoint[0];
 
         public GameObject gameObject { get { return m_Collider == null ? null : m_Collider.gameObject; } }

@@ -16,7 +16,6 @@ namespace UnityEngine
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
         static readonly object endOfFrame = new object();
         static float fixedTimeLeft;
-        static string rootPath;
 
         // What Debug printed, and the exceptions the game's messages threw (the loop logs them and goes on, as Unity does).
         public static readonly List<string> Log = new List<string>();
@@ -25,7 +24,6 @@ namespace UnityEngine
         // Instantiates a root prefab of src/Resources into the scene, as the player loads a scene.
         public static GameObject LoadRoot(string path)
         {
-            rootPath = path;
             GameObject prefab = Resources.Load<GameObject>(path);
             if (prefab == null)
                 throw new ArgumentException("No prefab at Resources/" + path);

@@ -105,7 +105,6 @@ namespace UnityEngine
                 RaycastHit hit = new RaycastHit();
                 hit.m_Collider = s.collider;
                 hit.m_Distance = t;
-                hit.m_Normal = normal;
                 hit.m_Point = castRadius > 0f ? s.center + normal * s.radius : at;
                 hits.Add(hit);
             }
@@ -370,19 +369,14 @@ namespace UnityEngine
                 return;
             Collision col = new Collision();
             col.m_Collider = other.collider;
-            col.m_Rigidbody = other.body;
             col.m_Impulse = forA ? e.impulse : -e.impulse;
-            col.m_RelativeVelocity = forA ? e.relativeVelocity : -e.relativeVelocity;
             col.m_Contacts = new ContactPoint[e.contacts.Count];
             for (int i = 0; i < e.contacts.Count; i++)
             {
                 Contact c = e.contacts[i];
                 ContactPoint p = new ContactPoint();
                 p.m_Point = c.point;
-                p.m_Normal = forA ? c.normal : -c.normal;
                 p.m_ThisCollider = forA ? c.a.collider : c.b.collider;
-                p.m_OtherCollider = forA ? c.b.collider : c.a.collider;
-                p.m_Separation = Vector3.Distance(c.a.center, c.b.center) - c.a.radius - c.b.radius;
                 col.m_Contacts[i] = p;
             }
 

@@ -6,7 +6,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         internal Vector3 m_Point;
-        internal Vector3 m_Normal;
         internal float m_Distance;
         internal Collider m_Collider;
 
