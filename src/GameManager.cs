@@ -322,7 +322,9 @@ public class GameManager : Manager<GameManager>, ISaveable<GameData>
         Manager<Player>.Instance.LoadFromData(data.playerData);
         Manager<TechnologyManager>.Instance.LoadFromData(data.technologyData);
         foreach (TeamId teamId in Enum.GetValues(typeof(TeamId)))
+        {
             TeamManager.GetTeam(teamId).UpdateTechnologies();
+        }
         Manager<LoreManager>.Instance.LoadFromData(data.loreData);
         Manager<MissionManager>.Instance.LoadFromData(data.missionManagerData);
     }

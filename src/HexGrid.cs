@@ -51,10 +51,6 @@ public abstract class HexGrid<T> : MonoBehaviour where T : MonoBehaviour, IHexCe
 		if (cells.ContainsKey (coord)) {
 			return cells [coord];
 		}
-		if (cellPrefab == null) {
-			Debug.LogError (this + " has no cell prefab");
-			return null;
-		}
 		T cell = Instantiate (cellPrefab, transform, false);
 		cell.transform.localPosition = GetCellPosition (coord);
 		cell.Coordinates = coord;
@@ -82,8 +78,7 @@ public abstract class HexGrid<T> : MonoBehaviour where T : MonoBehaviour, IHexCe
 		List<HexCoordinates> neighbors = new List<HexCoordinates> (6);
 		foreach (HexCoordinates dir in directions) {
 			HexCoordinates n = new HexCoordinates (coord.axialX + dir.axialX, coord.axialY + dir.axialY);
-			// A grid without cells (no prefab) still answers by geometry alone.
-			if (cells.Count == 0 || cells.ContainsKey (n)) {
+			if (cells.ContainsKey (n)) {
 				neighbors.Add (n);
 			}
 		}
@@ -132,9 +127,8 @@ public abstract class HexGrid<T> : MonoBehaviour where T : MonoBehaviour, IHexCe
 
 	void EnsureCells()
 	{
-		// The flag is set first, so CreateCells may read AllCells while it builds. Without a
-		// prefab nothing is built yet.
-		if (!cellsCreated && cellPrefab != null) {
+		// The flag is set first, so CreateCells may read AllCells while it builds.
+		if (!cellsCreated) {
 			cellsCreated = true;
 			CreateCells ();
 		}

@@ -21,7 +21,6 @@ public class UIManager : Manager<UIManager>
     public StationHelp crewMessagePanel;
 
     public Dictionary<Commodity, Sprite> commoditySprites = new Dictionary<Commodity, Sprite>();
-    public Dictionary<Crew, Sprite> crewPortraits = new Dictionary<Crew, Sprite>();
 
     private bool _showHUD = true;
     private CrewMessage _crewMessage;
@@ -126,18 +125,13 @@ public class UIManager : Manager<UIManager>
         {
             content += "\n" + message.subtext;
         }
-        Sprite portrait = message.portrait;
-        if (portrait == null && crewPortraits != null)
-        {
-            crewPortraits.TryGetValue(message.crew, out portrait);
-        }
         if (message.continueAction != null)
         {
-            crewMessagePanel.ShowHelp(content, portrait, DisplayName(message.crew.ToString()), () => Continue(message));
+            crewMessagePanel.ShowHelp(content, message.portrait, DisplayName(message.crew.ToString()), () => Continue(message));
         }
         else
         {
-            crewMessagePanel.ShowHelp(content, portrait, DisplayName(message.crew.ToString()));
+            crewMessagePanel.ShowHelp(content, message.portrait, DisplayName(message.crew.ToString()));
         }
     }
 

@@ -80,7 +80,7 @@ namespace PixelCrushers.DialogueSystem
                 return;
             if (!entry.isPlayer && !string.IsNullOrEmpty(entry.text))
             {
-                state.subtitle = new Subtitle(new CharacterInfo(entry.actor, false), Format(entry.text), entry);
+                state.subtitle = new Subtitle(new CharacterInfo(false), Format(entry.text));
                 state.ui.ShowSubtitle(state.subtitle);
                 return;
             }

@@ -7,13 +7,11 @@ namespace PixelCrushers.DialogueSystem
     {
         public CharacterInfo speakerInfo;
         public FormattedText formattedText;
-        public DialogueEntry dialogueEntry;
 
-        public Subtitle(CharacterInfo speakerInfo, FormattedText formattedText, DialogueEntry dialogueEntry)
+        public Subtitle(CharacterInfo speakerInfo, FormattedText formattedText)
         {
             this.speakerInfo = speakerInfo;
             this.formattedText = formattedText;
-            this.dialogueEntry = dialogueEntry;
         }
 
         public Texture2D GetSpeakerPortrait()
@@ -25,14 +23,12 @@ namespace PixelCrushers.DialogueSystem
     // Who speaks a line.
     public class CharacterInfo
     {
-        public string Name;
         public bool isPlayer;
         // Art is a blank placeholder: null unless something sets it.
         public Texture2D portrait;
 
-        public CharacterInfo(string name, bool isPlayer)
+        public CharacterInfo(bool isPlayer)
         {
-            Name = name;
             this.isPlayer = isPlayer;
         }
     }

@@ -1,6 +1,5 @@
-// Stand-in for UnityEngine.AudioSource, AudioClip and AudioListener: no sound, a record of what was played.
+// Stand-in for UnityEngine.AudioSource, AudioClip and AudioListener: no sound, only whether a clip is playing.
 using System;
-using System.Collections.Generic;
 #pragma warning disable 0649 // fields set from data
 
 namespace UnityEngine
@@ -27,8 +26,6 @@ namespace UnityEngine
         [SerializeField] bool m_Loop;
         [SerializeField] bool m_PlayOnAwake = true;
 
-        // Every clip asked for by Play and PlayOneShot, in order (null for a blank clip).
-        [NonSerialized] internal List<AudioClip> played = new List<AudioClip>();
         // Seconds of the current clip still to play (real time).
         [NonSerialized] float remaining;
         [NonSerialized] bool playing;
@@ -59,21 +56,12 @@ namespace UnityEngine
 
         public void Play()
         {
-            Record(m_Clip);
             playing = m_Clip != null && isActiveAndEnabled;
             remaining = m_Clip == null ? 0f : m_Clip.length / Mathf.Max(Mathf.Abs(m_Pitch), 0.01f);
         }
 
         public void PlayOneShot(AudioClip clip)
         {
-            Record(clip);
-        }
-
-        void Record(AudioClip clip)
-        {
-            if (played == null)
-                played = new List<AudioClip>();
-            played.Add(clip);
         }
 
         void OnEnable()

@@ -10,8 +10,6 @@ namespace UnityEngine
         [SerializeField] float m_OrthographicSize = 5f;
         [SerializeField] float m_NearClipPlane = 0.3f;
         [SerializeField] float m_FarClipPlane = 1000f;
-        // 0 means Screen.width / Screen.height.
-        [NonSerialized] float aspectOverride;
 
         // The first active, enabled camera tagged MainCamera.
         public static Camera main
@@ -60,18 +58,7 @@ namespace UnityEngine
 
         public float aspect
         {
-            get { return aspectOverride > 0f ? aspectOverride : (float)pixelWidth / pixelHeight; }
-            set { aspectOverride = value; }
-        }
-
-        public int pixelWidth
-        {
-            get { return Screen.width; }
-        }
-
-        public int pixelHeight
-        {
-            get { return Screen.height; }
+            get { return (float)Screen.width / Screen.height; }
         }
 
         // Half the view's height at distance z along forward.
@@ -106,24 +93,9 @@ namespace UnityEngine
                 + t.up * ((position.y - 0.5f) * 2f * halfH);
         }
 
-        public Vector3 WorldToScreenPoint(Vector3 position)
-        {
-            return ViewportToScreenPoint(WorldToViewportPoint(position));
-        }
-
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
-            return ViewportToWorldPoint(ScreenToViewportPoint(position));
-        }
-
-        public Vector3 ViewportToScreenPoint(Vector3 position)
-        {
-            return new Vector3(position.x * pixelWidth, position.y * pixelHeight, position.z);
-        }
-
-        public Vector3 ScreenToViewportPoint(Vector3 position)
-        {
-            return new Vector3(position.x / pixelWidth, position.y / pixelHeight, position.z);
+            return ViewportToWorldPoint(new Vector3(position.x / Screen.width, position.y / Screen.height, position.z));
         }
 
         // From the near plane through the viewport point.

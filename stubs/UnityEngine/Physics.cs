@@ -12,8 +12,6 @@ namespace UnityEngine
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
         public const int AllLayers = -1;
 
-        public static bool queriesHitTriggers = true;
-
         // A collider as the sphere that stands in for it.
         struct Shape
         {
@@ -30,15 +28,12 @@ namespace UnityEngine
         // Colliders that take part in queries: enabled, active, on a layer of the mask.
         static List<Shape> Shapes(int layerMask, QueryTriggerInteraction query)
         {
-            bool triggers = query == QueryTriggerInteraction.Collide || (query == QueryTriggerInteraction.UseGlobal && queriesHitTriggers);
             List<Shape> list = new List<Shape>();
             foreach (Collider c in Object.FindObjectsOfType<Collider>())
             {
                 if (c == null || !c.enabled || !c.gameObject.activeInHierarchy)
                     continue;
                 if ((layerMask & (1 << c.gameObject.layer)) == 0)
-                    continue;
-                if (c.isTrigger && !triggers)
                     continue;
                 Shape s = new Shape();
                 s.collider = c;
@@ -171,7 +166,6 @@ namespace UnityEngine
         internal static void Reset()
         {
             previousContacts = new HashSet<long>();
-            queriesHitTriggers = true;
         }
 
         // Called by the frame loop once per fixed step, after FixedUpdate.

@@ -69,7 +69,7 @@ namespace UnityEngine
             set { m_CenterOfMass = value; }
         }
 
-        public Vector3 worldCenterOfMass
+        Vector3 worldCenterOfMass
         {
             get { return transform.TransformPoint(m_CenterOfMass); }
         }

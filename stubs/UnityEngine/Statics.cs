@@ -13,11 +13,17 @@ namespace UnityEngine
         // Collections empty at first: the game may have filled that same object since.
         static HashSet<FieldInfo> emptyAtFirst;
 
+        static bool UsesEngine(Assembly a)
+        {
+            return a.GetReferencedAssemblies().Any(r => r.Name == typeof(Object).Assembly.GetName().Name);
+        }
+
+        // The assemblies on the engine: those loaded, and the ones they reference not loaded yet (the game, under its tests).
         static IEnumerable<FieldInfo> GameFields()
         {
-            Assembly engine = typeof(Object).Assembly;
-            return AppDomain.CurrentDomain.GetAssemblies()
-                .Where(a => a != engine && a.GetReferencedAssemblies().Any(r => r.Name == engine.GetName().Name))
+            return AppDomain.CurrentDomain.GetAssemblies().Where(UsesEngine)
+                .SelectMany(a => a.GetReferencedAssemblies().Select(Assembly.Load).Append(a))
+                .Where(UsesEngine).Distinct()
                 .SelectMany(a => a.GetTypes())
                 .Where(t => !t.ContainsGenericParameters)
                 .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -27,13 +33,6 @@ namespace UnityEngine
         // Taken before the game first runs; afterwards puts every field back (an empty collection as a new one).
         internal static void Restore()
         {
-            try
-            {
-                Assembly.Load("Game");
-            }
-            catch (Exception)
-            {
-            }
             if (initial == null)
             {
                 initial = GameFields().Select(f => new KeyValuePair<FieldInfo, object>(f, f.GetValue(null))).ToList();

@@ -18,7 +18,6 @@ namespace UnityEngine
 
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
         public static int frameCount { get; private set; }
 
@@ -28,7 +27,6 @@ namespace UnityEngine
             unscaledDeltaTime = FrameLength;
             scaledDelta = Mathf.Min(FrameLength * timeScale, maximumDeltaTime);
             time += scaledDelta;
-            unscaledTime += FrameLength;
             realtimeSinceStartup += FrameLength;
         }
 
@@ -39,7 +37,6 @@ namespace UnityEngine
             scaledDelta = 0f;
             unscaledDeltaTime = 0f;
             time = 0f;
-            unscaledTime = 0f;
             realtimeSinceStartup = 0f;
             frameCount = 0;
         }

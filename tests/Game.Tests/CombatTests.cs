@@ -23,7 +23,7 @@ public class CombatTests
 
     static void Aim(Ship target)
     {
-        Engine.SetMousePosition(Camera.main.WorldToScreenPoint(Lead(target)));
+        Engine.SetMousePosition(Play.OnScreen(Camera.main, Lead(target)));
     }
 
     // Holds the fire button with the mouse on the target, for up to the given time or until it is gone.
@@ -39,34 +39,6 @@ public class CombatTests
         Engine.Frame();
     }
 
-    static void Press(KeyCode key)
-    {
-        Engine.SetKey(key, true);
-        Engine.Frame();
-        Engine.SetKey(key, false);
-        Engine.Frame();
-    }
-
-    static float Hull(Ship ship)
-    {
-        return ship.Modules.Sum(m => m.Health.current);
-    }
-
-    [Fact]
-    public void HeldMouseFiresTurretBoltsThatDamageTheRaiderAndAngerItsTeam()
-    {
-        Play.NewGame();
-        Ship raider = SpawnRaider(new Vector3(0, 0, 35));
-        float before = Hull(raider);
-        float disposition = TeamManager.GetDisposition(TeamId.CHITIK, TeamId.PLAYER);
-
-        Fire(raider, 3);
-
-        Assert.True(Hull(raider) <= before - 10, "hull " + Hull(raider) + " of " + before);
-        Assert.True(TeamManager.GetDisposition(TeamId.CHITIK, TeamId.PLAYER) < disposition);
-        Assert.Empty(Engine.Exceptions);
-    }
-
     [Fact]
     public void TabAndRightClickLockTheRaiderAndSpaceLaunchesAMissileThatDetonatesOnIt()
     {
@@ -76,28 +48,28 @@ public class CombatTests
         Edgedar edgedar = Manager<UIManager>.Instance.edgedar;
 
         Engine.SetMousePosition(new Vector3(100, 100, 0));
-        Press(KeyCode.Mouse1);
+        Play.Press(KeyCode.Mouse1);
         Assert.Null(input.MissileLock);
         Aim(raider);
-        Press(KeyCode.Mouse1);
+        Play.Press(KeyCode.Mouse1);
         Assert.Same(raider, input.MissileLock);
         Engine.SetMousePosition(new Vector3(100, 100, 0));
-        Press(KeyCode.Mouse1);
+        Play.Press(KeyCode.Mouse1);
         Engine.Wait(0.3f);
-        Press(KeyCode.Tab);
+        Play.Press(KeyCode.Tab);
         Assert.Same(raider, input.MissileLock);
         Assert.Same(raider, edgedar.MissileLock);
 
-        float before = Hull(raider);
+        float before = Play.Hull(raider);
         int missiles = Player.PlayerShip.Commodities.Missiles;
-        Press(KeyCode.Space);
+        Play.Press(KeyCode.Space);
         Assert.Equal(missiles - 1, Player.PlayerShip.Commodities.Missiles);
         Missile missile = Object.FindObjectsOfType<Missile>().Single(m => m.gameObject.activeInHierarchy);
         Assert.Same(raider.Bridge.Health, missile.Target);
 
-        for (int i = 0; i < 250 && Hull(raider) == before; i++)
+        for (int i = 0; i < 250 && Play.Hull(raider) == before; i++)
             Engine.Frame();
-        Assert.True(Hull(raider) < before - 5, "hull " + Hull(raider) + " of " + before);
+        Assert.True(Play.Hull(raider) < before - 5, "hull " + Play.Hull(raider) + " of " + before);
         Assert.Contains(Object.FindObjectsOfType<AOEBurst>(), b => b.gameObject.activeInHierarchy);
         Assert.Empty(Engine.Exceptions);
     }
@@ -125,10 +97,11 @@ public class CombatTests
     }
 
     [Fact]
-    public void FiringOnUntilTheHullCollapsesKillsTheRaider()
+    public void HeldMouseFiresTurretBoltsUntilTheHullCollapsesKillsTheRaiderAndAngersItsTeam()
     {
         Play.NewGame();
         Ship raider = SpawnRaider(new Vector3(0, 0, 35));
+        float disposition = TeamManager.GetDisposition(TeamId.CHITIK, TeamId.PLAYER);
         Ship killed = null;
         System.EventHandler<ShipKilledEventArgs> onKilled = (sender, args) => killed = args.ship;
         GameEventManager.ShipKilledEvent += onKilled;
@@ -145,6 +118,7 @@ public class CombatTests
         Assert.True(raider == null);
         Assert.DoesNotContain(killed, GameWorld.ActiveShips);
         Assert.NotNull(Player.PlayerShip);
+        Assert.True(TeamManager.GetDisposition(TeamId.CHITIK, TeamId.PLAYER) < disposition);
         Assert.Empty(Engine.Exceptions);
     }
 

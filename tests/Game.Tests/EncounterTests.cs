@@ -24,11 +24,6 @@ public class EncounterTests
         return Object.FindObjectsOfType<Fighter>().Where(f => f.gameObject.activeInHierarchy && f.Health.IsAlive).ToArray();
     }
 
-    static float Hull(Ship ship)
-    {
-        return ship.Modules.Sum(m => m.Health.current);
-    }
-
     [Fact]
     public void WaitingInASectorWithAnEncounterTableSpawnsHostiles()
     {
@@ -99,10 +94,10 @@ public class EncounterTests
             Assert.Equal(TeamId.CHITIK, fighter.Owner.teamId);
             Assert.Same(Player.PlayerShip, fighter.TargetShip);
         }
-        float before = Hull(Player.PlayerShip);
+        float before = Play.Hull(Player.PlayerShip);
         Engine.Wait(6);
         Assert.True(wave.Min(f => Vector3.Distance(f.transform.position, Player.PlayerPosition)) < 60);
-        Assert.True(Hull(Player.PlayerShip) < before);
+        Assert.True(Play.Hull(Player.PlayerShip) < before);
         Assert.False(bay.WaveReady);
 
         // No second wave while one of the first flies; one follows once all are shot down.

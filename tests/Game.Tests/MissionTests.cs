@@ -7,42 +7,15 @@ public class MissionTests
 {
     static Mission M(string id) { return MissionManager.GetMission(id); }
 
-    static void Press(KeyCode key)
-    {
-        Engine.SetKey(key, true);
-        Engine.Frame();
-        Engine.SetKey(key, false);
-        Engine.Frame();
-    }
-
     static void Click(string name)
     {
         Assert.True(Engine.Click(name), "no button " + name);
         Engine.Wait(2);
     }
 
-    // The ship stopped beside the persistent object.
-    static void MoveTo(string id, float offset = 5)
-    {
-        Player.PlayerShip.transform.position = GameWorld.GetPersistent(id).transform.position + new Vector3(offset, 0, offset);
-        Player.PlayerShip.Rigid.velocity = Vector3.zero;
-        Engine.Frames(5);
-    }
-
     static PlanetInteractable Planet(string id)
     {
         return GameWorld.GetPersistent(id).GetComponent<PlanetInteractable>();
-    }
-
-    // The shipyard's view of the ship: the mouse over the cell, then a click.
-    static void ClickCell(int x, int y)
-    {
-        CameraTexture view = Object.FindObjectOfType<ShipyardScreen>().cameraTexture;
-        Vector3 at = view.sourceCamera.WorldToViewportPoint(Manager<Shipbuilder>.Instance.shipGrid.GetCell(new HexCoordinates(x, y)).transform.position);
-        Rect r = view.screenRect;
-        Engine.SetMousePosition(new Vector3((r.x + at.x * r.width) * Screen.width, (r.y + at.y * r.height) * Screen.height, 0f));
-        Engine.Frame();
-        Press(KeyCode.Mouse0);
     }
 
     [Fact]
@@ -52,7 +25,7 @@ public class MissionTests
         Assert.True(new[] { "STATION_CHANNEL", "TURBO", "SURVEY", "AMBUSH" }.All(id => M(id).IsActive));
         Assert.True(Play.ScreenShows("Kite Station wants the planets of this system charted."));
 
-        Press(KeyCode.F10);
+        Play.Press(KeyCode.F10);
         Click("Leave");
         Assert.True(Play.ScreenShows("Check in with the commander before you launch"));
         Click("OK");
@@ -65,8 +38,8 @@ public class MissionTests
         Assert.Equal(GameManager.GameContext.IN_GAME, GameManager.Context);
 
         Engine.Wait(10);   // the orders' hint has had its time: a message showing would block the next
-        MoveTo("XENO_START_PLANET_2");
-        Press(KeyCode.X);
+        Play.MoveTo("XENO_START_PLANET_2");
+        Play.Press(KeyCode.X);
         Engine.Wait(3);
         Assert.True(Play.ScreenShows("One planet left to chart"));
         Engine.Wait(8);
@@ -76,7 +49,7 @@ public class MissionTests
         Engine.Wait(2);
         Assert.True(Play.ScreenShows("Every planet in the system is charted."));
 
-        Press(KeyCode.F10);
+        Play.Press(KeyCode.F10);
         Click("Command");
         Click("Continue");
         Click("On my way to the yard.");
@@ -93,7 +66,7 @@ public class MissionTests
         Play.NewGame();
         M("SURVEY").CheatComplete();
         StationHub hub = Manager<UIManager>.Instance.stationScreen;
-        Press(KeyCode.F10);
+        Play.Press(KeyCode.F10);
         Click("Shipyard");
         Assert.True(Play.ScreenShows("Welcome to the yard, Captain."));
         Assert.False(hub.leaveButton.Button.interactable);
@@ -104,10 +77,10 @@ public class MissionTests
         Click("Scout");
         Click("Build");
         Assert.True(Play.ScreenShows("Make it three"));
-        ClickCell(-1, 1);
+        Play.ClickCell(-1, 1);
         Click("Recycle");
         Click("Turret");
-        ClickCell(-1, 1);
+        Play.ClickCell(-1, 1);
         Assert.True(Play.ScreenShows("Three turrets."));
         Assert.True(M("OUTFIT").IsActive);
         Click("Continue");
@@ -123,8 +96,8 @@ public class MissionTests
         Play.NewGame();
         M("SURVEY").CheatComplete();
         M("OUTFIT").CheatComplete();
-        Press(KeyCode.F11);
-        Press(KeyCode.F10);
+        Play.Press(KeyCode.F11);
+        Play.Press(KeyCode.F10);
         Click("Research");
         Assert.True(Play.ScreenShows("This is the lab."));
         Click("Continue");
@@ -162,7 +135,7 @@ public class MissionTests
     }
 
     [Fact]
-    public void TheNexusSwitchesOnItsGateAndCompletesWithADiscoveryOnTheWarpThenTheNavigatorFollows()
+    public void TheNexusSwitchesOnItsGateAndCompletesWithADiscoveryOnTheWarpWhichSavesThenTheNavigatorFollows()
     {
         Play.NewGame();
         UIManager.CrewMessage = null;
@@ -174,10 +147,15 @@ public class MissionTests
         Assert.True(Play.ScreenShows("fly into it to warp to the next system"));
         Player.PlayerShip.transform.position = new Vector3(1000f, 0f, -100f);
         Play.Hold(KeyCode.W, 3);
+        Assert.IsType<WarpTransition>(GameManager.Transition);
         for (int i = 0; i < 60 && GameManager.Transition != null; i++)
             Engine.Wait(1);
         Engine.Wait(1);
         Assert.Equal("sector_alpha_1_0", GameWorld.PlayerCoordinates.GetSectorId());
+        Assert.InRange(SuperCoordinates.Distance(GameWorld.PlayerCoordinates, new SuperCoordinates(nexus.destination)), 0f, 200f);
+        Assert.Equal(Vector3.one, Player.PlayerShip.transform.localScale);
+        Assert.True(GameManager.GameData.saved);
+        Assert.Equal("sector_alpha_1_0", GameManager.GameData.playerData.playerCoordinates.GetSectorId());
         Assert.True(M("NEXUS").IsComplete);
         Assert.True(Play.ScreenShows("Discovery: Warp Travel"));
         Assert.True(M("NEXUS_NAVIGATOR").IsActive);
@@ -205,30 +183,6 @@ public class MissionTests
     }
 
     [Fact]
-    public void TheNavigatorMissionMeetsTheGatewayThenTheTechThenTheMapAndHandsOnToTheSaurid()
-    {
-        Play.NewGame();
-        UIManager.CrewMessage = null;
-        M("NEXUS_NAVIGATOR").Activate();
-        MoveTo("XENO_START_GATEWAY", 15);
-        Engine.Wait(2);
-        Assert.True(Play.ScreenShows("A navigator gateway, Captain."));
-        Assert.True(LoreManager.PlayerKnows(Lore.GATEWAY_DISCOVERED));
-        Engine.Wait(6);
-        TechnologyManager.AddTech(Player.Team, TechnologyManager.GetTech("NEXUS_NAVIGATOR"));
-        Engine.Wait(6);
-        Assert.True(Play.ScreenShows("The Nexus Navigator is fitted."));
-        Assert.True(LoreManager.PlayerKnows(Lore.GATEWAY_ACTIVATED));
-        Assert.True(M("NEXUS_NAVIGATOR").IsActive);
-        Press(KeyCode.X);
-        Engine.Wait(2);
-        Assert.True(MapManager.IsMapMode);
-        Assert.True(M("NEXUS_NAVIGATOR").IsComplete);
-        Assert.True(M("SAURID_CONTACT").IsActive);
-        Assert.Empty(Engine.Exceptions);
-    }
-
-    [Fact]
     public void TheChitikMissionLogsTheHiveRecordsWhoStruckFirstAndCountsTheHiveGoneAsKilled()
     {
         Play.NewGame();
@@ -252,15 +206,15 @@ public class MissionTests
     {
         Play.NewGame();
         Engine.Wait(10);
-        MoveTo("XENO_START_PLANET_2");
-        Press(KeyCode.X);
+        Play.MoveTo("XENO_START_PLANET_2");
+        Play.Press(KeyCode.X);
         Engine.Wait(3);
         Assert.Equal(2, M("SURVEY").currentPhase);
-        Press(KeyCode.F6);
+        Play.Press(KeyCode.F6);
         M("SURVEY").CheatComplete();
         Assert.True(M("OUTFIT").IsActive);
 
-        Press(KeyCode.F7);
+        Play.Press(KeyCode.F7);
         Engine.Wait(2);
         Assert.True(M("SURVEY").IsActive);
         Assert.Equal(2, M("SURVEY").currentPhase);
@@ -272,7 +226,7 @@ public class MissionTests
         ruins.IsSurveyed = true;
         Engine.Wait(2);
         Assert.True(Play.ScreenShows("Every planet in the system is charted."));
-        Press(KeyCode.F3);
+        Play.Press(KeyCode.F3);
         Engine.Wait(2);
         Assert.True(Play.ScreenShows("Both planets charted."));
         Assert.Empty(Engine.Exceptions);

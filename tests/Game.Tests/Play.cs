@@ -33,6 +33,47 @@ static class Play
         Engine.Frame();
     }
 
+    public static void Press(KeyCode key)
+    {
+        Engine.SetKey(key, true);
+        Engine.Frame();
+        Engine.SetKey(key, false);
+        Engine.Frame();
+    }
+
+    // Where the world point shows on the screen, in pixels.
+    public static Vector3 OnScreen(Camera camera, Vector3 position)
+    {
+        Vector3 at = camera.WorldToViewportPoint(position);
+        return new Vector3(at.x * Screen.width, at.y * Screen.height, 0f);
+    }
+
+    // Moves the mouse to where the cell shows in the shipyard's view of the ship and clicks it.
+    public static void ClickCell(int x, int y)
+    {
+        CameraTexture view = Object.FindObjectOfType<ShipyardScreen>().cameraTexture;
+        Vector3 at = view.sourceCamera.WorldToViewportPoint(Manager<Shipbuilder>.Instance.shipGrid.GetCell(new HexCoordinates(x, y)).transform.position);
+        Rect r = view.screenRect;
+        Engine.SetMousePosition(new Vector3((r.x + at.x * r.width) * Screen.width, (r.y + at.y * r.height) * Screen.height, 0f));
+        Engine.Frame();
+        Press(KeyCode.Mouse0);
+    }
+
+    // The ship stopped beside the persistent object.
+    public static PersistentObject MoveTo(string id, float offset = 5)
+    {
+        PersistentObject target = GameWorld.GetPersistent(id);
+        Player.PlayerShip.transform.position = target.transform.position + new Vector3(offset, 0, offset);
+        Player.PlayerShip.Rigid.velocity = Vector3.zero;
+        Engine.Frames(5);
+        return target;
+    }
+
+    public static float Hull(Ship ship)
+    {
+        return ship.Modules.Sum(m => m.Health.current);
+    }
+
     public static bool ScreenShows(string text)
     {
         return Engine.ScreenText().Any(line => line.Contains(text));

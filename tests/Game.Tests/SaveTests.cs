@@ -10,14 +10,6 @@ public class SaveTests
 {
     static GameManager Game { get { return Manager<GameManager>.Instance; } }
 
-    static void Press(KeyCode key)
-    {
-        Engine.SetKey(key, true);
-        Engine.Frame();
-        Engine.SetKey(key, false);
-        Engine.Frame();
-    }
-
     // The save as JSON without what moves on its own between two saves (clocks, visibility, the
     // player's place while flying, compared on its own).
     static string Steady(GameData data)
@@ -41,7 +33,7 @@ public class SaveTests
     {
         Play.NewGame();
         Play.Hold(KeyCode.W, 1f);
-        Press(KeyCode.F11);
+        Play.Press(KeyCode.F11);
         Ship ship = Player.PlayerShip;
         Shipbuilder.BuildModule(ship, "Armor", new HexCoordinates(-1, 2));
         ship.RefreshBuild();
@@ -56,7 +48,7 @@ public class SaveTests
         // The survey mission notices the surveyed planet on its next check; the save comes after.
         Engine.Wait(2f);
 
-        Press(KeyCode.F6);
+        Play.Press(KeyCode.F6);
         string saved = Steady(GameManager.GameData);
         Vector3 savedAt = GameManager.GameData.playerData.playerCoordinates.LocalCoordinates;
 
@@ -70,7 +62,7 @@ public class SaveTests
         LoreManager.TellPlayer(Lore.CHITIK_MET);
         MissionManager.GetMission("CHITIK_CONTACT").Activate();
         Manager<TechnologyManager>.Instance.LoadFromData(new TechnologyData());
-        Press(KeyCode.F7);
+        Play.Press(KeyCode.F7);
         Engine.Wait(2f);
 
         ship = Player.PlayerShip;
@@ -85,7 +77,7 @@ public class SaveTests
         Assert.True(MissionManager.GetMission("STATION_CHANNEL").IsActive);
         Assert.False(MissionManager.GetMission("CHITIK_CONTACT").gameObject.activeSelf);
         Assert.True(Play.ScreenShows("Titanium/Value: 380"));
-        Press(KeyCode.F6);
+        Play.Press(KeyCode.F6);
         Assert.Equal(saved, Steady(GameManager.GameData));
         Assert.Empty(Engine.Exceptions);
     }
@@ -112,12 +104,12 @@ public class SaveTests
     {
         Play.NewGame();
         Play.Hold(KeyCode.W, 1f);
-        Press(KeyCode.F6);
+        Play.Press(KeyCode.F6);
         Vector3 savedAt = GameManager.GameData.playerData.playerCoordinates.LocalCoordinates;
         Play.Hold(KeyCode.W, 1f);
         Ship dead = Player.PlayerShip;
 
-        Press(KeyCode.F9);
+        Play.Press(KeyCode.F9);
         Engine.Wait(1.8f);
         Assert.True(dead == null);
         Assert.True(Player.PlayerShip == dead);
@@ -133,7 +125,7 @@ public class SaveTests
     public void F11GrantsResearchResourcesAndTheCheatAndF12JumpsToTheNextSector()
     {
         Play.NewGame();
-        Press(KeyCode.F11);
+        Play.Press(KeyCode.F11);
         Engine.Wait(2f);
         Assert.Equal(500, Player.ResearchPoints);
         Assert.True(Play.ScreenShows("Cobalt 60/Value: 500"));
@@ -146,7 +138,7 @@ public class SaveTests
         {
             var order = GameManager.GameData.sectors.Select(s => s.sectorId).ToList();
             int at = order.IndexOf(GameWorld.PlayerSector.sectorId);
-            Press(KeyCode.F12);
+            Play.Press(KeyCode.F12);
             Assert.Equal(order[(at + 1) % order.Count], GameWorld.PlayerSector.sectorId);
             Assert.Equal(GameWorld.PlayerSector.sectorId, GameWorld.PlayerCoordinates.GetSectorId());
         }

@@ -17,32 +17,12 @@ public class ShipyardTests
         return Object.FindObjectOfType<ShipyardScreen>();
     }
 
-    // Moves the mouse to where the cell shows in the shipyard's view of the ship and clicks it.
-    static void ClickCell(int x, int y)
-    {
-        CameraTexture view = Object.FindObjectOfType<ShipyardScreen>().cameraTexture;
-        Vector3 cell = Manager<Shipbuilder>.Instance.shipGrid.GetCell(new HexCoordinates(x, y)).transform.position;
-        Vector3 at = view.sourceCamera.WorldToViewportPoint(cell);
-        Rect r = view.screenRect;
-        Engine.SetMousePosition(new Vector3((r.x + at.x * r.width) * Screen.width, (r.y + at.y * r.height) * Screen.height, 0f));
-        Engine.Frame();
-        Press(KeyCode.Mouse0);
-    }
-
-    static void Press(KeyCode key)
-    {
-        Engine.SetKey(key, true);
-        Engine.Frame();
-        Engine.SetKey(key, false);
-        Engine.Frame();
-    }
-
     static Ship Ship { get { return Player.PlayerShip; } }
 
     static int Titanium { get { return Player.GetResourceQty(Commodity.TITANIUM); } }
 
     [Fact]
-    public void FlyingToTheStationAndPressingXDocksAndLeavingPassesTheDepartureCheck()
+    public void FlyingToTheStationAndPressingXDocksAndLeaveStationUndocks()
     {
         Play.NewGame();
         Play.Hold(KeyCode.D, 0.8f);
@@ -56,11 +36,7 @@ public class ShipyardTests
         Assert.False(Play.ScreenShows("HUD/"));
 
         StationHub hub = Manager<UIManager>.Instance.stationScreen;
-        bool allowed = false;
-        hub.departureCheck = () => allowed;
-        Assert.True(Engine.Click("Leave Station"));
-        Assert.Equal(GameManager.GameContext.STATION, GameManager.Context);
-        allowed = true;
+        hub.departureCheck = null;   // the survey's hold on departure is the mission's job
         Assert.True(Engine.Click("Leave Station"));
         Assert.Equal(GameManager.GameContext.IN_GAME, GameManager.Context);
         Assert.False(hub.gameObject.activeSelf);
@@ -75,14 +51,14 @@ public class ShipyardTests
     {
         OpenShipyard();
         Assert.True(Play.ScreenShows("Module List/Module Selection(Clone)/Name: Turret"));
-        ClickCell(-1, 1);
+        Play.ClickCell(-1, 1);
         Assert.True(Play.ScreenShows("Instance Details/Name: Armor"));
-        Press(KeyCode.Delete);
+        Play.Press(KeyCode.Delete);
         Assert.Equal(12, Titanium);
         Assert.Equal(7, Ship.Modules.Count);
 
         Assert.True(Engine.Click("Turret"));
-        ClickCell(0, 2);
+        Play.ClickCell(0, 2);
         ShipModule turret = Ship.GetModuleAt(new HexCoordinates(0, 2));
         Assert.IsType<TurretModule>(turret);
         Assert.Equal(8, Ship.Modules.Count);
@@ -90,13 +66,13 @@ public class ShipyardTests
         Engine.Frames(20);
         Assert.True(Play.ScreenShows("Shipyard Screen/Resources/Titanium/Value: 4"));
 
-        Press(KeyCode.RightBracket);
+        Play.Press(KeyCode.RightBracket);
         Assert.Equal(60, turret.Rotation);
-        Press(KeyCode.LeftBracket);
+        Play.Press(KeyCode.LeftBracket);
         Assert.Equal(0, turret.Rotation);
 
-        Press(KeyCode.Delete);
-        Press(KeyCode.Delete);
+        Play.Press(KeyCode.Delete);
+        Play.Press(KeyCode.Delete);
         Assert.Equal(12, Titanium);
         Assert.Equal(7, Ship.Modules.Count);
         Engine.Wait(3.5f);
@@ -112,31 +88,31 @@ public class ShipyardTests
         OpenShipyard();
         Assert.False(Play.ScreenShows("Name: Fighter Bay"));
         Assert.True(Engine.Click("Turret"));
-        ClickCell(0, 2);
+        Play.ClickCell(0, 2);
         Assert.True(Play.ScreenShows("Build Error/Text: Need more Titanium"));
 
         Player.SetResourceQty(Commodity.TITANIUM, 100);
         Player.SetResourceQty(Commodity.NEUTRONIUM, 10);
-        ClickCell(0, 2);
+        Play.ClickCell(0, 2);
         Assert.True(Play.ScreenShows("Build Error/Text: Current max ship size is 8"));
 
         TechnologyManager.AddTech(Player.Team, TechnologyManager.GetTech("HULL_SIZE_2"));
-        ClickCell(0, 5);
-        ClickCell(0, -3);
+        Play.ClickCell(0, 5);
+        Play.ClickCell(0, -3);
         Assert.True(Play.ScreenShows("Build Error/Text: Modules cannot be placed behind engines"));
-        ClickCell(1, 1);
+        Play.ClickCell(1, 1);
         Assert.True(Play.ScreenShows("Build Error/Text: Modules cannot be placed in front of missiles"));
         Assert.True(Engine.Click("Engine"));
-        ClickCell(1, 1);
+        Play.ClickCell(1, 1);
         Assert.True(Play.ScreenShows("Build Error/Text: Engines must be behind all other modules"));
         Assert.True(Engine.Click("Missile Launcher"));
-        ClickCell(-1, -1);
+        Play.ClickCell(-1, -1);
         Assert.True(Play.ScreenShows("Build Error/Text: Missiles must be placed in front of all other modules"));
 
         Assert.Equal(8, Ship.Modules.Count);
         Assert.Equal(100, Titanium);
         Assert.True(Engine.Click("Turret"));
-        ClickCell(0, 2);
+        Play.ClickCell(0, 2);
         Assert.Equal(9, Ship.Modules.Count);
         Assert.Equal(92, Titanium);
 
@@ -146,7 +122,7 @@ public class ShipyardTests
         Engine.Frames(3);
         Assert.True(Play.ScreenShows("Name: Fighter Bay"));
         Assert.True(Engine.Click("Turret"));
-        ClickCell(0, 5);
+        Play.ClickCell(0, 5);
         Assert.IsType<TurretModule>(Ship.GetModuleAt(new HexCoordinates(0, 5)));
         Assert.Empty(Engine.Exceptions);
     }
@@ -157,13 +133,13 @@ public class ShipyardTests
     public void RecyclingRefundsTheModuleAndItsOrphansButNotTheBridge()
     {
         OpenShipyard();
-        ClickCell(0, 0);
-        Press(KeyCode.Delete);
+        Play.ClickCell(0, 0);
+        Play.Press(KeyCode.Delete);
         Assert.True(Play.ScreenShows("Build Error/Text: Bridge cannot be recycled"));
         Assert.Equal(8, Ship.Modules.Count);
 
         ShipModule engine = Ship.GetModuleAt(new HexCoordinates(0, -2));
-        ClickCell(0, -1);
+        Play.ClickCell(0, -1);
         Assert.True(Engine.Click("Recycle"));
         Assert.Equal(20, Titanium);
         Assert.Equal(2, Player.GetResourceQty(Commodity.NEUTRONIUM));

@@ -5,24 +5,6 @@ using Xunit;
 
 public class SurveyTests
 {
-    // The ship stopped over the planet.
-    static PlanetInteractable MoveTo(string planetId)
-    {
-        PersistentObject planet = GameWorld.GetPersistent(planetId);
-        Player.PlayerShip.transform.position = planet.transform.position + new Vector3(5, 0, 5);
-        Player.PlayerShip.Rigid.velocity = Vector3.zero;
-        Engine.Frames(5);
-        return planet.GetComponent<PlanetInteractable>();
-    }
-
-    static void Press(KeyCode key)
-    {
-        Engine.SetKey(key, true);
-        Engine.Frame();
-        Engine.SetKey(key, false);
-        Engine.Frame();
-    }
-
     // True once the text is on screen (lines are typed out), within 10 seconds.
     static bool Shows(string text)
     {
@@ -34,9 +16,9 @@ public class SurveyTests
     // Scans, launches the lander and waits for the anomaly's first line on the survey panel.
     static void Land()
     {
-        Press(KeyCode.X);
+        Play.Press(KeyCode.X);
         Engine.Wait(3);
-        Press(KeyCode.X);
+        Play.Press(KeyCode.X);
         Assert.True(Play.ScreenShows("Xeno Prime: Surface anomaly detected"));
         Assert.True(Shows("The survey team sets down among broken towers"));
         Assert.True(Engine.Click("Continue"));
@@ -47,12 +29,12 @@ public class SurveyTests
     public void ScanGrantsTheAnomalysDiscoveryOnceAndABarrenPlanetNothing()
     {
         Play.NewGame();
-        PlanetInteractable planet = MoveTo("XENO_START_PLANET_1");
+        PlanetInteractable planet = Play.MoveTo("XENO_START_PLANET_1").GetComponent<PlanetInteractable>();
         Assert.True(Play.ScreenShows("Xeno Prime: Unsurveyed"));
         Assert.True(Play.ScreenShows("Press 'X' to Scan"));
         int points = Player.ResearchPoints;
 
-        Press(KeyCode.X);
+        Play.Press(KeyCode.X);
         Assert.NotNull(Object.FindObjectOfType<ScanEffect>());
         Engine.Wait(3);
         Assert.Null(Object.FindObjectOfType<ScanEffect>());
@@ -63,19 +45,19 @@ public class SurveyTests
 
         // Scanned again (as a loaded save with the scan lost would be): the discovery is not paid twice.
         planet.IsScanned = false;
-        Press(KeyCode.X);
+        Play.Press(KeyCode.X);
         Engine.Wait(3);
         Assert.True(planet.IsScanned);
         Assert.Equal(points + 50, Player.ResearchPoints);
 
         // The gas giant carries no anomaly and can't be landed on: its scan finds nothing and X sends no lander.
-        MoveTo("XENO_START_PLANET_2");
+        Play.MoveTo("XENO_START_PLANET_2");
         points = Player.ResearchPoints;
-        Press(KeyCode.X);
+        Play.Press(KeyCode.X);
         Engine.Wait(3);
         Assert.True(Play.ScreenShows("Xeno Major: Scan Complete"));
         Assert.True(Play.ScreenShows("Surface Landing Impossible"));
-        Press(KeyCode.X);
+        Play.Press(KeyCode.X);
         Engine.Frames(10);
         Assert.Null(Object.FindObjectOfType<SurveyLander>());
         Assert.Equal(points, Player.ResearchPoints);
@@ -86,7 +68,7 @@ public class SurveyTests
     public void SurveyRunsTheAnomalysConversationGivesResourcesAndCompletes()
     {
         Play.NewGame();
-        PlanetInteractable planet = MoveTo("XENO_START_PLANET_1");
+        PlanetInteractable planet = Play.MoveTo("XENO_START_PLANET_1").GetComponent<PlanetInteractable>();
         PlanetSurveyArgs surveyed = null;
         System.EventHandler<PlanetSurveyArgs> onSurvey = (s, a) => surveyed = a;
         GameEventManager.PlanetSurveyEvent += onSurvey;
@@ -117,7 +99,7 @@ public class SurveyTests
         for (int i = 0; i < 15 && Object.FindObjectOfType<SurveyLander>() != null; i++)
             Engine.Wait(1);
         Assert.Null(Object.FindObjectOfType<SurveyLander>());
-        Press(KeyCode.X);
+        Play.Press(KeyCode.X);
         Engine.Frames(10);
         Assert.Null(Object.FindObjectOfType<SurveyLander>());
         Assert.Equal(GameManager.GameContext.IN_GAME, GameManager.Context);
@@ -128,7 +110,7 @@ public class SurveyTests
     public void TheGlyphsTellLoreAndLogItAndASecondVisitBranchesOnWhatIsKnown()
     {
         Play.NewGame();
-        PlanetInteractable planet = MoveTo("XENO_START_PLANET_1");
+        PlanetInteractable planet = Play.MoveTo("XENO_START_PLANET_1").GetComponent<PlanetInteractable>();
         Land();
         int points = Player.ResearchPoints;
         Assert.True(Engine.Click("Study the glyphs."));

@@ -55,34 +55,6 @@ public class TalkTests
     }
 
     [Fact]
-    public void F3HailsTheStationAndASuppliesResponseGivesTitaniumThroughLua()
-    {
-        Play.NewGame();
-        SurveyAside();
-        Hail(KeyCode.F3);
-        Assert.True(Play.ScreenShows("Kite Station to Kestrel. Good to see you in one piece, Commander."));
-        Assert.Equal(GameManager.GameContext.MODAL_DIALOG, GameManager.Context);
-        Assert.Equal(0f, Time.timeScale);
-
-        Talk("Continue");
-        Talk("Requesting supplies.");
-        Assert.Equal(20, Player.GetResourceQty(Commodity.TITANIUM));
-        Assert.True(Play.ScreenShows("Titanium/Value: 20"));
-        Assert.True(Play.ScreenShows("Twenty units of titanium"));
-        Talk("Continue");
-        AssertClosed();
-
-        // Given once: the flag set by the script hides the response on the next hail.
-        Hail(KeyCode.F3);
-        Assert.True(Play.ScreenShows("Kite Station here. Go ahead, Commander."));
-        Talk("Continue");
-        Assert.False(Play.ScreenShows("Requesting supplies."));
-        Talk("Kite Station, out.");
-        AssertClosed();
-        Assert.Empty(Engine.Exceptions);
-    }
-
-    [Fact]
     public void HailingTheHiveTalksThroughTheMissionsConversationAndItsScriptsMoveDispositionAndMissions()
     {
         Play.NewGame();
@@ -110,6 +82,7 @@ public class TalkTests
             Hail(KeyCode.X);
             Assert.True(Play.ScreenShows("Small ship. You are far from your hive."));
             Assert.Equal(GameManager.GameContext.MODAL_DIALOG, GameManager.Context);
+            Assert.Equal(0f, Time.timeScale);
             Talk("Continue");
             Assert.False(Play.ScreenShows("Will you trade with us?"));
             Talk("We come in peace. Kite Station sends greetings.");

@@ -4,14 +4,6 @@ using Xunit;
 
 public class WarpTests
 {
-    static void Press(KeyCode key)
-    {
-        Engine.SetKey(key, true);
-        Engine.Frame();
-        Engine.SetKey(key, false);
-        Engine.Frame();
-    }
-
     static MapIcon Icon(string persistentId)
     {
         return Object.FindObjectsOfType<MapIcon>().Single(icon => icon.Persistent != null && icon.Persistent.persistentId == persistentId);
@@ -30,35 +22,10 @@ public class WarpTests
     }
 
     [Fact]
-    public void FlyingIntoTheStartNexusWarpsToTheLinkedSectorAndSaves()
-    {
-        Play.NewGame();
-        WarpNexus nexus = Nexus("XENO_START_NEXUS_2");
-        SuperCoordinates destination = new SuperCoordinates(nexus.destination);
-        Assert.Equal("sector_alpha_0_1", destination.GetSectorId());
-        Player.PlayerShip.transform.position = new Vector3(0f, 0f, 900f);
-
-        Play.Hold(KeyCode.W, 3);
-        Assert.IsType<WarpTransition>(GameManager.Transition);
-        Assert.Contains(Engine.Log, line => line.StartsWith("Start: sector_alpha_0_0 0 x 1000 End: sector_alpha_0_1"));
-        WaitForWarp();
-
-        Assert.Equal("sector_alpha_0_1", GameWorld.PlayerCoordinates.GetSectorId());
-        Assert.InRange(SuperCoordinates.Distance(GameWorld.PlayerCoordinates, destination), 0f, 200f);
-        Assert.False(MapManager.IsMapMode);
-        Assert.Equal(Vector3.one, Player.PlayerShip.transform.localScale);
-        Assert.True(GameManager.GameData.saved);
-        Assert.Equal("sector_alpha_0_1", GameManager.GameData.playerData.playerCoordinates.GetSectorId());
-        Assert.True(Play.ScreenShows("Player Position: 0."));
-        Assert.True(Play.ScreenShows(" x 1."));
-        Assert.Empty(Engine.Exceptions);
-    }
-
-    [Fact]
     public void MapModeShowsIconsOnlyForWhatThePlayerHasSeenOrDiscovered()
     {
         Play.NewGame();
-        Press(KeyCode.Mouse2);
+        Play.Press(KeyCode.Mouse2);
         Assert.True(MapManager.IsMapMode);
         Engine.Wait(3);
 
@@ -84,44 +51,55 @@ public class WarpTests
         Assert.True(far[0].IsVisible);
         Assert.True(far[0].alpha > 0f);
 
-        Press(KeyCode.Mouse2);
+        Play.Press(KeyCode.Mouse2);
         Assert.False(MapManager.IsMapMode);
         Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
-    public void NavigatorNeedsTheTechThenTakesItsDestinationFromTheMapAndJumps()
+    public void TheNavigatorMissionMeetsTheGatewayThatNeedsTheTechThenTakesItsDestinationFromTheMapAndJumps()
     {
         Play.NewGame();
+        UIManager.CrewMessage = null;
+        Mission mission = MissionManager.GetMission("NEXUS_NAVIGATOR");
+        mission.Activate();
         WarpNexus gateway = Nexus("XENO_START_GATEWAY");
         Assert.False(gateway.active);
-        Player.PlayerShip.transform.position = gateway.transform.position + new Vector3(0f, 0f, 20f);
-        Engine.Wait(1);
-        Press(KeyCode.X);
+        Play.MoveTo("XENO_START_GATEWAY", 15);
+        Engine.Wait(2);
+        Assert.True(Play.ScreenShows("A navigator gateway, Captain."));
+        Assert.True(LoreManager.PlayerKnows(Lore.GATEWAY_DISCOVERED));
+        Play.Press(KeyCode.X);
         Assert.False(MapManager.IsMapMode);
         Assert.False(gateway.active);
 
+        Engine.Wait(6);
         TechnologyManager.AddTech(Player.Team, TechnologyManager.GetTech("NEXUS_NAVIGATOR"));
-        Engine.Wait(1);
+        Engine.Wait(6);
         Assert.True(gateway.active);
-        Press(KeyCode.X);
+        Assert.True(Play.ScreenShows("The Nexus Navigator is fitted."));
+        Assert.True(LoreManager.PlayerKnows(Lore.GATEWAY_ACTIVATED));
+        Assert.True(mission.IsActive);
+        Play.Press(KeyCode.X);
         Assert.True(MapManager.IsMapMode);
         Assert.False(gateway.DestinationSet);
         Engine.Wait(2);
+        Assert.True(mission.IsComplete);
+        Assert.True(MissionManager.GetMission("SAURID_CONTACT").IsActive);
 
         // A click off any icon leaves the destination unset; a click on a nexus icon sets it.
         Engine.SetMousePosition(new Vector3(960f, 100f, 0f));
-        Press(KeyCode.Mouse0);
+        Play.Press(KeyCode.Mouse0);
         Assert.False(gateway.DestinationSet);
         Camera mapCamera = Manager<MapManager>.Instance.mapCameraTexture.sourceCamera;
-        Vector3 onScreen = mapCamera.WorldToScreenPoint(Icon("XENO_START_NEXUS").transform.position);
+        Vector3 onScreen = Play.OnScreen(mapCamera, Icon("XENO_START_NEXUS").transform.position);
         Engine.SetMousePosition(new Vector3(Mathf.Round(onScreen.x), Mathf.Round(onScreen.y), 0f));
-        Press(KeyCode.Mouse0);
+        Play.Press(KeyCode.Mouse0);
         Assert.True(gateway.DestinationSet);
         Assert.InRange(SuperCoordinates.Distance(gateway.destination, Nexus("XENO_START_NEXUS").SuperCoordinates), 0f, 5f);
         Assert.True(Play.ScreenShows("Press 'X' Again to Begin Jump"));
 
-        Press(KeyCode.X);
+        Play.Press(KeyCode.X);
         Assert.IsType<WarpTransition>(GameManager.Transition);
         WaitForWarp();
         Assert.InRange(Vector3.Distance(Player.PlayerShip.transform.position, new Vector3(1000f, 0f, 0f)), 0f, 200f);

@@ -1,13 +1,8 @@
-// Stand-in for UnityEngine.UI.Selectable: interactable, CanvasGroup gating, selection.
-using System;
-
+// Stand-in for UnityEngine.UI.Selectable: interactable and CanvasGroup gating; selection has no effect.
 namespace UnityEngine.UI
 {
     public class Selectable : MonoBehaviour
     {
-        // The selected object, as the EventSystem would hold it.
-        [NonSerialized] internal static Selectable currentSelected;
-
         [SerializeField] bool m_Interactable = true;
 
         public bool interactable
@@ -42,8 +37,6 @@ namespace UnityEngine.UI
 
         public virtual void Select()
         {
-            if (isActiveAndEnabled)
-                currentSelected = this;
         }
     }
 }
