@@ -124,7 +124,7 @@ public class Mission100XenoEntry : Mission
 
             foreach ( Ship ship in GameWorld.ActiveShips)
             {
-                if (ship.Owner.teamId == TeamId.CHITIK)
+                if (ship.Owner.teamId == TeamId.CHITIK && ship.GetComponent<ShipAI>() != null)
                     ship.GetComponent<ShipAI>().Hold();
             }            
            
@@ -150,7 +150,7 @@ public class Mission100XenoEntry : Mission
             UIManager.ShowHUD = true;
             foreach (Ship ship in GameWorld.ActiveShips)
             {
-                if (ship.Owner.teamId == TeamId.CHITIK)
+                if (ship.Owner.teamId == TeamId.CHITIK && ship.GetComponent<ShipAI>() != null)
                     ship.GetComponent<ShipAI>().Patrol(Player.PlayerShip);
             }
             NextPhase();
@@ -238,7 +238,7 @@ public class Mission100XenoEntry : Mission
             TeamManager.GetTeam(TeamId.CHITIK).AdjustDisposition(TeamId.PLAYER, -2f);
             foreach (Ship ship in GameWorld.ActiveShips)
             {
-                if (ship.Owner.teamId == TeamId.CHITIK)
+                if (ship.Owner.teamId == TeamId.CHITIK && ship.GetComponent<ShipAI>() != null)
                 {
                     ship.GetComponent<ShipAI>().Attack(Player.PlayerShip);
                 }                    
@@ -252,12 +252,12 @@ public class Mission100XenoEntry : Mission
         int count = 0;
         foreach (Ship ship in GameWorld.ActiveShips)
         {
-            if (ship.Owner.teamId == TeamId.CHITIK)
+            if (ship.Owner.teamId == TeamId.CHITIK && ship.GetComponent<ShipAI>() != null)
             {
                 count++;
             }
         }
-        // Advances only when no Chitik ship of any kind is left active.
+        // Advances once no Chitik ship that flies is left; the outpost, which has no AI, stays.
         if (count == 0)
             NextPhase();
     }
@@ -268,7 +268,7 @@ public class Mission100XenoEntry : Mission
         // Undoes the docking lock and the objective marker set during the encounter.
         kiteStation.GetComponent<DockingStation>().enabled = true;
         kiteStation.EdgedarTarget.Icon.IsObjective = false;
-        ShowCrewMessage(crewMessage6);
+        ShowCrewMessage(crewMessage6, false, true);
         base.Complete();
     }
 }

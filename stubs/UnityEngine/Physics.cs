@@ -1,11 +1,9 @@
-// Stand-in for UnityEngine.Physics and QueryTriggerInteraction (plain: colliders as spheres, queries, the fixed step with contact messages).
+// Stand-in for UnityEngine.Physics (plain: colliders as spheres, queries, the fixed step with contact messages).
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum QueryTriggerInteraction { UseGlobal = 0, Collide = 2 }
-
     public static class Physics
     {
         public const int IgnoreRaycastLayer = 1 << 2;
@@ -26,7 +24,7 @@ namespace UnityEngine
         }
 
         // Colliders that take part in queries: enabled, active, on a layer of the mask.
-        static List<Shape> Shapes(int layerMask, QueryTriggerInteraction query)
+        static List<Shape> Shapes(int layerMask)
         {
             List<Shape> list = new List<Shape>();
             foreach (Collider c in Object.FindObjectsOfType<Collider>())
@@ -46,10 +44,10 @@ namespace UnityEngine
 
         // ---- Overlap queries ----
 
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
         {
             List<KeyValuePair<float, Collider>> found = new List<KeyValuePair<float, Collider>>();
-            foreach (Shape s in Shapes(layerMask, queryTriggerInteraction))
+            foreach (Shape s in Shapes(layerMask))
             {
                 float d = Vector3.Distance(position, s.center);
                 if (d <= radius + s.radius)
@@ -62,9 +60,9 @@ namespace UnityEngine
             return result;
         }
 
-        public static int OverlapSphereNonAlloc(Vector3 position, float radius, Collider[] results, int layerMask = AllLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        public static int OverlapSphereNonAlloc(Vector3 position, float radius, Collider[] results, int layerMask = AllLayers)
         {
-            Collider[] all = OverlapSphere(position, radius, layerMask, queryTriggerInteraction);
+            Collider[] all = OverlapSphere(position, radius, layerMask);
             int n = Math.Min(all.Length, results.Length);
             Array.Copy(all, results, n);
             return n;
@@ -74,14 +72,14 @@ namespace UnityEngine
 
         // Every sphere hit by a sphere of castRadius (0 for a ray) swept from origin, nearest first.
         // As in Unity, shapes that already contain the start are not hit.
-        static List<RaycastHit> Cast(Vector3 origin, Vector3 direction, float castRadius, float maxDistance, int layerMask, QueryTriggerInteraction query)
+        static List<RaycastHit> Cast(Vector3 origin, Vector3 direction, float castRadius, float maxDistance, int layerMask)
         {
             List<RaycastHit> hits = new List<RaycastHit>();
             float len = direction.magnitude;
             if (len < 1e-7f || maxDistance < 0f)
                 return hits;
             Vector3 dir = direction / len;
-            foreach (Shape s in Shapes(layerMask, query))
+            foreach (Shape s in Shapes(layerMask))
             {
                 float r = s.radius + castRadius;
                 Vector3 m = origin - s.center;
@@ -115,19 +113,19 @@ namespace UnityEngine
             return n;
         }
 
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
-            return Cast(ray.origin, ray.direction, 0f, maxDistance, layerMask, queryTriggerInteraction).ToArray();
+            return Cast(ray.origin, ray.direction, 0f, maxDistance, layerMask).ToArray();
         }
 
-        public static int RaycastNonAlloc(Vector3 origin, Vector3 direction, RaycastHit[] results, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        public static int RaycastNonAlloc(Vector3 origin, Vector3 direction, RaycastHit[] results, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
-            return Fill(Cast(origin, direction, 0f, maxDistance, layerMask, queryTriggerInteraction), results);
+            return Fill(Cast(origin, direction, 0f, maxDistance, layerMask), results);
         }
 
-        public static int SphereCastNonAlloc(Ray ray, float radius, RaycastHit[] results, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        public static int SphereCastNonAlloc(Ray ray, float radius, RaycastHit[] results, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
-            return Fill(Cast(ray.origin, ray.direction, radius, maxDistance, layerMask, queryTriggerInteraction), results);
+            return Fill(Cast(ray.origin, ray.direction, radius, maxDistance, layerMask), results);
         }
 
         // ---- The fixed step ----

@@ -14,30 +14,6 @@ public class CombatTests
         return ship;
     }
 
-    // Where a person aims so that a bolt meets a moving target.
-    static Vector3 Lead(Ship target)
-    {
-        Ship player = Player.PlayerShip;
-        return Intercept.FirstOrderIntercept(player.Position, player.Rigid.velocity, player.Turrets.ProjectileSpeed, target.Position, target.Rigid.velocity);
-    }
-
-    static void Aim(Ship target)
-    {
-        Engine.SetMousePosition(Play.OnScreen(Camera.main, Lead(target)));
-    }
-
-    // Holds the fire button with the mouse on the target, for up to the given time or until it is gone.
-    static void Fire(Ship target, float seconds)
-    {
-        Engine.SetKey(KeyCode.Mouse0, true);
-        for (float t = 0; t < seconds && target != null; t += Time.fixedDeltaTime)
-        {
-            Aim(target);
-            Engine.Frame();
-        }
-        Engine.SetKey(KeyCode.Mouse0, false);
-        Engine.Frame();
-    }
 
     [Fact]
     public void TabAndRightClickLockTheRaiderAndSpaceLaunchesAMissileThatDetonatesOnIt()
@@ -50,7 +26,7 @@ public class CombatTests
         Engine.SetMousePosition(new Vector3(100, 100, 0));
         Play.Press(KeyCode.Mouse1);
         Assert.Null(input.MissileLock);
-        Aim(raider);
+        Play.Aim(raider);
         Play.Press(KeyCode.Mouse1);
         Assert.Same(raider, input.MissileLock);
         Engine.SetMousePosition(new Vector3(100, 100, 0));
@@ -107,7 +83,7 @@ public class CombatTests
         GameEventManager.ShipKilledEvent += onKilled;
         try
         {
-            Fire(raider, 30);
+            Play.Fire(raider, 30);
         }
         finally
         {

@@ -19,10 +19,9 @@ public class MissionTests
     }
 
     [Fact]
-    public void ANewGameStartsTheSurveyWhichHoldsDepartureUntilGivenAndCompletesAtTheCommanderIntoTheOutfit()
+    public void TheSurveyHoldsDepartureUntilGivenAndCompletesAtTheCommanderIntoTheOutfit()
     {
-        Play.NewGame();
-        Assert.True(new[] { "STATION_CHANNEL", "TURBO", "SURVEY", "AMBUSH" }.All(id => M(id).IsActive));
+        Play.NewGame("SURVEY");
         Assert.True(Play.ScreenShows("Kite Station wants the planets of this system charted."));
 
         Play.Press(KeyCode.F10);
@@ -63,8 +62,7 @@ public class MissionTests
     [Fact]
     public void TheOutfitHoldsThePlayerInTheShipyardUntilTheBlueprintAndAThirdTurretThenStartsTheResearch()
     {
-        Play.NewGame();
-        M("SURVEY").CheatComplete();
+        Play.NewGame("OUTFIT");
         StationHub hub = Manager<UIManager>.Instance.stationScreen;
         Play.Press(KeyCode.F10);
         Click("Shipyard");
@@ -93,9 +91,7 @@ public class MissionTests
     [Fact]
     public void ResearchWalksThroughTheLabAndCompletesOnlyOnceATechIsResearchedThenTheNexusFollows()
     {
-        Play.NewGame();
-        M("SURVEY").CheatComplete();
-        M("OUTFIT").CheatComplete();
+        Play.NewGame("RESEARCH");
         Play.Press(KeyCode.F11);
         Play.Press(KeyCode.F10);
         Click("Research");
@@ -118,7 +114,7 @@ public class MissionTests
     [Fact]
     public void TurboWaitsForItsTechThenForShiftHeld()
     {
-        Play.NewGame();
+        Play.NewGame("TURBO");
         UIManager.CrewMessage = null;
         Engine.SetKey(KeyCode.LeftShift, true);
         Play.Hold(KeyCode.W, 1);
@@ -185,16 +181,16 @@ public class MissionTests
     [Fact]
     public void TheChitikMissionLogsTheHiveRecordsWhoStruckFirstAndCountsTheHiveGoneAsKilled()
     {
-        Play.NewGame();
-        M("CHITIK_CONTACT").Activate();
-        Engine.Wait(2);
+        Play.NewGame("CHITIK_CONTACT");
         Assert.True(Play.ScreenShows("long range sensors place an alien hive ship"));
         Assert.Empty(M("CHITIK_CONTACT").missionFlags);
-        Ship hive = (Ship)GameWorld.GetPersistent("CHITIK_HIVE_1");
-        hive.Bridge.Health.TakeDamage(20, Player.Team);
-        Player.PlayerShip.Bridge.Health.TakeDamage(20, hive.Owner.Team);
+        Ship outpost = (Ship)GameWorld.GetPersistent("CHITIK_OUTPOST_1");
+        outpost.Bridge.Health.TakeDamage(20, Player.Team);
+        Player.PlayerShip.Bridge.Health.TakeDamage(20, outpost.Owner.Team);
         Assert.Equal(new[] { "PLAYER_ATTACKED_FIRST" }, M("CHITIK_CONTACT").missionFlags);
-        hive.Bridge.Health.Kill();
+        // The hive that the arrival destroys has gone by this point of the campaign; then the outpost goes.
+        ((Ship)GameWorld.GetPersistent("CHITIK_HIVE_1")).Bridge.Health.Kill();
+        outpost.Bridge.Health.Kill();
         Engine.Wait(4);
         Assert.Contains("CHITIK_KILLED", M("CHITIK_CONTACT").missionFlags);
         Assert.True(M("CHITIK_CONTACT").done);
@@ -204,7 +200,7 @@ public class MissionTests
     [Fact]
     public void AMissionSavedMidPhaseLoadsBackActiveAtThatPhaseWithItsFollowUpUnstarted()
     {
-        Play.NewGame();
+        Play.NewGame("SURVEY");
         Engine.Wait(10);
         Play.MoveTo("XENO_START_PLANET_2");
         Play.Press(KeyCode.X);
@@ -233,37 +229,45 @@ public class MissionTests
     }
 
     [Fact]
-    public void XenoEntryArrivesBesideTheHiveIsHailedAndAttackedAndEndsWhenTheRaidersAreGoneIntoTheReunion()
+    public void ANewGameArrivesBesideTheHiveWhoseShipsHailThenAttackAndOnceShotDownTheCommandersReunionLeadsOn()
     {
-        Play.Load();
-        Object.FindObjectOfType<SectorStart>().testMission = M("XENO_ENTRY");
-        Assert.True(Engine.Click("New Game"));
-        Engine.Wait(3);
-        Assert.True(Engine.Click("Close"));
-        Ship hive = (Ship)GameWorld.GetPersistent("CHITIK_HIVE_1");
+        Play.NewGame(null);
+        Assert.True(new[] { "STATION_CHANNEL", "TURBO", "XENO_ENTRY" }.All(id => M(id).IsActive));
         Assert.False(Player.PlayerShip.gameObject.activeSelf);
-        Ship[] raiders = { (Ship)GameWorld.SpawnPersistent("Chitik Raider", GameWorld.PlayerSector), (Ship)GameWorld.SpawnPersistent("Chitik Raider", GameWorld.PlayerSector) };
-        raiders[0].transform.position = hive.Position + new Vector3(0, 0, 400);
-        raiders[1].transform.position = hive.Position + new Vector3(40, 0, 400);
         Engine.Wait(8);
         Assert.True(Player.PlayerShip.gameObject.activeSelf);
+        Assert.DoesNotContain(GameWorld.ActiveShips, s => s.persistentId == "CHITIK_HIVE_1");
         Assert.True(Play.ScreenShows("the engines are wrecked"));
-        for (int i = 0; i < 60 && M("XENO_ENTRY").currentPhase < 9; i++)
+        for (int i = 0; i < 90 && M("XENO_ENTRY").currentPhase < 9; i++)
             Engine.Wait(1);
         Engine.Wait(2);
         Assert.True(Play.ScreenShows("our hive-mother burned"));
         Click("Continue");
         Click("We mean you no harm.");
         Click("Continue");
-        Engine.Wait(6);
-        Assert.Equal(12, M("XENO_ENTRY").currentPhase);
-        Assert.True(TeamManager.GetTeam(TeamId.CHITIK).IsEnemy(TeamId.PLAYER));
-        foreach (Ship raider in raiders)
-            raider.Bridge.Health.Kill();
+        for (int i = 0; i < 100 && !TeamManager.GetTeam(TeamId.CHITIK).IsEnemy(TeamId.PLAYER); i++)
+            Engine.Frames(10);
+        Assert.Equal(2, GameWorld.ActiveShips.Count(s => s.prefabName == "Chitik Raider"));
+        // Missiles at the locked raider and the turrets on it, while one is left.
+        for (int i = 0; i < 30 && GameWorld.ActiveShips.Any(s => s.prefabName == "Chitik Raider"); i++)
+        {
+            Play.Press(KeyCode.Tab);
+            Play.Press(KeyCode.Space);
+            Play.Fire(GameWorld.ActiveShips.First(s => s.prefabName == "Chitik Raider"), 1);
+        }
         Engine.Wait(3);
         Assert.True(M("XENO_ENTRY").IsComplete);
-        Assert.True(M("REUNION").IsActive);
-        Assert.True(GameWorld.GetPersistent("KITE_STATION").GetComponent<DockingStation>().enabled);
+        Assert.True(Play.ScreenShows("The last of them is gone."));
+        Assert.Contains(GameWorld.ActiveShips, s => s.persistentId == "CHITIK_OUTPOST_1");
+
+        Play.MoveTo("KITE_STATION", 30);
+        Play.Press(KeyCode.X);
+        Engine.Wait(2);
+        Click("Command");
+        Click("Continue");
+        Click("Good to be home, Commander.");
+        Assert.True(M("REUNION").IsComplete);
+        Assert.True(M("SURVEY").IsActive && M("AMBUSH").IsActive);
         Assert.Empty(Engine.Exceptions);
     }
 }

@@ -15,10 +15,13 @@ static class Play
         return root;
     }
 
-    // A new game from the start menu, with the help menu that opens on it closed again.
-    public static void NewGame()
+    // A new game from the start menu, with the help menu that opens on it closed again. A test at a later point
+    // of the campaign starts there through the game's own test mission; null starts the campaign.
+    public static void NewGame(string testMission = "AMBUSH")
     {
         Load();
+        if (testMission != null)
+            Object.FindObjectOfType<SectorStart>().testMission = MissionManager.GetMission(testMission);
         Assert.True(Engine.Click("New Game"));
         Engine.Wait(3);
         Assert.True(Engine.Click("Close"));
@@ -46,6 +49,31 @@ static class Play
     {
         Vector3 at = camera.WorldToViewportPoint(position);
         return new Vector3(at.x * Screen.width, at.y * Screen.height, 0f);
+    }
+
+    // Where a person aims so that a bolt meets a moving target.
+    static Vector3 Lead(Ship target)
+    {
+        Ship player = Player.PlayerShip;
+        return Intercept.FirstOrderIntercept(player.Position, player.Rigid.velocity, player.Turrets.ProjectileSpeed, target.Position, target.Rigid.velocity);
+    }
+
+    public static void Aim(Ship target)
+    {
+        Engine.SetMousePosition(OnScreen(Camera.main, Lead(target)));
+    }
+
+    // Holds the fire button with the mouse on the target, for up to the given time or until it is gone.
+    public static void Fire(Ship target, float seconds)
+    {
+        Engine.SetKey(KeyCode.Mouse0, true);
+        for (float t = 0; t < seconds && target != null; t += Time.fixedDeltaTime)
+        {
+            Aim(target);
+            Engine.Frame();
+        }
+        Engine.SetKey(KeyCode.Mouse0, false);
+        Engine.Frame();
     }
 
     // Moves the mouse to where the cell shows in the shipyard's view of the ship and clicks it.

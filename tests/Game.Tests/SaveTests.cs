@@ -74,7 +74,7 @@ public class SaveTests
         Assert.True(((Planet)GameWorld.GetPersistent("XENO_START_PLANET_1")).Interactable.IsSurveyed);
         Assert.True(GameWorld.GetPersistent(farId).HasPlayerDiscovered);
         Assert.InRange(Vector3.Distance(ShipCentre(), savedAt), 0f, 0.01f);
-        Assert.True(MissionManager.GetMission("STATION_CHANNEL").IsActive);
+        Assert.True(MissionManager.GetMission("AMBUSH").IsActive);
         Assert.False(MissionManager.GetMission("CHITIK_CONTACT").gameObject.activeSelf);
         Assert.True(Play.ScreenShows("Titanium/Value: 380"));
         Play.Press(KeyCode.F6);

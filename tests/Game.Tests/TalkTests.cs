@@ -21,12 +21,6 @@ public class TalkTests
         Engine.Wait(2);
     }
 
-    // A game past the survey's orders (loaded as a save with it unstarted): they outrank the standing channel.
-    static void SurveyAside()
-    {
-        MissionManager.GetMission("SURVEY").LoadFromData(new MissionData { missionFlags = new List<string>() });
-    }
-
     static bool PanelOpen
     {
         get { return Manager<ConversationManager>.Instance.dialoguePanel.gameObject.activeInHierarchy; }
@@ -37,11 +31,11 @@ public class TalkTests
         get { return TeamManager.GetDisposition(TeamId.CHITIK, TeamId.PLAYER); }
     }
 
-    // Beside the hive, as flying there would leave the ship, until the hail prompt shows.
-    static void ToHive()
+    // Beside the outpost, as flying there would leave the ship, until the hail prompt shows.
+    static void ToOutpost()
     {
-        Ship hive = (Ship)GameWorld.GetPersistent("CHITIK_HIVE_1");
-        Player.PlayerShip.transform.position = hive.Position + new Vector3(-30, 0, 0);
+        Ship outpost = (Ship)GameWorld.GetPersistent("CHITIK_OUTPOST_1");
+        Player.PlayerShip.transform.position = outpost.Position + new Vector3(-30, 0, 0);
         Engine.Wait(1);
         Assert.True(Play.ScreenShows("Press 'X' to Hail"));
     }
@@ -57,8 +51,7 @@ public class TalkTests
     [Fact]
     public void HailingTheHiveTalksThroughTheMissionsConversationAndItsScriptsMoveDispositionAndMissions()
     {
-        Play.NewGame();
-        SurveyAside();
+        Play.NewGame("STATION_CHANNEL");
         int logged = Engine.Log.Count;
         var started = new List<string>();
         var ended = new List<string>();
@@ -76,7 +69,7 @@ public class TalkTests
             Talk("Continue");
             AssertClosed();
 
-            ToHive();
+            ToOutpost();
             Assert.True(Play.ScreenShows("Alien Hive ("));
             float before = Chitik;
             Hail(KeyCode.X);
@@ -129,16 +122,19 @@ public class TalkTests
     [Fact]
     public void AHiveInsultedBelowMinHailDispositionRefusesTheHailUntilRaisedToIt()
     {
-        Play.NewGame();
-        ToHive();
+        Play.NewGame("STATION_CHANNEL");
+        ToOutpost();
         float before = Chitik;
-        Hail(KeyCode.X);
-        Assert.True(Play.ScreenShows("State your purpose."));
-        Talk("Continue");
-        Talk("Keep your distance, bug.");
-        Assert.Equal(before - 5f, Chitik);
-        Talk("Continue");
-        AssertClosed();
+        for (int i = 0; i < 2; i++)
+        {
+            Hail(KeyCode.X);
+            Assert.True(Play.ScreenShows("State your purpose."));
+            Talk("Continue");
+            Talk("Keep your distance, bug.");
+            Talk("Continue");
+            AssertClosed();
+        }
+        Assert.Equal(before - 10f, Chitik);
 
         Hail(KeyCode.X);
         Assert.False(PanelOpen);
