@@ -124,17 +124,18 @@ public class TalkTests
     {
         Play.NewGame("STATION_CHANNEL");
         ToOutpost();
-        float before = Chitik;
-        for (int i = 0; i < 2; i++)
+        Team chitik = TeamManager.GetTeam(TeamId.CHITIK);
+        while (Chitik >= chitik.minHailDisposition)
         {
+            float before = Chitik;
             Hail(KeyCode.X);
             Assert.True(Play.ScreenShows("State your purpose."));
             Talk("Continue");
             Talk("Keep your distance, bug.");
+            Assert.Equal(before - 5f, Chitik);
             Talk("Continue");
             AssertClosed();
         }
-        Assert.Equal(before - 10f, Chitik);
 
         Hail(KeyCode.X);
         Assert.False(PanelOpen);
@@ -143,7 +144,6 @@ public class TalkTests
         Assert.Equal(GameManager.GameContext.IN_GAME, GameManager.Context);
 
         // At exactly minHailDisposition the hail is taken.
-        Team chitik = TeamManager.GetTeam(TeamId.CHITIK);
         chitik.AdjustDisposition(TeamId.PLAYER, chitik.minHailDisposition - Chitik);
         Hail(KeyCode.X);
         Assert.True(PanelOpen);
