@@ -27,14 +27,12 @@ public class Mission100Survey : Mission
 	{
 		base.SlowCheck();
 
-        // Both values are reset on every check, so with no player sector the mission reads zero
-        // unexplored planets.
-        inStationSector = false;
-        unexplored = 0;
         if (GameWorld.PlayerSector == null)
         {
             return;
         }
+        inStationSector = false;
+        unexplored = 0;
 
         foreach (Transform obj in GameWorld.PlayerSector.transform)
         {
@@ -69,6 +67,7 @@ public class Mission100Survey : Mission
 
 		Manager<UIManager>.Instance.stationScreen.CommanderAttract();
 		Manager<UIManager>.Instance.stationScreen.departureCheck = DepartureCheck;
+		unexplored = -1;   // not counted yet: a load resumes the phases before the next check
 
         AddPhase(OutOfStation);
         AddPhase(OneLeft);
@@ -97,8 +96,6 @@ public class Mission100Survey : Mission
 
 	void NoneLeft()
 	{
-		// Zero also results when the player sector is null, because SlowCheck resets the count
-		// before returning.
 		if (unexplored == 0)
 		{
 			ShowCrewMessage(noneLeft);

@@ -26,6 +26,8 @@ public class ModuleBuildEffect : MonoBehaviour {
 
     void Update()
     {
+        // A blueprint or a load that rebuilt the ship took the module with it.
+        if (moduleInstance == null) { Destroy(gameObject); return; }
         timer += Time.unscaledDeltaTime;
         if (timer > buildDelay)
         {

@@ -105,6 +105,20 @@ public class OrbitSectorGenerator : SectorGenerator
         // visibility too.
         AddNexusPlaceholders(placement, sectorData, random);
 
+        // A gateway placed by hand on this sector, as in a static one, points at its own spot and
+        // is used, so pairing skips it and pruning keeps it.
+        GameSector gameSector = GetComponent<GameSector>();
+        if (gameSector != null)
+        {
+            foreach (PersistentData pData in gameSector.GetSaveData().persistents)
+            {
+                WarpNexusData nexus = (WarpNexusData) pData;
+                nexus.used = true;
+                nexus.destination = new SuperCoordinates(universe, placement.coordinates.x, placement.coordinates.y, pData.x, pData.z);
+                sectorData.persistents.Add(nexus);
+            }
+        }
+
         CalculateStartingVisibilities(sectorData);
 
         return sectorData;

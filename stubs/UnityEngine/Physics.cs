@@ -350,9 +350,10 @@ namespace UnityEngine
             public Vector3 relativeVelocity;
         }
 
+        // An object made inactive by an earlier message of the step gets none, as in Unity.
         static void SendTrigger(Shape self, Collider other)
         {
-            if (self.collider == null || other == null)
+            if (self.collider == null || other == null || !self.collider.gameObject.activeInHierarchy)
                 return;
             GameObject go = self.collider.gameObject;
             go.SendMessage("OnTriggerEnter", other, SendMessageOptions.DontRequireReceiver);

@@ -19,7 +19,8 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float realtimeSinceStartup { get; private set; }
+        static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+        public static float realtimeSinceStartup { get { return (float)clock.Elapsed.TotalSeconds; } }
         public static int frameCount { get; private set; }
 
         internal static void BeginFrame()
@@ -29,7 +30,6 @@ namespace UnityEngine
             scaledDelta = Mathf.Min(FrameLength * timeScale, maximumDeltaTime);
             time += scaledDelta;
             unscaledTime += FrameLength;
-            realtimeSinceStartup += FrameLength;
         }
 
         internal static void Reset()
@@ -40,7 +40,6 @@ namespace UnityEngine
             unscaledDeltaTime = 0f;
             time = 0f;
             unscaledTime = 0f;
-            realtimeSinceStartup = 0f;
             frameCount = 0;
         }
     }

@@ -190,4 +190,19 @@ public class CombatTests
         // A killing hit counts only the health it took.
         Assert.Equal(start - 0.3f - 0.294f, TeamManager.GetDisposition(TeamId.CHITIK, TeamId.PLAYER), 3);
     }
+
+    // A bolt over two of the raider's modules at once strikes one: spent, it takes no second trigger.
+    [Fact]
+    public void OneBoltDamagesOneModule()
+    {
+        Play.NewGame();
+        Ship raider = SpawnRaider(new Vector3(0, 0, 35));
+        float before = Hull(raider);
+        Projectile bolt = Player.PlayerShip.GetComponentInChildren<TurretModule>().Fire(raider.Position);
+        bolt.damage = 10;
+        bolt.transform.position = (raider.Bridge.transform.position + raider.GetModuleAt(new HexCoordinates(0, 1)).transform.position) / 2;
+        Engine.Frame();
+        Assert.InRange(before - Hull(raider), 9.9f, 10f);
+        Assert.Empty(Engine.Exceptions);
+    }
 }

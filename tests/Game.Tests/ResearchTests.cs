@@ -108,4 +108,18 @@ public class ResearchTests
         Assert.Equal(damage + 5, Damage());
         Assert.Empty(Engine.Exceptions);
     }
+
+    // Each hull size needs the one before and lets the ship take more modules.
+    [Fact]
+    public void HullSizesAreResearchedInOrderAndGrowTheShip()
+    {
+        ResearchScreen screen = OpenResearch(true);
+        Assert.False(Research("HULL_SIZE_3"));
+        Assert.True(Research("HULL_SIZE_2"));
+        Engine.Wait(screen.researchTime + 0.2f);
+        Assert.True(Research("HULL_SIZE_3"));
+        Engine.Wait(screen.researchTime + 0.2f);
+        Assert.Equal(16, Player.PlayerShip.Stats.GetStatValue(Stat.MAX_SHIP_SIZE));
+        Assert.Empty(Engine.Exceptions);
+    }
 }

@@ -199,4 +199,21 @@ public class ShipyardTests
         Assert.Equal(2, Player.GetResourceQty(Commodity.NEUTRONIUM));
         Assert.Empty(Engine.Exceptions);
     }
+
+    // A blueprint built while a placed module still grows takes that module; its effect ends.
+    [Fact]
+    public void ABlueprintBuiltWhileAModuleGrowsEndsTheBuildEffect()
+    {
+        OpenShipyard();
+        ClickCell(-1, 1);
+        Press(KeyCode.Delete);
+        Assert.True(Engine.Click("Turret"));
+        ClickCell(-1, 1);
+        Assert.True(Engine.Click("Blueprints"));
+        Assert.True(Engine.Click("Scout"));
+        Assert.True(Engine.Click("Build"));
+        Engine.Wait(3);
+        Assert.Null(Object.FindObjectOfType<ModuleBuildEffect>());
+        Assert.Empty(Engine.Exceptions);
+    }
 }

@@ -93,6 +93,7 @@ public class WarpTests
     public void NavigatorNeedsTheTechThenTakesItsDestinationFromTheMapAndJumps()
     {
         Play.NewGame();
+        MissionManager.GetMission("NEXUS_NAVIGATOR").Activate();
         WarpNexus gateway = Nexus("XENO_START_GATEWAY");
         Assert.False(gateway.active);
         Player.PlayerShip.transform.position = gateway.transform.position + new Vector3(0f, 0f, 20f);
@@ -107,6 +108,9 @@ public class WarpTests
         Press(KeyCode.X);
         Assert.True(MapManager.IsMapMode);
         Assert.False(gateway.DestinationSet);
+        Engine.SetAxis("Mouse ScrollWheel", -3f);
+        Engine.Frame();
+        Engine.SetAxis("Mouse ScrollWheel", 0f);
         Engine.Wait(2);
 
         // A click off any icon leaves the destination unset; a click on a nexus icon sets it.
@@ -114,17 +118,21 @@ public class WarpTests
         Press(KeyCode.Mouse0);
         Assert.False(gateway.DestinationSet);
         Camera mapCamera = Manager<MapManager>.Instance.mapCameraTexture.sourceCamera;
-        Vector3 onScreen = mapCamera.WorldToScreenPoint(Icon("XENO_START_NEXUS").transform.position);
+        // The navigator mission has revealed the gateway of Xeno 2.
+        MapIcon far = Icon("XENO_2_GATEWAY");
+        Vector3 onScreen = mapCamera.WorldToScreenPoint(far.transform.position);
         Engine.SetMousePosition(new Vector3(Mathf.Round(onScreen.x), Mathf.Round(onScreen.y), 0f));
         Press(KeyCode.Mouse0);
+        Assert.True(far.IsVisible);
         Assert.True(gateway.DestinationSet);
-        Assert.InRange(SuperCoordinates.Distance(gateway.destination, Nexus("XENO_START_NEXUS").SuperCoordinates), 0f, 5f);
+        Assert.InRange(SuperCoordinates.Distance(gateway.destination, far.Persistent.SuperCoordinates), 0f, 5f);
         Assert.True(Play.ScreenShows("Press 'X' Again to Begin Jump"));
 
         Press(KeyCode.X);
         Assert.IsType<WarpTransition>(GameManager.Transition);
         WaitForWarp();
-        Assert.InRange(Vector3.Distance(Player.PlayerShip.transform.position, new Vector3(1000f, 0f, 0f)), 0f, 200f);
+        Assert.Equal("sector_alpha_0_1", GameWorld.PlayerCoordinates.GetSectorId());
+        Assert.InRange(Vector3.Distance(Player.PlayerShip.transform.position, new Vector3(-1000f, 0f, -1400f)), 0f, 200f);
         Assert.Empty(Engine.Exceptions);
     }
 }
