@@ -18,7 +18,8 @@ namespace UnityEngine
 
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
-        public static float realtimeSinceStartup { get; private set; }
+        static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+        public static float realtimeSinceStartup { get { return (float)clock.Elapsed.TotalSeconds; } }
         public static int frameCount { get; private set; }
 
         internal static void BeginFrame()
@@ -27,7 +28,6 @@ namespace UnityEngine
             unscaledDeltaTime = FrameLength;
             scaledDelta = Mathf.Min(FrameLength * timeScale, maximumDeltaTime);
             time += scaledDelta;
-            realtimeSinceStartup += FrameLength;
         }
 
         internal static void Reset()
@@ -37,7 +37,6 @@ namespace UnityEngine
             scaledDelta = 0f;
             unscaledDeltaTime = 0f;
             time = 0f;
-            realtimeSinceStartup = 0f;
             frameCount = 0;
         }
     }

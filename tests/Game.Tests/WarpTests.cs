@@ -83,6 +83,9 @@ public class WarpTests
         Play.Press(KeyCode.X);
         Assert.True(MapManager.IsMapMode);
         Assert.False(gateway.DestinationSet);
+        Engine.SetAxis("Mouse ScrollWheel", -3f);
+        Engine.Frame();
+        Engine.SetAxis("Mouse ScrollWheel", 0f);
         Engine.Wait(2);
         Assert.True(mission.IsComplete);
         Assert.True(MissionManager.GetMission("SAURID_CONTACT").IsActive);
@@ -92,17 +95,21 @@ public class WarpTests
         Play.Press(KeyCode.Mouse0);
         Assert.False(gateway.DestinationSet);
         Camera mapCamera = Manager<MapManager>.Instance.mapCameraTexture.sourceCamera;
-        Vector3 onScreen = Play.OnScreen(mapCamera, Icon("XENO_START_NEXUS").transform.position);
+        // The navigator mission has revealed the gateway of Xeno 2.
+        MapIcon far = Icon("XENO_2_GATEWAY");
+        Vector3 onScreen = Play.OnScreen(mapCamera, far.transform.position);
         Engine.SetMousePosition(new Vector3(Mathf.Round(onScreen.x), Mathf.Round(onScreen.y), 0f));
         Play.Press(KeyCode.Mouse0);
+        Assert.True(far.IsVisible);
         Assert.True(gateway.DestinationSet);
-        Assert.InRange(SuperCoordinates.Distance(gateway.destination, Nexus("XENO_START_NEXUS").SuperCoordinates), 0f, 5f);
+        Assert.InRange(SuperCoordinates.Distance(gateway.destination, far.Persistent.SuperCoordinates), 0f, 5f);
         Assert.True(Play.ScreenShows("Press 'X' Again to Begin Jump"));
 
         Play.Press(KeyCode.X);
         Assert.IsType<WarpTransition>(GameManager.Transition);
         WaitForWarp();
-        Assert.InRange(Vector3.Distance(Player.PlayerShip.transform.position, new Vector3(1000f, 0f, 0f)), 0f, 200f);
+        Assert.Equal("sector_alpha_0_1", GameWorld.PlayerCoordinates.GetSectorId());
+        Assert.InRange(Vector3.Distance(Player.PlayerShip.transform.position, new Vector3(-1000f, 0f, -1400f)), 0f, 200f);
         Assert.Empty(Engine.Exceptions);
     }
 }
