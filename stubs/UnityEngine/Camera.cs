@@ -29,13 +29,11 @@ namespace UnityEngine
         public float fieldOfView
         {
             get { return m_FieldOfView; }
-            set { m_FieldOfView = value; }
         }
 
         public bool orthographic
         {
             get { return m_Orthographic; }
-            set { m_Orthographic = value; }
         }
 
         public float orthographicSize
@@ -47,13 +45,11 @@ namespace UnityEngine
         public float nearClipPlane
         {
             get { return m_NearClipPlane; }
-            set { m_NearClipPlane = value; }
         }
 
         public float farClipPlane
         {
             get { return m_FarClipPlane; }
-            set { m_FarClipPlane = value; }
         }
 
         public float aspect

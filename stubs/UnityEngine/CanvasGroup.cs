@@ -16,7 +16,6 @@ namespace UnityEngine
         public bool interactable
         {
             get { return m_Interactable; }
-            set { m_Interactable = value; }
         }
 
         public bool ignoreParentGroups

@@ -1,12 +1,11 @@
 // Stand-in for UnityEngine.Color (plain engine stand-in; members the game calls).
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
     [Serializable]
     [Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)]
-    public struct Color : IEquatable<Color>
+    public struct Color
     {
         public float r;
         public float g;
@@ -41,19 +40,5 @@ namespace UnityEngine
         }
 
         public static Color operator +(Color a, Color b) { return new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a); }
-
-        public bool Equals(Color other) { return r.Equals(other.r) && g.Equals(other.g) && b.Equals(other.b) && a.Equals(other.a); }
-        public override bool Equals(object other) { return other is Color && Equals((Color)other); }
-        public override int GetHashCode() { return r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1); }
-
-        public override string ToString() { return ToString("F3"); }
-
-        public string ToString(string format)
-        {
-            return "RGBA(" + r.ToString(format, CultureInfo.InvariantCulture) + ", "
-                + g.ToString(format, CultureInfo.InvariantCulture) + ", "
-                + b.ToString(format, CultureInfo.InvariantCulture) + ", "
-                + a.ToString(format, CultureInfo.InvariantCulture) + ")";
-        }
     }
 }

@@ -3,7 +3,6 @@ namespace UnityEngine
 {
     public sealed class Light : Behaviour
     {
-        [SerializeField] Color m_Color = Color.white;
         [SerializeField] float m_Intensity = 1f;
         [SerializeField] float m_Range = 10f;
 
@@ -16,7 +15,6 @@ namespace UnityEngine
         public float range
         {
             get { return m_Range; }
-            set { m_Range = value; }
         }
     }
 }

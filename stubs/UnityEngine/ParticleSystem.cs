@@ -37,7 +37,6 @@ namespace UnityEngine
             public Color color
             {
                 get { return m_Color; }
-                set { m_Color = value; }
             }
         }
 

@@ -20,7 +20,6 @@ namespace UnityEngine
         public Vector3 normal
         {
             get { return m_Normal; }
-            set { m_Normal = value; }
         }
 
         // Signed distance; positive on the side the normal points to.

@@ -18,7 +18,6 @@ namespace UnityEngine
                     return new Vector2(Screen.width, Screen.height);
                 return m_SizeDelta;
             }
-            set { m_SizeDelta = value; }
         }
 
         // Local rectangle around the pivot: the parent's size between the anchors plus sizeDelta.

@@ -37,11 +37,6 @@ namespace UnityEngine
                 }
                 return m_Material;
             }
-            set
-            {
-                m_Material = value;
-                materialInstanced = true;
-            }
         }
     }
 }

@@ -46,7 +46,6 @@ namespace UnityEngine
         public bool isKinematic
         {
             get { return m_IsKinematic; }
-            set { m_IsKinematic = value; }
         }
 
         public Vector3 velocity
@@ -59,7 +58,6 @@ namespace UnityEngine
         public Vector3 angularVelocity
         {
             get { return m_AngularVelocity; }
-            set { m_AngularVelocity = value; }
         }
 
         // Local space.
@@ -77,7 +75,6 @@ namespace UnityEngine
         public Vector3 position
         {
             get { return transform.position; }
-            set { transform.position = value; }
         }
 
         public Quaternion rotation
