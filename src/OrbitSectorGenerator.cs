@@ -105,17 +105,14 @@ public class OrbitSectorGenerator : SectorGenerator
         // visibility too.
         AddNexusPlaceholders(placement, sectorData, random);
 
-        // A gateway placed by hand on this sector, as in a static one, points at its own spot and
-        // is used, so pairing skips it and pruning keeps it.
+        // A gateway placed by hand on this sector is kept as a static sector keeps its own.
         GameSector gameSector = GetComponent<GameSector>();
         if (gameSector != null)
         {
             foreach (PersistentData pData in gameSector.GetSaveData().persistents)
             {
-                WarpNexusData nexus = (WarpNexusData) pData;
-                nexus.used = true;
-                nexus.destination = new SuperCoordinates(universe, placement.coordinates.x, placement.coordinates.y, pData.x, pData.z);
-                sectorData.persistents.Add(nexus);
+                PinNavigator((WarpNexusData) pData, universe, placement);
+                sectorData.persistents.Add(pData);
             }
         }
 

@@ -20,6 +20,16 @@ public abstract class SectorGenerator : MonoBehaviour
     public abstract SectorData GenerateSector(string universe, SectorNodePlacement placement, System.Random random);
 
     /// <summary>
+    /// A navigator gateway placed by hand points at its own spot and is marked used, so pairing
+    /// skips it and unused-nexus pruning keeps it.
+    /// </summary>
+    protected static void PinNavigator(WarpNexusData nexus, string universe, SectorNodePlacement placement)
+    {
+        nexus.used = true;
+        nexus.destination = new SuperCoordinates(universe, placement.coordinates.x, placement.coordinates.y, nexus.x, nexus.z);
+    }
+
+    /// <summary>
     /// If the sector already holds nexuses, those become the placeholders and none are generated.
     /// Otherwise total nexuses ring placement.center at nexusDistance, 360/total degrees apart from
     /// a random start; 8 gives 45 degree steps.

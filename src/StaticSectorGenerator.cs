@@ -22,8 +22,7 @@ public class StaticSectorGenerator : SectorGenerator
                 WarpNexusData nexus = (WarpNexusData) pData;
                 if (nexus.isNavigator)
                 {
-                    nexus.used = true;
-                    nexus.destination = new SuperCoordinates(universe, placement.coordinates.x, placement.coordinates.y, pData.x, pData.z);
+                    PinNavigator(nexus, universe, placement);
                 }
             }
         }
