@@ -18,6 +18,15 @@ public class MissionTests
         return GameWorld.GetPersistent(id).GetComponent<PlanetInteractable>();
     }
 
+    // The ruins scanned and surveyed, as the survey team leaves them, and the survey's next count.
+    static void ChartRuins()
+    {
+        PlanetInteractable ruins = Planet("XENO_START_PLANET_1");
+        ruins.IsScanned = true;
+        ruins.IsSurveyed = true;
+        Engine.Wait(2);
+    }
+
     [Fact]
     public void TheSurveyHoldsDepartureUntilGivenAndCompletesAtTheCommanderIntoTheOutfit()
     {
@@ -42,10 +51,7 @@ public class MissionTests
         Engine.Wait(3);
         Assert.True(Play.ScreenShows("One planet left to chart"));
         Engine.Wait(8);
-        PlanetInteractable ruins = Planet("XENO_START_PLANET_1");
-        ruins.IsScanned = true;
-        ruins.IsSurveyed = true;
-        Engine.Wait(2);
+        ChartRuins();
         Assert.True(Play.ScreenShows("Every planet in the system is charted."));
 
         Play.Press(KeyCode.F10);
@@ -207,20 +213,21 @@ public class MissionTests
         Engine.Wait(3);
         Assert.Equal(2, M("SURVEY").currentPhase);
         Play.Press(KeyCode.F6);
+        ChartRuins();
+        Assert.True(M("SURVEY").done);
         M("SURVEY").CheatComplete();
         Assert.True(M("OUTFIT").IsActive);
 
+        // Loaded with the ruins uncharted again, the survey waits for them.
         Play.Press(KeyCode.F7);
         Engine.Wait(2);
         Assert.True(M("SURVEY").IsActive);
         Assert.Equal(2, M("SURVEY").currentPhase);
+        Assert.False(M("SURVEY").done);
         Assert.Equal(Mission.State.UNSTARTED, M("OUTFIT").CurrentState);
         Assert.False(M("OUTFIT").gameObject.activeSelf);
         Engine.Wait(8);
-        PlanetInteractable ruins = Planet("XENO_START_PLANET_1");
-        ruins.IsScanned = true;
-        ruins.IsSurveyed = true;
-        Engine.Wait(2);
+        ChartRuins();
         Assert.True(Play.ScreenShows("Every planet in the system is charted."));
         Play.Press(KeyCode.F3);
         Engine.Wait(2);

@@ -144,25 +144,4 @@ public class SaveTests
         }
         Assert.Empty(Engine.Exceptions);
     }
-
-    [Fact]
-    public void TheSurveyLoadedWithAPlanetUnchartedWaitsForIt()
-    {
-        Play.NewGame("SURVEY");
-        Mission survey = MissionManager.GetMission("SURVEY");
-        ((Planet)GameWorld.GetPersistent("XENO_START_PLANET_2")).Interactable.IsScanned = true;
-        Engine.Wait(2);
-        Play.Press(KeyCode.F6);
-        Assert.Equal(2, survey.currentPhase);
-        PlanetInteractable ruins = ((Planet)GameWorld.GetPersistent("XENO_START_PLANET_1")).Interactable;
-        ruins.IsScanned = true;
-        ruins.IsSurveyed = true;
-        Engine.Wait(2);
-        Assert.True(survey.done);
-        Play.Press(KeyCode.F7);
-        Engine.Wait(2);
-        Assert.Equal(2, survey.currentPhase);
-        Assert.False(survey.done);
-        Assert.Empty(Engine.Exceptions);
-    }
 }
