@@ -164,12 +164,13 @@ namespace UnityEngine
             return default(T);
         }
 
+        // As in Unity, an inactive object receives no message.
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             bool received = false;
             foreach (Component c in components.ToArray())
             {
-                if (c is MonoBehaviour b && !c.destroyed)
+                if (c is MonoBehaviour b && !c.destroyed && activeInHierarchy)
                     received |= Engine.Call(b, methodName, value);
             }
             if (!received && options == SendMessageOptions.RequireReceiver)

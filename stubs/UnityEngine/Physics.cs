@@ -342,10 +342,9 @@ namespace UnityEngine
             public Vector3 relativeVelocity;
         }
 
-        // An object made inactive by an earlier message of the step gets none, as in Unity.
         static void SendTrigger(Shape self, Collider other)
         {
-            if (self.collider == null || other == null || !self.collider.gameObject.activeInHierarchy)
+            if (self.collider == null || other == null)
                 return;
             GameObject go = self.collider.gameObject;
             go.SendMessage("OnTriggerEnter", other, SendMessageOptions.DontRequireReceiver);
