@@ -150,5 +150,5 @@ public class AnomalyManager : Manager<AnomalyManager>, ISaveable<AnomalyManagerD
 [System.Serializable]
 public class AnomalyManagerData
 {
-	public List<AnomalyData> anomalyData;
+	public List<AnomalyData> anomalyData = new List<AnomalyData>();
 }

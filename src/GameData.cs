@@ -16,6 +16,7 @@ public class GameData
     public List<SectorData> sectors = new List<SectorData>();
     public TechnologyData technologyData = new TechnologyData();
     public List<Lore> loreData = new List<Lore>();
+    public AnomalyManagerData anomalyManagerData = new AnomalyManagerData();
 
 
     public MissionManagerData missionManagerData = new MissionManagerData();

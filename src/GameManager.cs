@@ -281,6 +281,7 @@ public class GameManager : Manager<GameManager>, ISaveable<GameData>
         _gameData.playerData = Manager<Player>.Instance.GetSaveData();
         _gameData.technologyData = Manager<TechnologyManager>.Instance.GetSaveData();
         _gameData.loreData = Manager<LoreManager>.Instance.GetSaveData();
+        _gameData.anomalyManagerData = Manager<AnomalyManager>.Instance.GetSaveData();
         _gameData.missionManagerData = Manager<MissionManager>.Instance.GetSaveData();
         GameWorld.SaveSectors(_gameData);
         return _gameData;
@@ -326,6 +327,7 @@ public class GameManager : Manager<GameManager>, ISaveable<GameData>
             TeamManager.GetTeam(teamId).UpdateTechnologies();
         }
         Manager<LoreManager>.Instance.LoadFromData(data.loreData);
+        Manager<AnomalyManager>.Instance.LoadFromData(data.anomalyManagerData);
         Manager<MissionManager>.Instance.LoadFromData(data.missionManagerData);
     }
 

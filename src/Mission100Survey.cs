@@ -92,6 +92,11 @@ public class Mission100Survey : Mission
 			ShowCrewMessage(oneLeft);
 			NextPhase();
 		}
+		// Both charted before the count: once the hint is gone, NoneLeft ends the survey.
+		else if (unexplored == 0 && UIManager.CrewMessage == null)
+		{
+			NextPhase();
+		}
 	}
 
 	void NoneLeft()

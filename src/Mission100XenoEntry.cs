@@ -205,7 +205,9 @@ public class Mission100XenoEntry : Mission
         {
             ConversationManager.OpenConversation(TeamId.CHITIK);
             // OnConversationDone advances past the DoNothing phase once the Chitik conversation
-            // closes. The handler stays subscribed and reacts to any later Chitik conversation.
+            // closes. The handler stays subscribed and reacts to any later Chitik conversation;
+            // a replay after a reload subscribes it once.
+            GameEventManager.ConversationEndedEvent -= OnConversationDone;
             GameEventManager.ConversationEndedEvent += OnConversationDone;
             NextPhase();
         }

@@ -176,6 +176,9 @@ public class SectorStart : MonoBehaviour
                 }
             }
         }
+        // The new game, its missions begun, is the first save: a death before the first warp
+        // reloads the game as it started.
+        GameManager.QuickSave();
 
         Debug.Log($"Game load time: {timer.ElapsedMilliseconds} ms");
     }

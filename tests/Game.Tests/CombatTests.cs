@@ -20,6 +20,8 @@ public class CombatTests
     {
         Play.NewGame();
         Ship raider = SpawnRaider(new Vector3(0, 0, 45));
+        // The raider holds its fire, so none of its bolts meets the missile on the way.
+        raider.GetComponent<ShipAI>().enabled = false;
         InputController input = Object.FindObjectOfType<InputController>();
         Edgedar edgedar = Manager<UIManager>.Instance.edgedar;
 

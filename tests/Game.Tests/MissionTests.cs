@@ -27,6 +27,32 @@ public class MissionTests
         Engine.Wait(2);
     }
 
+    // The survey done, as the crew says, and reported to the commander.
+    static void ReportTheSurvey()
+    {
+        Assert.True(Play.ScreenShows("Every planet in the system is charted."));
+        Play.Press(KeyCode.F10);
+        Click("Command");
+        Click("Continue");
+        Click("On my way to the yard.");
+        Assert.True(M("SURVEY").IsComplete);
+    }
+
+    // The opening from the arrival to the raiders' attack: the hail waited for and answered.
+    static void ToTheFight()
+    {
+        for (int i = 0; i < 90 && M("XENO_ENTRY").currentPhase < 9; i++)
+            Engine.Wait(1);
+        Engine.Wait(2);
+        Assert.True(Play.ScreenShows("our hive-mother burned"));
+        Click("Continue");
+        Click("We mean you no harm.");
+        Click("Continue");
+        for (int i = 0; i < 100 && !Play.ScreenShows("Weapons Hot"); i++)
+            Engine.Frames(10);
+        Assert.True(Play.ScreenShows("Weapons Hot"));
+    }
+
     [Fact]
     public void TheSurveyHoldsDepartureUntilGivenAndCompletesAtTheCommanderIntoTheOutfit()
     {
@@ -52,16 +78,29 @@ public class MissionTests
         Assert.True(Play.ScreenShows("One planet left to chart"));
         Engine.Wait(8);
         ChartRuins();
-        Assert.True(Play.ScreenShows("Every planet in the system is charted."));
-
-        Play.Press(KeyCode.F10);
-        Click("Command");
-        Click("Continue");
-        Click("On my way to the yard.");
-        Assert.True(M("SURVEY").IsComplete);
+        ReportTheSurvey();
         Assert.True(M("OUTFIT").IsActive);
         Assert.Equal(120, Player.GetResourceQty(Commodity.TITANIUM));
         Assert.True(((WarpNexus)GameWorld.GetPersistent("XENO_START_NEXUS")).active);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void BothPlanetsChartedBeforeTheOrdersTheSurveyEndsAtItsFirstCount()
+    {
+        Play.NewGame("REUNION");
+        Planet("XENO_START_PLANET_2").IsScanned = true;
+        ChartRuins();
+        Play.Press(KeyCode.F10);
+        Click("Command");
+        Click("Continue");
+        Click("Good to be home, Commander.");
+        Click("Command");
+        Click("Continue");
+        Click("Understood.");
+        Click("Leave");
+        Engine.Wait(15);
+        ReportTheSurvey();
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -236,7 +275,7 @@ public class MissionTests
     }
 
     [Fact]
-    public void ANewGameArrivesBesideTheHiveWhoseShipsHailThenAttackAndOnceShotDownTheCommandersReunionLeadsOn()
+    public void ANewGameArrivesBesideTheHiveWhoseShipsHailThenAttackADeathReplaysItAndOnceShotDownTheCommandersReunionLeadsOn()
     {
         Play.NewGame(null);
         Assert.True(new[] { "STATION_CHANNEL", "TURBO", "XENO_ENTRY" }.All(id => M(id).IsActive));
@@ -245,22 +284,24 @@ public class MissionTests
         Assert.True(Player.PlayerShip.gameObject.activeSelf);
         Assert.DoesNotContain(GameWorld.ActiveShips, s => s.persistentId == "CHITIK_HIVE_1");
         Assert.True(Play.ScreenShows("the engines are wrecked"));
-        for (int i = 0; i < 90 && M("XENO_ENTRY").currentPhase < 9; i++)
-            Engine.Wait(1);
-        Engine.Wait(2);
-        Assert.True(Play.ScreenShows("our hive-mother burned"));
-        Click("Continue");
-        Click("We mean you no harm.");
-        Click("Continue");
-        for (int i = 0; i < 100 && !TeamManager.GetTeam(TeamId.CHITIK).IsEnemy(TeamId.PLAYER); i++)
-            Engine.Frames(10);
+        ToTheFight();
+
+        // Shot down in the fight, the ship comes back to the game as it started, the opening with it.
+        Play.Press(KeyCode.F9);
+        Engine.Wait(3);
+        Assert.True(M("XENO_ENTRY").IsActive);
+        Assert.InRange(M("XENO_ENTRY").currentPhase, 0, 2);
+        Click("Close");
+        Engine.Wait(6);
+        Assert.True(Play.ScreenShows("the engines are wrecked"));
+        ToTheFight();
         Assert.Equal(2, GameWorld.ActiveShips.Count(s => s.prefabName == "Chitik Raider"));
         // Missiles at the locked raider and the turrets on it, while one is left.
         for (int i = 0; i < 30 && GameWorld.ActiveShips.Any(s => s.prefabName == "Chitik Raider"); i++)
         {
             Play.Press(KeyCode.Tab);
             Play.Press(KeyCode.Space);
-            Play.Fire(GameWorld.ActiveShips.First(s => s.prefabName == "Chitik Raider"), 1);
+            Play.Fire(GameWorld.ActiveShips.FirstOrDefault(s => s.prefabName == "Chitik Raider"), 1);
         }
         Engine.Wait(3);
         Assert.True(M("XENO_ENTRY").IsComplete);

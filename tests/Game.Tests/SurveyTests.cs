@@ -137,6 +137,26 @@ public class SurveyTests
     }
 
     [Fact]
+    public void ALoadTakesTheAnomalyBackToTheVisitsOfTheSave()
+    {
+        Play.NewGame();
+        Play.MoveTo("XENO_START_PLANET_1");
+        Play.Press(KeyCode.F6);
+        Land();
+        Assert.True(Engine.Click("Salvage the plating."));
+        Assert.True(Shows("The team strips the towers"));
+        Assert.True(Engine.Click("Continue"));
+        for (int i = 0; i < 15 && Object.FindObjectOfType<SurveyLander>() != null; i++)
+            Engine.Wait(1);
+
+        Play.Press(KeyCode.F7);
+        Engine.Wait(1);
+        Play.MoveTo("XENO_START_PLANET_1");
+        Land();
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void LightningInTheStormSectorDamagesAModuleAndGrantsItsDiscovery()
     {
         Play.NewGame();
