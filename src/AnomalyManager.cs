@@ -134,7 +134,6 @@ public class AnomalyManager : Manager<AnomalyManager>, ISaveable<AnomalyManagerD
     public AnomalyManagerData GetSaveData()
 	{
 		AnomalyManagerData data = new AnomalyManagerData();
-        data.anomalyData = new List<AnomalyData>();
 
         // Saves every loaded anomaly, including ones never visited.
         foreach (var anom in anomalyLookUp.Values)
