@@ -281,6 +281,11 @@ public class GameWorld : Manager<GameWorld> {
     }
 
     public void OrderedUpdate() {
+        // prune our collections
+        activePersistents.RemoveWhere((item) => item == null || !item.IsAlive);
+        activeShips.RemoveWhere((item) => item == null || !item.IsAlive);
+        shipCount = activeShips.Count;
+        persistentCount = activePersistents.Count;
         if (GameManager.Context != GameManager.GameContext.IN_GAME) return;
 
         if (_playerCoordinates != null) {
@@ -303,11 +308,6 @@ public class GameWorld : Manager<GameWorld> {
             PlayerCoordinates = newCoords;
             PositionSectorsRelative(newCoords);
         }
-        // prune our collections
-        activePersistents.RemoveWhere((item) => item == null || !item.IsAlive);
-        activeShips.RemoveWhere((item) => item == null || !item.IsAlive);
-        shipCount = activeShips.Count;
-        persistentCount = activePersistents.Count;
     }
 
     /// <summary>

@@ -275,6 +275,21 @@ public class MissionTests
     }
 
     [Fact]
+    public void TheHelpMenuReadForLongLeavesTheOpeningWhole()
+    {
+        // The hive dies behind the menu, which pauses the world but not the opening's phases.
+        Play.Load();
+        Assert.True(Engine.Click("New Game"));
+        Engine.Wait(10);
+        Click("Close");
+        for (int i = 0; i < 100 && !Play.ScreenShows("the engines are wrecked"); i++)
+            Engine.Frames(10);
+        Assert.True(Play.ScreenShows("the engines are wrecked"));
+        Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions.Take(2)));
+        Assert.Contains(Player.PlayerShip.Modules, m => m is EngineModule);
+    }
+
+    [Fact]
     public void ANewGameArrivesBesideTheHiveWhoseShipsHailThenAttackADeathReplaysItAndOnceShotDownTheCommandersReunionLeadsOn()
     {
         Play.NewGame(null);
