@@ -278,10 +278,7 @@ public class MissionTests
     public void TheHelpMenuReadForLongLeavesTheOpeningWhole()
     {
         // The hive dies behind the menu, which pauses the world but not the opening's phases.
-        Play.Load();
-        Assert.True(Engine.Click("New Game"));
-        Engine.Wait(10);
-        Click("Close");
+        Play.NewGame(null, 10);
         for (int i = 0; i < 100 && !Play.ScreenShows("the engines are wrecked"); i++)
             Engine.Frames(10);
         Assert.True(Play.ScreenShows("the engines are wrecked"));

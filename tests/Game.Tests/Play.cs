@@ -17,13 +17,13 @@ static class Play
 
     // A new game from the start menu, with the help menu that opens on it closed again. A test at a later point
     // of the campaign starts there through the game's own test mission; null starts the campaign.
-    public static void NewGame(string testMission = "AMBUSH")
+    public static void NewGame(string testMission = "AMBUSH", float menuSeconds = 3)
     {
         Load();
         if (testMission != null)
             Object.FindObjectOfType<SectorStart>().testMission = MissionManager.GetMission(testMission);
         Assert.True(Engine.Click("New Game"));
-        Engine.Wait(3);
+        Engine.Wait(menuSeconds);
         Assert.True(Engine.Click("Close"));
         Engine.Frames(30);
     }
