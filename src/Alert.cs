@@ -29,8 +29,10 @@ public class Alert : MonoBehaviour
         titleText.text = title;
         text.text = message;
 
-        // Saves the context so CloseComplete can restore it once the hide animation finishes.
-        previousContext = GameManager.Context;
+        // Saves the context so CloseComplete can restore it once the hide animation finishes; an
+        // alert still open keeps the context it saved first.
+        if (!gameObject.activeSelf)
+            previousContext = GameManager.Context;
         canvasGroup.alpha = 1;
         gameObject.SetActive(true);
         GameManager.Context = GameManager.GameContext.MODAL_DIALOG;

@@ -132,8 +132,7 @@ public class BlueprintPanel : MonoBehaviour
     /// </summary>
     private List<Technology> GetMissingTechs(ShipBlueprint blueprint) {
         List<Technology> missingTechs = new List<Technology>();
-        // The listed requirements are looked up by name, but the hull-size techs below are looked
-        // up by techName.
+        // The listed requirements, like the hull-size techs below, are looked up by asset name.
         if (blueprint.techRequirements != null) {
             foreach (Technology tech in blueprint.techRequirements) {
                 if (!Player.PlayerHasTech(tech.name)) {

@@ -71,7 +71,7 @@ public class DevUtil : MonoBehaviour, IStatModifier {
         }
 
         // thruster key
-        if (Input.GetKey(KeyCode.C)) {
+        if (Input.GetKey(KeyCode.C) && Player.PlayerShip != null) {
             // VelocityChange ignores mass, so each held frame adds 10 units/s whatever the ship
             // weighs.
             Player.PlayerShip.Rigid.AddForce(Player.PlayerShip.transform.forward * 10f, ForceMode.VelocityChange);

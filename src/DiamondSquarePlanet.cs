@@ -58,7 +58,7 @@ public class DiamondSquarePlanet : Planet
 
         int size = (int) Mathf.Pow(2, power);
 
-        thermalMap = new Texture2D(size - 1, size - 1);
+        thermalMap = new Texture2D(size, size);
 
         // Start inverted so the first sample sets both bounds; assumes heights lie in 0..1.
         float minHeight = 1;
@@ -174,7 +174,7 @@ public class DiamondSquarePlanet : Planet
 
         int size = (int) Mathf.Pow(2, power);
 
-        thermalMap = new Texture2D(size - 1, size - 1);
+        thermalMap = new Texture2D(size, size);
 
         float minHeight = 1;
         float maxHeight = 0;

@@ -19,9 +19,8 @@ public class Drone : MonoBehaviour, IPoolableComponent {
         get { 
             return _leader; 
         }
-        // Self-leadership is rejected, and a chain deeper than 20 is treated as a cycle. The walk
-        // starts from the current leader, not the new value, so a cycle through value is not
-        // caught.
+        // Self-leadership is rejected, and so is a new leader whose chain leads back to this drone
+        // or runs deeper than 20.
         set { 
             if(value == this)
             {
@@ -29,12 +28,12 @@ public class Drone : MonoBehaviour, IPoolableComponent {
                 return;
             }
             int loops = 0;
-            var testLeader = _leader;
+            var testLeader = value;
             while(testLeader != null)
             {
                 testLeader = testLeader.Leader;
                 loops++;
-                if(loops > 20)
+                if(loops > 20 || testLeader == this)
                 {
                     Debug.LogWarning("Proable circlular leader reference, aborting");
                     return;
@@ -144,7 +143,8 @@ public class Drone : MonoBehaviour, IPoolableComponent {
             patternIndex = 0;
         }
         // Each pattern asset is cloned so that per-drone state such as timers does not leak
-        // between drones. The list cycles in order.
+        // between drones, and the spent clone is destroyed. The list cycles in order.
+        if (current != null) Destroy(current);
         current = Instantiate(patterns[patternIndex]);
         current.Init(this);
         patternIndex++;
@@ -158,6 +158,7 @@ public class Drone : MonoBehaviour, IPoolableComponent {
     {
 		_target = null;
 		_targetRigid = null;
+		if (current != null) Destroy(current);
 		current = null;
 		_leader = null;
 		formationPosition = Vector3.zero;

@@ -52,8 +52,9 @@ public abstract class Drop : MonoBehaviour
             Manager<UIManager>.Instance.log.LogItem(PickUpMessage);
         }
         gameObject.AddComponent<EffectFade>();
-        // Disables every collider on the drop so it cannot be collected twice while fading.
-        foreach(Collider c in GetComponents<Collider>()) {
+        // Disables every collider on the drop and its children so it cannot be collected twice
+        // while fading.
+        foreach(Collider c in GetComponentsInChildren<Collider>()) {
             c.enabled = false;
         }
     }

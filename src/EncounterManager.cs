@@ -124,7 +124,7 @@ public class EncounterManager : Manager<EncounterManager>
                         }
 
                         //don't roll again if there are too many ships already
-                        if (shipCount > tables.maxShips)
+                        if (shipCount >= tables.maxShips)
                         {
                             break;
                         }

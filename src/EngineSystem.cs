@@ -246,15 +246,15 @@ public class EngineSystem : ShipSystem<EngineModule> {
         }
 
         if (Ship.Reactor.Energy < consumtion) {
-            // When energy runs short, thrust is cut to what the energy buys at the base rate, even
-            // with turbo on.
-            thrust = Ship.Reactor.Energy / E_PER_THRUST;
+            // When energy runs short, thrust is cut to the share of the consumption the energy
+            // pays for, at the turbo rate when turbo is on.
+            thrust *= Ship.Reactor.Energy / consumtion;
             consumtion = Ship.Reactor.Energy;
         }
 
         currentThrust = thrust;
-        // When maxThrust is 0 this gives NaN, and that value reaches the engine sound volume.
-        _effectiveImpulse = thrust / maxThrust;
+        // With no thrust to give, the impulse is 0.
+        _effectiveImpulse = maxThrust > 0 ? thrust / maxThrust : 0;
 
         rigid.AddForce(transform.forward * thrust, ForceMode.Force);
         Ship.Reactor.DrawEnergy(consumtion);

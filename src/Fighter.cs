@@ -129,9 +129,9 @@ public class Fighter : MonoBehaviour, IPoolableComponent
                 Health health = hitCache[i].collider.GetComponent<Health>();
                 if (health != null && Owner.IsEnemy(health.Owner))
                 {
-                    // Fire is called once per enemy hit, but the first call resets the timer, so
-                    // several enemies in line each spawn a shot this frame.
+                    // One shot for the first enemy on the ray.
                     Fire();
+                    break;
                 }
             }
         }

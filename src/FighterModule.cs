@@ -101,9 +101,8 @@ public class FighterModule : ShipModule {
 
         fighters.Add(fighter);
 
-        // The wave ends once the counter has reached MaxFighters, so one more fighter launches
-        // than the counter shows.
-        if (fighterCounter < MaxFighters) {
+        // The wave ends with its MaxFighters-th fighter; a wave launches at least one.
+        if (fighterCounter < MaxFighters - 1) {
             fighterCounter++;
             leader = fighter;
         }

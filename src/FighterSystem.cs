@@ -28,8 +28,10 @@ public class FighterSystem : ShipSystem<FighterModule> {
                 moduleIndex = 0;
             }
 
-            // The launch goes to the next module in turn, even if that module has no wave ready,
-            // because WavesReady only counts ready modules across the system.
+            // The launch goes to the next module in turn that has a wave ready.
+            for (int i = 0; i < modules.Count && !modules[moduleIndex].WaveReady; i++) {
+                moduleIndex = (moduleIndex + 1) % modules.Count;
+            }
             FighterModule module = modules[moduleIndex];
 
             module.LaunchWave(target);

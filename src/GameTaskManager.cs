@@ -147,8 +147,8 @@ public class GameTaskManager : Manager<GameTaskManager>
             UnityEngine.Debug.LogWarning("No stopwatch, skipping");
             return;
         }
-        // The stopwatch is restarted on the first FixedUpdate of a frame; in a frame with no
-        // FixedUpdate it keeps counting from an earlier frame.
+        // The stopwatch is restarted on the first FixedUpdate of a frame, or in Update when the
+        // frame has no FixedUpdate.
         if (currentFrame != Time.frameCount)
         {
             currentFrame = Time.frameCount;
@@ -160,6 +160,7 @@ public class GameTaskManager : Manager<GameTaskManager>
 
     void Update()
     {
+        FixedUpdate();
         StartCoroutine(EndOfFrame());
     }
 

@@ -50,10 +50,10 @@ public class GameWorld : Manager<GameWorld> {
             if (lastSectorId != newSectorId) {
                 // sector change!
                 if (Instance._playerCoordinates != null) {
-                    // Example: leaving at localX 1990 and arriving at localX -2010 gives offsetX
-                    // -4000, matching the sector spacing used in PositionSectorsRelative.
-                    float offsetX = value.localX - Instance._playerCoordinates.localX;
-                    float offsetZ = value.localZ - Instance._playerCoordinates.localZ;
+                    // Example: leaving sector x 0 for sector x 1 gives offsetX -4000, matching the
+                    // sector spacing used in PositionSectorsRelative.
+                    float offsetX = (Instance._playerCoordinates.uX - value.uX) * SuperCoordinates.SECTOR_SIZE;
+                    float offsetZ = (Instance._playerCoordinates.uZ - value.uZ) * SuperCoordinates.SECTOR_SIZE;
                     Instance.RepositionTransients(new Vector3(offsetX, 0, offsetZ));
                 }
                 Instance.ActivateRelevantSectors(value);

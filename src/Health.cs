@@ -100,7 +100,8 @@ public class Health : MonoBehaviour, IPoolableComponent {
             amount -= current;
         }
         current -= netDamage;
-        if (current <= 0) {
+        // A hit on what is already dead takes nothing and does not kill it again.
+        if (current <= 0 && netDamage > 0) {
             Die();
         }
         // Hits under 1 point after armor are not reported as team incidents.

@@ -210,7 +210,7 @@ public class InputController : MonoBehaviour {
 			}
 		}
 
-        if (Input.GetKey(KeyCode.JoystickButton7)) {
+        if (Input.GetKeyDown(KeyCode.JoystickButton7)) {
 			OptionsMenu();
 		}
 

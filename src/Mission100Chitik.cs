@@ -23,6 +23,7 @@ public class Mission100Chitik : Mission
 
         // Records which side struck first between the Chitik and the player; the result is kept as
         // a mission flag.
+        GameEventManager.DamageEvent -= OnDamageTaken;
         GameEventManager.DamageEvent += OnDamageTaken;
 
         Manager<UIManager>.Instance.stationScreen.CommanderAttract();
@@ -57,7 +58,10 @@ public class Mission100Chitik : Mission
             return;
 
         if (LoreManager.PlayerKnows(Lore.CHITIK_MET))
+        {
             Done();
+            return;
+        }
 
         bool someStationFound = false;
         bool someOutpostFound = false;
@@ -89,6 +93,12 @@ public class Mission100Chitik : Mission
         base.Done();
 
         Manager<UIManager>.Instance.stationScreen.CommanderAttract();
+    }
+
+    public override void Complete()
+    {
+        GameEventManager.DamageEvent -= OnDamageTaken;
+        base.Complete();
     }
 
     // Activation

@@ -176,9 +176,9 @@ public class Mission100XenoEntry : Mission
                 if (Vector3.Distance(Player.PlayerPosition, ship.Position) < 250)
                 {
                     ShowCrewMessage(crewMessage4);
-                    // NextPhase may be called once for each Chitik ship in range during the same
-                    // check.
+                    // The first Chitik ship in range moves the phase on, once.
                     NextPhase();
+                    return;
                 }
             }
         }
@@ -193,6 +193,7 @@ public class Mission100XenoEntry : Mission
                 if (Vector3.Distance(Player.PlayerPosition, ship.Position) < 100)
                 {
                     NextPhase();
+                    return;
                 }
             }
         }
@@ -205,8 +206,7 @@ public class Mission100XenoEntry : Mission
         {
             ConversationManager.OpenConversation(TeamId.CHITIK);
             // OnConversationDone advances past the DoNothing phase once the Chitik conversation
-            // closes. The handler stays subscribed and reacts to any later Chitik conversation;
-            // a replay after a reload subscribes it once.
+            // closes, then unsubscribes; a replay after a reload subscribes it once.
             GameEventManager.ConversationEndedEvent -= OnConversationDone;
             GameEventManager.ConversationEndedEvent += OnConversationDone;
             NextPhase();
@@ -217,6 +217,7 @@ public class Mission100XenoEntry : Mission
     {
         if (conversationArgs.teamId == TeamId.CHITIK)
         {
+            GameEventManager.ConversationEndedEvent -= OnConversationDone;
             NextPhase();
             Debug.Log("Convo done");
         }

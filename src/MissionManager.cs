@@ -9,10 +9,9 @@ using System.Collections.Generic;
 public class MissionManager : Manager<MissionManager>, ISaveable<MissionManagerData>
 {
     /// <summary>
-    /// The flag is static, so Init builds the lookup only once, even if LoadFromData calls it
-    /// first.
+    /// Init builds this manager's lookup only once, even if LoadFromData calls it first.
     /// </summary>
-    private static bool initialized = false;
+    private bool initialized = false;
 
 	public static Mission GetMission(string missionId)
 	{

@@ -91,20 +91,21 @@ public class ObjectPool
 
     public void Shrink()
     {
-        // Nothing is removed while the list holds no more than initialPoolSize entries.
+        // Nothing is removed while the list holds no more than initialPoolSize entries, and no more
+        // inactive objects than the excess are removed.
         int numberOfInactiveObjects = pooledObjects.Count - initialPoolSize;
         if (numberOfInactiveObjects <= 0)
             return;
 
         // Walks backwards so removals do not shift entries not yet visited.
-        for (int i = pooledObjects.Count - 1; i >= 0; i--)
+        for (int i = pooledObjects.Count - 1; i >= 0 && numberOfInactiveObjects > 0; i--)
         {
-            if (!pooledObjects[i].gameObject.activeSelf)
+            if (pooledObjects[i] != null && !pooledObjects[i].gameObject.activeSelf)
             {
                 PooledObject toRemove = pooledObjects[i];
-                // Removed objects are dropped from the list only, not destroyed, so they remain in
-                // the scene inactive.
                 pooledObjects.Remove(toRemove);
+                GameObject.Destroy(toRemove.gameObject);
+                numberOfInactiveObjects--;
             }
         }
     }
@@ -113,7 +114,7 @@ public class ObjectPool
     {
         foreach(PooledObject obj in pooledObjects)
         {
-            if (obj.gameObject.activeSelf)
+            if (obj != null && obj.gameObject.activeSelf)
             {
                 obj.Decommission();
             }

@@ -108,9 +108,7 @@ public class ParallaxVolume : PersistentObject {
 		float zMin = targetCamera.transform.position.z - volume.height/2;
 
 		int totalElements = volume.elements.Length;
-		// The index steps by two, so only even-indexed elements are checked each frame;
-		// odd-indexed elements never wrap.
-		for(int i = 0; i<totalElements; i++, i++){
+		for(int i = 0; i<totalElements; i++){
 			var t = volume.elements[i];
 			GameObject g = t.gameObject;
 			bool somethingChanged = false;

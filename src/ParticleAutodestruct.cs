@@ -37,9 +37,10 @@ public class ParticleAutodestruct : MonoBehaviour, IPoolableComponent
     {
         timer += Time.deltaTime;
         // Waits until some system has emitted a particle, so that an effect that has not begun yet
-        // is not taken for finished.
+        // is not taken for finished; past maxLife it counts as begun all the same.
         if (!started)
         {
+            started = maxLife > 0 && timer > maxLife;
             foreach (var particleSystem in particleSystems)
             {
                 if (particleSystem.particleCount > 0)

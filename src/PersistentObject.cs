@@ -316,8 +316,7 @@ public abstract class PersistentObject : MonoBehaviour, ISaveable<PersistentData
         
         Vector3 pos = new Vector3(data.x, data.y, data.z);
         transform.localPosition = pos;
-        // Rotation is applied as world rotation although it was saved as local rotation.
-        transform.rotation = data.rotation;
+        transform.localRotation = data.rotation;
 
         //Load generic components
         foreach (ComponentData comp in data.componentData)

@@ -192,8 +192,8 @@ public class PlanetInteractable : Interactable
             }
 
         }
-        else if (!IsSurveyed && !_surveying)
-        {// planet has not been surveyed, and we're not already surveing
+        else if (surveyable && !IsSurveyed && !_surveying)
+        {// planet can be surveyed, has not been, and we're not already surveing
             if (anomaly != null && anomaly.surfaceEncounter)
             {
                 if (!Player.InCombat)

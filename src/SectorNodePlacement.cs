@@ -81,7 +81,7 @@ public class SectorNodePlacement
             if (!nexus.used)
             {
                 float nexusAngle = Mathf.Atan2(nexus.z, nexus.x)*Mathf.Rad2Deg;
-                float angle = Mathf.Abs(angleToDestination - nexusAngle);
+                float angle = Mathf.Abs(Mathf.DeltaAngle(nexusAngle, angleToDestination));
                 if (angle < minAngle)
                 {
                     exit = nexus;

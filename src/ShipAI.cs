@@ -389,6 +389,11 @@ public class ShipAI : MonoBehaviour {
 	}
 
 	protected virtual void UpdateFlee(FleeCommand flee) {
+		//End flight if the enemy is destroyed
+		if (flee.Enemy == null) {
+			command = null;
+			return;
+		}
 		interceptVector = (Ship.Position - flee.Enemy.Position).normalized * topSpeed;
 	}
 
@@ -698,6 +703,12 @@ public class ShipAI : MonoBehaviour {
 		}
 
 		return firePoint;
+	}
+
+	private void OnDestroy() {
+		if (visualizerInstance != null) {
+			Destroy(visualizerInstance.gameObject);
+		}
 	}
 
 	private void UpdateVisualizer() {

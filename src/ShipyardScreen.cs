@@ -193,7 +193,9 @@ public class ShipyardScreen : StationScreen {
 		ShipGridCell top = null;
 		// Keeps the last grid cell among the hits, so the final entry in the hit array wins.
 		foreach (RaycastHit hit in hits) {
-			top = hit.collider.GetComponent<ShipGridCell> ();
+			ShipGridCell cell = hit.collider.GetComponent<ShipGridCell> ();
+			if (cell != null)
+				top = cell;
 		}
 		MouseCell = top;
 

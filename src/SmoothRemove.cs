@@ -129,7 +129,10 @@ public class SmoothRemove : MonoBehaviour {
             }
         }
 
-        transform.localScale = normalScale;
+        // Before Start the normal scale is not read yet, so the scale is left as it is.
+        if (normalScale != Vector3.zero) {
+            transform.localScale = normalScale;
+        }
 
         if (trailRenderers != null) {
             for (int i = 0; i < trailRenderers.Length; i++) {

@@ -58,10 +58,8 @@ public class SuperCoordinates
 	{
 		SuperCoordinates result = new SuperCoordinates ();
 		result.universe = universe;
-		// The cast truncates toward zero, so negative map coordinates land in the wrong cell and
-		// get a local offset beyond half a sector.
-		result.uX = (int)mapCoord.x;
-		result.uZ = (int)mapCoord.z;
+		result.uX = Mathf.FloorToInt(mapCoord.x);
+		result.uZ = Mathf.FloorToInt(mapCoord.z);
 		// Map units are whole sectors with the centre at +0.5, e.g. map x 3.75 gives uX 3 and
 		// localX (0.25) * 4000 = 1000.
 		result.localX = (mapCoord.x - result.uX - 0.5f) * SECTOR_SIZE;

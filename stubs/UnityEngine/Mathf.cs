@@ -24,6 +24,7 @@ namespace UnityEngine
         public static float Max(float a, float b) { return a > b ? a : b; }
         public static float Floor(float f) { return (float)Math.Floor(f); }
         public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
+        public static int FloorToInt(float f) { return (int)Math.Floor(f); }
 
         // Unity rounds halves to the even integer (System.Math.Round default).
         public static float Round(float f) { return (float)Math.Round(f); }

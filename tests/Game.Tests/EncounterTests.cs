@@ -76,6 +76,10 @@ public class EncounterTests
         // F2 again takes the visualizer away.
         Play.Hold(KeyCode.F2, 0.1f);
         Assert.False(Play.ScreenShows("Command: "));
+
+        // The ship it flees from is shot down: it stops running.
+        Play.Press(KeyCode.F9);
+        Engine.Wait(1);
         Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions.Take(2)));
     }
 
@@ -88,7 +92,12 @@ public class EncounterTests
         Engine.Wait(14);
 
         Fighter[] wave = Fighters();
-        Assert.Equal(bay.MaxFighters + 1, wave.Length);   // one more than the counter, as the code launches
+        Assert.Equal(bay.MaxFighters, wave.Length);
+        // Each follows the one launched before it; the head can't follow its own tail.
+        Drone head = wave.Single(f => f.Drone.Leader == null).Drone;
+        Drone tail = wave.Single(f => !wave.Any(o => o.Drone.Leader == f.Drone)).Drone;
+        head.Leader = tail;
+        Assert.Null(head.Leader);
         foreach (Fighter fighter in wave)
         {
             Assert.Equal(TeamId.CHITIK, fighter.Owner.teamId);
@@ -107,6 +116,8 @@ public class EncounterTests
         {
             fighter.Health.TakeDamage(fighter.Health.maxHealth, Player.Team);
         }
+        wave[0].Health.TakeDamage(10, Player.Team);   // a second bolt in the same frame
+        Assert.Single(wave[0].GetComponents<SmoothRemove>());
         Engine.Wait(1);
         Assert.Empty(Fighters());
         Engine.Wait(12);

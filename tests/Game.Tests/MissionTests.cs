@@ -61,8 +61,10 @@ public class MissionTests
 
         Play.Press(KeyCode.F10);
         Click("Leave");
+        Click("Leave");
         Assert.True(Play.ScreenShows("Check in with the commander before you launch"));
         Click("OK");
+        Assert.Equal(GameManager.GameContext.STATION, GameManager.Context);
         Click("Command");
         Assert.True(Play.ScreenShows("Before anything else I need eyes on this system"));
         Click("Continue");
@@ -287,6 +289,25 @@ public class MissionTests
     }
 
     [Fact]
+    public void TwoRaidersClosingInAtOnceMoveTheOpeningOnOnePhaseAtATime()
+    {
+        Play.NewGame(null);
+        for (int i = 0; i < 300 && M("XENO_ENTRY").currentPhase < 6; i++)
+            Engine.Frames(10);
+        Assert.Equal(6, M("XENO_ENTRY").currentPhase);   // waiting for the raiders to come within 250
+        float side = 40;
+        foreach (Ship raider in GameWorld.ActiveShips.Where(s => s.prefabName == "Chitik Raider"))
+        {
+            raider.transform.position = Player.PlayerPosition + new Vector3(side, 0, 0);
+            side = -side;
+        }
+        Engine.Frame();
+        Assert.Equal(7, M("XENO_ENTRY").currentPhase);   // and then within 100
+        Engine.Frame();
+        Assert.Equal(8, M("XENO_ENTRY").currentPhase);   // the hail
+    }
+
+    [Fact]
     public void ANewGameArrivesBesideTheHiveWhoseShipsHailThenAttackADeathReplaysItAndOnceShotDownTheCommandersReunionLeadsOn()
     {
         Play.NewGame(null);
@@ -318,6 +339,10 @@ public class MissionTests
         Engine.Wait(3);
         Assert.True(M("XENO_ENTRY").IsComplete);
         Assert.True(Play.ScreenShows("The last of them is gone."));
+        // A later Chitik conversation leaves the finished opening as it is.
+        int phase = M("XENO_ENTRY").currentPhase;
+        GameEventManager.ConversationEnded("Chitik First Contact", ActorId.CHITIK_OUTPOST, TeamId.CHITIK);
+        Assert.Equal(phase, M("XENO_ENTRY").currentPhase);
         Assert.Contains(GameWorld.ActiveShips, s => s.persistentId == "CHITIK_OUTPOST_1");
 
         Play.MoveTo("KITE_STATION", 30);

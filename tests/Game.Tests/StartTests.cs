@@ -58,6 +58,11 @@ public class StartTests
         Engine.Frames(10);
         Assert.Equal(paused, GameManager.GameTime);
 
+        // Paused again while time eases back up, it still comes back to full speed.
+        GameManager.Context = GameManager.GameContext.IN_GAME;
+        Engine.Frames(5);
+        GameManager.Context = GameManager.GameContext.MODAL_DIALOG;
+        Engine.Frames(30);
         GameManager.Context = GameManager.GameContext.IN_GAME;
         Engine.Frames(30);
         Assert.Equal(1f, Time.timeScale);
