@@ -246,9 +246,9 @@ public class EngineSystem : ShipSystem<EngineModule> {
         }
 
         if (Ship.Reactor.Energy < consumtion) {
-            // When energy runs short, thrust is cut to the share of the consumption the energy
-            // pays for, at the turbo rate when turbo is on.
-            thrust *= Ship.Reactor.Energy / consumtion;
+            // When energy runs short, thrust is cut to what the energy buys, at the turbo rate (2.5
+            // times the thrust for 3 times the energy) when turbo is on.
+            thrust = Ship.Reactor.Energy / E_PER_THRUST * (TurboOn ? 2.5f / 3f : 1f);
             consumtion = Ship.Reactor.Energy;
         }
 

@@ -48,8 +48,8 @@ public class GameManager : Manager<GameManager>, ISaveable<GameData>
             return _context;
         }
         set {
-            // Only a running, unpaused context whose scale has eased back to its target stores it, so
-            // neither the eased-down nor the partly recovered scale is saved as the target.
+            // Only a running, unpaused context whose scale has eased back to its target stores
+            // it, so neither the eased-down nor the partly recovered scale is saved as the target.
             if(_context == GameContext.IN_GAME || _context == GameContext.START_MENU) {
                 if(!IsPaused && Time.timeScale == unpausedTimeScale)
                     unpausedTimeScale = Time.timeScale;
