@@ -61,7 +61,7 @@ public class MissionTests
 
         Play.Press(KeyCode.F10);
         Click("Leave");
-        Click("Leave");
+        Click("Leave");   // again, while the alert shows
         Assert.True(Play.ScreenShows("Check in with the commander before you launch"));
         Click("OK");
         Assert.Equal(GameManager.GameContext.STATION, GameManager.Context);
