@@ -16,9 +16,9 @@ public class Edgedar : MonoBehaviour
 
     private Camera gameCamera;
 
-    private Ship sm;
+    private Ship missileLock;
 
-    public Ship MissileLock {get {return sm;} set { sm = value;}}
+    public Ship MissileLock {get {return missileLock;} set { missileLock = value;}}
 
     List<EdgedarIcon> left = new List<EdgedarIcon>();
     List<EdgedarIcon> right = new List<EdgedarIcon>();
@@ -48,31 +48,31 @@ public class Edgedar : MonoBehaviour
         top.Clear();
         icons.RemoveWhere(icon => icon == null);
 
-        foreach (EdgedarIcon edgedar in icons)
+        foreach (EdgedarIcon icon in icons)
         {
-            PositionIcon(edgedar);
+            PositionIcon(icon);
 
-            if (edgedar.Visible)
+            if (icon.Visible)
             {
-                if (edgedar.edge == 0)
+                if (icon.edge == 0)
                 {
-                    left.Add(edgedar);
+                    left.Add(icon);
                 }
-                else if (edgedar.edge == 1)
+                else if (icon.edge == 1)
                 {
-                    right.Add(edgedar);
+                    right.Add(icon);
                 }
-                else if (edgedar.edge == 2)
+                else if (icon.edge == 2)
                 {
-                    bottom.Add(edgedar);
+                    bottom.Add(icon);
                 }
-                else if (edgedar.edge == 3)
+                else if (icon.edge == 3)
                 {
-                    top.Add(edgedar);
+                    top.Add(icon);
                 }
             }
             // Reset every frame; CheckEdge then clears it for icons that overlap a closer one.
-            edgedar.overlapClosest = true;
+            icon.overlapClosest = true;
         }
 
         // Edge numbers follow the frustum plane order: 0 left, 1 right, 2 bottom, 3 top.
@@ -281,8 +281,6 @@ public class Edgedar : MonoBehaviour
             screenpoint.x * canvasRect.sizeDelta.x - canvasRect.sizeDelta.x * 0.5f,
             screenpoint.y * canvasRect.sizeDelta.y - canvasRect.sizeDelta.y * 0.5f);
 
-        float dist = Mathf.Abs(screenPos1.x - screenPos2.x);
-
-        return dist;
+        return Mathf.Abs(screenPos1.x - screenPos2.x);
     }
 }
