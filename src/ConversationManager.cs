@@ -57,9 +57,7 @@ public class ConversationManager : Manager<ConversationManager> {
         if(!missionConversations.ContainsKey(missionConvo.actorId)) {
             missionConversations[missionConvo.actorId] = new List<MissionConversation>();
         }
-        var missionList = missionConversations[missionConvo.actorId];
-
-        missionList.Add(missionConvo);
+        missionConversations[missionConvo.actorId].Add(missionConvo);
 
         // Sorted highest priority first so index 0 is the one OpenConversation uses.
         missionConversations[missionConvo.actorId].Sort((x, y) =>
@@ -124,15 +122,12 @@ public class ConversationManager : Manager<ConversationManager> {
 
     TeamId GetTeamId(string teamId) {
         // Enum.Parse is case-sensitive and throws on an unknown name from dialogue.
-        TeamId result = (TeamId)System.Enum.Parse(typeof(TeamId), teamId);
-        return result;
+        return (TeamId)System.Enum.Parse(typeof(TeamId), teamId);
     }
 
     Team GetTeam(string teamId) {
-        Team result = TeamManager.GetTeam((TeamId)System.Enum.Parse(
+        return TeamManager.GetTeam((TeamId)System.Enum.Parse(
             typeof(TeamId), teamId));
-
-        return result;
     }
 
     public void CompleteMission() {
@@ -140,17 +135,13 @@ public class ConversationManager : Manager<ConversationManager> {
     }
 
     public double GetDisposition() {
-        double result = TeamManager.GetTeam(conversantTeam)
+        return TeamManager.GetTeam(conversantTeam)
             .GetDisposition(TeamId.PLAYER);
-
-        return result;
     }
 
     public double GetTeamDisposition(string teamId1, string teamId2) {
-        var disposition = TeamManager.GetDisposition(GetTeamId(teamId1), 
+        return TeamManager.GetDisposition(GetTeamId(teamId1), 
             GetTeamId(teamId2));
-
-        return disposition;
     }
 
     public void AdjustDisposition(double delta) {
