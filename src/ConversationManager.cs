@@ -48,7 +48,7 @@ public class ConversationManager : Manager<ConversationManager> {
     }
 
     public static void ConversationComplete() {
-        Instance.dialoguePanel.ClosePlanel();
+        Instance.dialoguePanel.ClosePanel();
         GameEventManager.ConversationEnded(activeConversation.conversationId,
             activeConversation.actorId, conversantTeam);
     }

@@ -100,14 +100,14 @@ public class DialoguePanel : AbstractDialogueUI
     }
 
     /// <summary>
-    /// Hands closing to ConversationManager instead of hiding here; ClosePlanel does the hiding.
+    /// Hands closing to ConversationManager instead of hiding here; ClosePanel does the hiding.
     /// </summary>
     public override void Close()
     {
         ConversationManager.ConversationComplete();
     }
 
-    public void ClosePlanel()
+    public void ClosePanel()
     {
         animator.SetTrigger("HIDE");
         SoundManager.PlayUI(UISound.CLOSE_SURVEY);

@@ -18,7 +18,7 @@ public class SurveyPanel : DialoguePanel
 
     public override void Close()
     {
-        ClosePlanel();
+        ClosePanel();
 
         // Cleared before it runs, so a callback from an earlier survey never runs twice.
         Action onClose = OnSurveyClose;
