@@ -13,8 +13,7 @@ public class AlienInteractable : Interactable {
     Team Team {
         get {
             // Uses the owner's team of the Ship on this GameObject; needs a Ship component.
-            var team = Ship.Owner.Team;
-            return team;
+            return Ship.Owner.Team;
         }
     }
 
@@ -33,8 +32,7 @@ public class AlienInteractable : Interactable {
     public bool PlayerMet {
         get {
             // Meeting a team is recorded as lore with id teamId + "_MET".
-            bool result = LoreManager.PlayerKnows(Team.teamId + "_MET");
-            return result;
+            return LoreManager.PlayerKnows(Team.teamId + "_MET");
         }
     }
 
