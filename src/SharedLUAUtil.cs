@@ -133,8 +133,7 @@ public class SharedLUAUtil : Manager<SharedLUAUtil> {
     }
 
     public bool PlayerKnows(string loreId) {
-        bool result = LoreManager.PlayerKnows(loreId);
-        return result;
+        return LoreManager.PlayerKnows(loreId);
     }
 
     public void TellPlayer(string loreId) {
@@ -145,9 +144,7 @@ public class SharedLUAUtil : Manager<SharedLUAUtil> {
         Commodity enumVal = (Commodity)System.Enum.Parse(
             typeof(Commodity), commodity);
 
-        double result = Player.PlayerShip.Commodities.GetCurrent(enumVal);
-
-        return result;
+        return Player.PlayerShip.Commodities.GetCurrent(enumVal);
     }
 
     public void Give(string commodity, double amount) {
