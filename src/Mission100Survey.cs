@@ -115,10 +115,10 @@ public class Mission100Survey : Mission
 	{
 		base.Complete();
         // Warp gateways are switched on here, after XenoEntry switched them off.
-        foreach (PersistentObject poly in GameWorld.ActivePersistents)
+        foreach (PersistentObject persistent in GameWorld.ActivePersistents)
         {
-            if (poly is WarpNexus)
-                (poly as WarpNexus).active = true;
+            if (persistent is WarpNexus)
+                (persistent as WarpNexus).active = true;
         }
 
         LogManager.AddItem("Kite station welcomes " + Player.Instance.playerName + " and the crew of the " + Player.Instance.shipName + ". It's good to have you here, wherever this is.", LogType.CAPTAIN);

@@ -42,10 +42,10 @@ public class Mission100XenoEntry : Mission
             Destroy(dropper);
         }
 
-        foreach (PersistentObject poly in GameWorld.ActivePersistents)
+        foreach (PersistentObject persistent in GameWorld.ActivePersistents)
         {
-            if (poly is WarpNexus)
-                (poly as WarpNexus).active = false;
+            if (persistent is WarpNexus)
+                (persistent as WarpNexus).active = false;
         }
 
         kiteStation = GameWorld.GetPersistent("KITE_STATION") as Ship;
