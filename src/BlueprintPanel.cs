@@ -231,7 +231,7 @@ public class BlueprintPanel : MonoBehaviour
         }
 
         foreach (ShipBlueprint blueprint in Shipbuilder.Blueprints) {
-            BlueprintSelection selection = Instantiate(blueprintPrefab) as BlueprintSelection;
+            BlueprintSelection selection = Instantiate(blueprintPrefab);
             selection.transform.SetParent(container, false);
             selection.Blueprint = blueprint;
         }
