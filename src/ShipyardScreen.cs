@@ -200,10 +200,10 @@ public class ShipyardScreen : StationScreen {
 		MouseCell = top;
 
 		Vector3 mouse = cameraTexture.MousePosition;
-		Vector3 shipDirection = cameraTexture.sourceCamera.ViewportToWorldPoint (mouse);
+		Vector3 lightPosition = cameraTexture.sourceCamera.ViewportToWorldPoint (mouse);
 		// Holds the ship light at a fixed height above the grid while it follows the mouse.
-		shipDirection.y = 3;
-		Manager<Shipbuilder>.Instance.shipLight.transform.position = shipDirection;
+		lightPosition.y = 3;
+		Manager<Shipbuilder>.Instance.shipLight.transform.position = lightPosition;
 
 		UpdateCamera ();
 		if (Input.GetKeyDown (KeyCode.Delete)) {
