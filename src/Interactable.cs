@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// An in game object the player can interact with by pressing F
+/// An in game object the player can interact with by pressing X
 /// </summary>
 public abstract class Interactable : MonoBehaviour, IComponent {
 
