@@ -572,8 +572,8 @@ public class ShipAI : MonoBehaviour {
 		collisionThreats = 0;
 
 		//Collision avoidance
-		var center = Ship.Position + Ship.Rigid.velocity * 3;
-		var sizeEstimate = Ship.Rigid.velocity.magnitude * 3 + 10;
+		var center = Ship.Position + Ship.Rigid.velocity * COLLISION_LOOK_TIME;
+		var sizeEstimate = Ship.Rigid.velocity.magnitude * COLLISION_LOOK_TIME + 10;
 		int hits = Physics.OverlapSphereNonAlloc(center, sizeEstimate, colliderBuffer, TeamManager.CollisionLayerMask);
 
 		rigidHash.Clear();
@@ -595,9 +595,6 @@ public class ShipAI : MonoBehaviour {
 			if (rigidHash.Contains(other)) {
 				continue;
 			}
-
-			//Distance test on itself
-			float a = Vector3.Distance(Ship.Position, other.transform.position);
 
 			//Distance test using future positions of both
 			float eval = EvaluateCollision(other);
