@@ -55,12 +55,12 @@ public class Ship : PersistentObject
 		}
 		set {
 			float scale = value;
-			// The scale is clamped to COLLISION_DAMAGE (0.01). A zero scale would collapse the
+			// The scale is clamped to 0.01. A zero scale would collapse the
 			// transform and zero out Radius.
-			if (scale < COLLISION_DAMAGE)
+			if (scale < 0.01f)
 			{
 				Debug.LogError("Scale too low, setting to 0.01f");
-				scale = COLLISION_DAMAGE;
+				scale = 0.01f;
 			}
 			transform.localScale = new Vector3 (scale, scale, scale);
 		}
@@ -324,7 +324,7 @@ public class Ship : PersistentObject
 		float repairRate = Stats.GetStatValue (Stat.REPAIR_RATE_100) + Stats.GetStatValue (Stat.CREW_REPAIR_100) * Commodities.Crew;
 		// Repair per frame. With a rate of 10 and deltaTime 0.02, this gives 10 * 0.01 * 0.02 =
 		// 0.002 health.
-		float repairToModule = repairRate * COLLISION_DAMAGE * Time.deltaTime;
+		float repairToModule = repairRate * 0.01f * Time.deltaTime;
 		ShipModule lowestHealth = null;
 		float lowestHealthDeficit = 0;
 		foreach (ShipModule module in modules.Values) {
