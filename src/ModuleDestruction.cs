@@ -37,14 +37,14 @@ public class ModuleDestruction : MonoBehaviour {
                 ShipModule module = child.GetComponent<ShipModule>();
                 if (module != null)
                 {
-                    var grounded = PoolingManager.GetInstance(shatterPrefab.name).GetComponent<ModuleShatter>();
-                    grounded.Module = module;
+                    var shatter = PoolingManager.GetInstance(shatterPrefab.name).GetComponent<ModuleShatter>();
+                    shatter.Module = module;
                     // Pieces die at random times between 0.25 and 2.25 seconds, so the breakup is
                     // staggered.
-                    grounded.deathDelay = 0.25f + Random.Range(0f, 2f);
-                    grounded.origin = Rigidbody;
-                    grounded.transform.parent = null;
-                    var rigid = grounded.GetComponent<Rigidbody>();
+                    shatter.deathDelay = 0.25f + Random.Range(0f, 2f);
+                    shatter.origin = Rigidbody;
+                    shatter.transform.parent = null;
+                    var rigid = shatter.GetComponent<Rigidbody>();
                     rigid.mass = module.mass;
                     // Each piece inherits the carrier's velocity and is then pushed out from its
                     // centre.
