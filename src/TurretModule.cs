@@ -14,8 +14,7 @@ public class TurretModule : ShipModule {
     public override float Efficacy {
         get {
             // Cooling boost can push efficacy above 1: 0.8 × (1 + 0.5) = 1.2.
-            float efficacy = base.Efficacy * (1 + coolingBoost);
-            return efficacy;
+            return base.Efficacy * (1 + coolingBoost);
         }
     }
 

@@ -64,13 +64,12 @@ public class TurretSystem : ShipSystem<TurretModule> {
     }
     public float PredictedDPS {
         get {
-            float dps = 0f;
+            float shotsPerSecond = 0f;
             foreach (TurretModule module in modules) {
-                dps += module.fireRate * module.Efficacy;
+                shotsPerSecond += module.fireRate * module.Efficacy;
             }
 
-            float damagePerSecond = dps * Damage;
-            return damagePerSecond;
+            return shotsPerSecond * Damage;
         }
     }
 
