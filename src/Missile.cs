@@ -49,9 +49,7 @@ public class Missile : MonoBehaviour, IPoolableComponent {
     {
         get
         {
-            Owner owner = Health.Owner;
-
-            return owner;
+            return Health.Owner;
         }
     }
     Health _target;

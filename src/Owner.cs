@@ -14,8 +14,7 @@ public class Owner : MonoBehaviour, IPersistentComponent, ISaveable<object> {
 	{
 		get
 		{
-			Team team = TeamManager.GetTeam(teamId);
-			return team;
+			return TeamManager.GetTeam(teamId);
 		}
 	}
 
@@ -36,16 +35,14 @@ public class Owner : MonoBehaviour, IPersistentComponent, ISaveable<object> {
 	/// </summary>
 	public bool IsEnemy(Owner other)
 	{
-		bool isEnemy = Team.IsEnemy(other);
-		return isEnemy;
+		return Team.IsEnemy(other);
 	}
 
 	public object GetSaveData()
 	{
-		object data = new OwnerData {
+		return new OwnerData {
 			teamId = teamId
 		};
-		return data;
 	}
 
 	public void LoadFromData(object data)

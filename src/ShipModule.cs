@@ -76,8 +76,7 @@ public class ShipModule : MonoBehaviour, ISaveable<ModuleData> {
     public int Rotation {
         get {
             // The angle is cast to int, so fractions of a degree are lost in saves.
-            int y = (int)transform.localEulerAngles.y;
-            return y;
+            return (int)transform.localEulerAngles.y;
         }
         set {
             Vector3 euler = transform.localEulerAngles;
