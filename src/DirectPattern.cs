@@ -24,7 +24,6 @@ public class DirectPattern : DronePattern {
 		}else{
 			dSqr = dist;
 		}
-		Vector3 targetPos = InterceptPosition;
-		TurnToTarget(targetPos);
+		TurnToTarget(InterceptPosition);
 	}
 }

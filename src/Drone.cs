@@ -45,8 +45,7 @@ public class Drone : MonoBehaviour, IPoolableComponent {
     public Vector3 TargetPos {
         get {
             // With no target, the drone aims one unit ahead of itself.
-            Vector3 pos = (_target != null && _target.gameObject != null ? _target.position:transform.position + transform.forward);
-            return pos;
+            return _target != null && _target.gameObject != null ? _target.position:transform.position + transform.forward;
         }
     }
     /// <summary>
@@ -74,8 +73,7 @@ public class Drone : MonoBehaviour, IPoolableComponent {
             {
                 return transform.forward;
             }
-            var pos = Head.transform.TransformDirection(formationPosition);
-            return pos;
+            return Head.transform.TransformDirection(formationPosition);
         }
     }
     public Transform Target { 

@@ -14,8 +14,7 @@ public abstract class DronePattern : ScriptableObject {
 		{
 			targetVelocity = drone.TargetRigid.velocity;
 		}
-		Vector3 targetPos = Intercept.FirstOrderIntercept(drone.transform.position, Vector3.zero, drone.speed, drone.TargetPos, targetVelocity);
-		return targetPos;
+		return Intercept.FirstOrderIntercept(drone.transform.position, Vector3.zero, drone.speed, drone.TargetPos, targetVelocity);
 	}}
 	public bool IsComplete { get { return _isComplete; } }
 	/// <summary>

@@ -11,8 +11,7 @@ public class FormationPattern : DronePattern {
                 // With no leader the target is the drone's own position, so it adds no pull.
                 return drone.transform.position;
             }
-            var targetPos = drone.Head.transform.TransformPoint(drone.formationPosition);
-            return targetPos;
+            return drone.Head.transform.TransformPoint(drone.formationPosition);
         }
     }
 	public override void UpdatePattern()
