@@ -16,13 +16,13 @@ public class DirectPattern : DronePattern {
     public override void UpdatePattern()
     {
 		Vector3 toTarget = drone.TargetPos - Position;
-		float dist = Vector3.SqrMagnitude(toTarget);
+		float sqrDist = Vector3.SqrMagnitude(toTarget);
 		// The pattern completes once the drone is within sqrt(10) of the target and the gap has
 		// started to grow again, meaning it has passed the target.
-		if(dist<10 && dist > dSqr){
+		if(sqrDist<10 && sqrDist > dSqr){
 			_isComplete = true;
 		}else{
-			dSqr = dist;
+			dSqr = sqrDist;
 		}
 		TurnToTarget(InterceptPosition);
 	}
