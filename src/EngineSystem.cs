@@ -32,8 +32,7 @@ public class EngineSystem : ShipSystem<EngineModule> {
             // Turn rate falls as mass rises against INERTIA_DAMPING. For example, equal damping
             // and mass gives (1 - 0.5^0.15) * 220, about 22 degrees per second. With zero damping
             // the result is 0.
-            float turnRate = (1 - Mathf.Pow(rigid.mass / (Ship.Stats.GetStatValue(Stat.INERTIA_DAMPING) + rigid.mass), .15f)) * MAX_TURN;
-            return turnRate;
+            return (1 - Mathf.Pow(rigid.mass / (Ship.Stats.GetStatValue(Stat.INERTIA_DAMPING) + rigid.mass), .15f)) * MAX_TURN;
         }
     }
     public float PredictedMaxSpeed {
@@ -45,8 +44,7 @@ public class EngineSystem : ShipSystem<EngineModule> {
             }
             // Steady speed is reached where thrust equals drag force. Efficacy and turbo are
             // ignored here, and zero drag divides by zero.
-            float maxSpeed = totalThrust / (rigid.mass * rigid.drag);
-            return maxSpeed;
+            return totalThrust / (rigid.mass * rigid.drag);
         }
     }
     public float EffectiveImpulse {
@@ -89,8 +87,7 @@ public class EngineSystem : ShipSystem<EngineModule> {
         get {
             // Fixed rate of 55 energy per second; at this rate the -50 start charge takes about
             // 0.9 s to clear.
-            float hopRate = 55f;
-            return hopRate;
+            return 55f;
         }
     }
     public bool HopEngaged {
@@ -217,7 +214,7 @@ public class EngineSystem : ShipSystem<EngineModule> {
 
         // Rotation deliverd is proportional to turnImpulse (moves at turn rate for full impulse) //
         float rotationBase = TurnRate * _turnImpulse;
-        float p = rotationBase * Time.deltaTime;
+        float degrees = rotationBase * Time.deltaTime;
 
         float angle = Ship.moduleContainer.localEulerAngles.z;
         if (angle > 180) {
@@ -226,7 +223,7 @@ public class EngineSystem : ShipSystem<EngineModule> {
 
         // The rotation goes through Transform rather than Rigidbody torque, so mass only shows up
         // through TurnRate.
-        Ship.transform.Rotate(transform.up * p);
+        Ship.transform.Rotate(transform.up * degrees);
     }
 
     void FixedUpdate() {
