@@ -31,8 +31,7 @@ public class FighterModule : ShipModule {
     public int MaxFighters {
         get {
             // Wave size shrinks with damage: 4 fighters at efficacy 0.6 round to 2.
-            int amount = (int)Mathf.Round(maxFighters * Efficacy);
-            return amount;
+            return (int)Mathf.Round(maxFighters * Efficacy);
         }
     }
 

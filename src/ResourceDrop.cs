@@ -24,7 +24,7 @@ public class ResourceDrop : Drop
         amount = UnityEngine.Random.Range(minAmount,maxAmount);
         // Scale is the share of the maximum, e.g. 3 of a maxAmount of 4 gives a scale of 0.75; a
         // maxAmount of zero divides by zero.
-        float amtMagnitude = (float)amount / (float)maxAmount;
+        float amtMagnitude = (float)amount / maxAmount;
         transform.localScale = new Vector3(amtMagnitude,amtMagnitude,amtMagnitude);
     }
 

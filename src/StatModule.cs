@@ -48,10 +48,7 @@ public class StatModule : ShipModule, IStatModifier {
 
 	public int GetModifier(Stat stat, Vector3 coordinates)
 	{
-		int result = 0;
-
-		return result;
-
+		return 0;
 	}
 
 	public List<Stat> GetModifies()
