@@ -39,7 +39,7 @@ public class NebulaIcon : MapIcon
 
         visual.GetComponent<Renderer>().material.SetColor("_TintColor", nebula.mapTint);
         // Diameter over 4000 in map units: a range of 2000 with correction 1 gives a scale of 1.
-        float scale = 2f * maxRange * mapCorrection / 4000f;
+        float scale = 2f * maxRange * mapCorrection / SuperCoordinates.SECTOR_SIZE;
         visual.transform.localScale = new Vector3(scale, scale, scale);
     }
 }

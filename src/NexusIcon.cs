@@ -85,7 +85,7 @@ public class NexusIcon : MapIcon
     void InitFromPrefab(WarpNexus nexus)
     {
         // A scale of 4000 gives 1 map unit.
-        float s = scale / 4000f;
+        float s = scale / SuperCoordinates.SECTOR_SIZE;
         visual.transform.localScale = new Vector3(s, s, s);
     }
 

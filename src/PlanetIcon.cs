@@ -58,7 +58,7 @@ public class PlanetIcon : MapIcon
     void InitFromPrefab(Planet planet, float scale)
     {
         // Planet scale 4000 with correction 1.1 gives a visual scale of 1.1.
-        float s = scaleCorrection * scale / 4000f;
+        float s = scaleCorrection * scale / SuperCoordinates.SECTOR_SIZE;
         visual.transform.localScale = new Vector3(s, s, s);
         mapColor = planet.mapTint;
         Color color = mapColor;

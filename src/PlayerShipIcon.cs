@@ -21,7 +21,7 @@ public class PlayerShipIcon : MapIcon
         set
         {
             ship = (Ship)value;
-            float s = scale / 4000f;
+            float s = scale / SuperCoordinates.SECTOR_SIZE;
 
             visual.transform.localScale = new Vector3(s, s, s);
         }

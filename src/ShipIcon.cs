@@ -20,7 +20,7 @@ public class ShipIcon : MapIcon
         {
             ship = (Ship)value;
             // A scale of 50 gives 0.0125 map units.
-            float s = scale / 4000f;
+            float s = scale / SuperCoordinates.SECTOR_SIZE;
 
             visual.transform.localScale = new Vector3(s, s, s);
 

@@ -40,7 +40,7 @@ public class StarIcon : MapIcon
 
     void InitFromPrefab(Star star)
     {
-        float s = scale / 4000f;
+        float s = scale / SuperCoordinates.SECTOR_SIZE;
         visual.transform.localScale = new Vector3(s, s, s);
         visual.GetComponent<Renderer>().material.SetColor("_TintColor", star.mapTint);
     }
