@@ -9,9 +9,8 @@ public class ColoredBackdrop : Backdrop {
     /// </summary>
     public void UpdateColor(Color color)
     {
-        Color actualColor = color;
-        current = actualColor;
-        material.SetColor("_TintColor", actualColor);
+        current = color;
+        material.SetColor("_TintColor", color);
     }
 
 }
