@@ -19,17 +19,17 @@ public class DiamondSquare
         // Repeat wrap suits the wrapped edges Create produces.
         tex.wrapMode = TextureWrapMode.Repeat;
 
-        Color[] CP = new Color[rowSize * rowSize];
+        Color[] pixels = new Color[rowSize * rowSize];
         for (int y = 0; y < rowSize; y++)
         {
             for (int x = 0; x < rowSize; x++)
             {
                 // The array is row-major by y, while the map is indexed [x, y].
-                CP[y * rowSize + x] = new Color(map[x, y], map[x, y], map[x, y]);
+                pixels[y * rowSize + x] = new Color(map[x, y], map[x, y], map[x, y]);
             }
         }
 
-        tex.SetPixels(CP);
+        tex.SetPixels(pixels);
         tex.Apply();
 
         return tex;
