@@ -22,8 +22,8 @@ public class ParallaxEnvironment : MonoBehaviour {
 		// moved by one full width or height to the opposite side.
 		float xMin = Camera.main.transform.position.x - width/2;
 		float xMax = Camera.main.transform.position.x + width/2;
-		float z = Camera.main.transform.position.z + height/2;
-		float zz = Camera.main.transform.position.z - height/2;
+		float zMax = Camera.main.transform.position.z + height/2;
+		float zMin = Camera.main.transform.position.z - height/2;
 
 		int i = 0;
 		int total = transform.childCount;
@@ -39,11 +39,11 @@ public class ParallaxEnvironment : MonoBehaviour {
 				somethingChanged = true;
 				newPos.x-=width;
 			}
-			if(newPos.z>z){
+			if(newPos.z>zMax){
 				somethingChanged = true;
 				newPos.z-=height;
 			}
-			if(newPos.z<zz){
+			if(newPos.z<zMin){
 				somethingChanged = true;
 				newPos.z+=height;
 			}
