@@ -79,7 +79,7 @@ public class ParallaxEnvironment : MonoBehaviour {
 		}
 		for(int i =0; i < maxElements; i ++)
 		{
-			GameObject spawn = Instantiate(prefab) as GameObject;
+			GameObject spawn = Instantiate(prefab);
 			spawn.transform.parent = transform;
 			Vector3 pos = Camera.main.transform.position;
 			pos.x += Random.Range(-width/2, width/2);

@@ -155,7 +155,7 @@ public class ParallaxVolume : PersistentObject {
 	/// <param name="volume">Volume.</param>
 	protected virtual GameObject CreateElement(ParallaxRegion volume){
 		// The choice may be null when the region has no selections.
-		return Instantiate(volume.ChooseElement(), volume.container) as GameObject;
+		return Instantiate(volume.ChooseElement(), volume.container);
 	}
 	//////////////////////////
 	/// Saving and Loading ///
