@@ -86,10 +86,10 @@ public class OrbitSectorGenerator : SectorGenerator
                     float mean = angleToConnection;
                     float orbitAngle = UniverseGenerator.NormalDistribution(mean, stdDeviation, random);
 
-                    PersistentData orbits = orbital.GenerateOrbit(coreData, orbitAngle, minimumSpacing, placement.depth, random);
-                    orbits.persistentId = PersistentObject.GenerateID(sectorData.sectorId, orbits.prefabName);
+                    PersistentData orbitalData = orbital.GenerateOrbit(coreData, orbitAngle, minimumSpacing, placement.depth, random);
+                    orbitalData.persistentId = PersistentObject.GenerateID(sectorData.sectorId, orbitalData.prefabName);
                     minimumSpacing += orbital.OrbitWidth;
-                    sectorData.persistents.Add(orbits);
+                    sectorData.persistents.Add(orbitalData);
                 }
                 // Advances even when no orbital was chosen, so later orbits keep their slot in the
                 // fan.
@@ -130,23 +130,23 @@ public class OrbitSectorGenerator : SectorGenerator
         if (coreSelector == null)
         {
             coreSelector = new WeightedSelector<ProceduralCore>();
-            foreach (CoreChoice core in coreChoices)
+            foreach (CoreChoice choice in coreChoices)
             {
-                if (core.core == null)
+                if (choice.core == null)
                 {
                     Debug.LogWarning("Core choice cannot be null");
                     continue;
                 }
-                coreSelector[core.core] = core.frequency;
+                coreSelector[choice.core] = choice.frequency;
             }
         }
     }
 
-    private bool IsNexusAtCoreDistance(List<Vector3> nexusPosistions, Vector3 corePos, float orbitDistance)
+    private bool IsNexusAtCoreDistance(List<Vector3> nexusPositions, Vector3 corePos, float orbitDistance)
     {
-        foreach (Vector3 nexusPosistion in nexusPosistions)
+        foreach (Vector3 nexusPosition in nexusPositions)
         {
-            float d = Vector3.Distance(nexusPosistion, corePos);
+            float d = Vector3.Distance(nexusPosition, corePos);
             if (Mathf.Abs(orbitDistance - d) < 100)
             {
                 return true;
