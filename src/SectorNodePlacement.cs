@@ -35,9 +35,9 @@ public class SectorNodePlacement
                 continue;
             }
 
-            WarpNexusData orginNexus = ChooseNexus(destination);
+            WarpNexusData originNexus = ChooseNexus(destination);
 
-            if (orginNexus == null)
+            if (originNexus == null)
             {
                 Debug.LogError("No free start nexus found at " + this);
                 return;
@@ -53,12 +53,12 @@ public class SectorNodePlacement
 
             // Each nexus records the other's sector and position, so travel lands on the matching
             // gate.
-            orginNexus.used = true;
-            orginNexus.destination = new SuperCoordinates(destination.universe, destination.coordinates.x,
+            originNexus.used = true;
+            originNexus.destination = new SuperCoordinates(destination.universe, destination.coordinates.x,
                 destination.coordinates.y, destNexus.x, destNexus.z);
             destNexus.used = true;
-            destNexus.destination = new SuperCoordinates(universe, coordinates.x, coordinates.y, orginNexus.x,
-                orginNexus.z);
+            destNexus.destination = new SuperCoordinates(universe, coordinates.x, coordinates.y, originNexus.x,
+                originNexus.z);
 
             reified.Add(destination);
             destination.reified.Add(this);
