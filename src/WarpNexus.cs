@@ -53,8 +53,8 @@ public class WarpNexus : PersistentObject {
         if (Player.PlayerShip == null) return;
         // This check stops a second jump from starting while a transition is already running.
         if (GameManager.Transition != null) return;
-        float pd = Vector3.Distance(Position, Player.PlayerPosition);
-        if (pd < attractRadius)
+        float playerDistance = Vector3.Distance(Position, Player.PlayerPosition);
+        if (playerDistance < attractRadius)
         {
             // The pull is a velocity change every frame while the ship is within attractRadius,
             // independent of mass and frame time.
@@ -63,7 +63,7 @@ public class WarpNexus : PersistentObject {
         }
 		// The jump starts automatically only inside triggerRadius and only when a destination is
 		// set.
-		if(pd < triggerRadius && DestinationSet)
+		if(playerDistance < triggerRadius && DestinationSet)
 		{
             BeginJump();
 		}
@@ -79,9 +79,9 @@ public class WarpNexus : PersistentObject {
         Debug.Log("Start: " + SuperCoordinates+ " End: " + destination);
         // The cast result is used without a null check, so transitionPrefab must produce a
         // WarpTransition.
-        var trans = GameManager.StartTransition(transitionPrefab) as WarpTransition;
-        trans.origin = SuperCoordinates;
-        trans.destination = destination;
+        var transition = GameManager.StartTransition(transitionPrefab) as WarpTransition;
+        transition.origin = SuperCoordinates;
+        transition.destination = destination;
         traversed = true;
 		
     }
