@@ -34,7 +34,6 @@ public class Nebula : ParallaxVolume, IVisibilityModifier, IColorSource, ICompon
 		// position is the planar distance over maxRange, clamped to 0..1.
 		float depth = position.y;
 		position.y = 0;
-        float localDensity = GetLocalDensity(position);
 		float distance = Vector3.Distance(Position, position);
         if (depth < 0)
         {
