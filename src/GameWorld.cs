@@ -415,8 +415,8 @@ public class GameWorld : Manager<GameWorld> {
                 Vector3 newPos = Vector3.zero;
                 // Sectors are laid out 4000 units apart; a sector one step east of the player sits
                 // at x = 4000.
-                newPos.x += dx * 4000f;
-                newPos.z += dz * 4000f;
+                newPos.x += dx * SuperCoordinates.SECTOR_SIZE;
+                newPos.z += dz * SuperCoordinates.SECTOR_SIZE;
                 kvp.Value.gameObject.transform.position = newPos;
             }
         }

@@ -78,7 +78,7 @@ public class VisibilityManager : Manager<VisibilityManager>
 
         if (GameWorld.PlayerCoordinates != null)
         {
-            float distance = Vector3.Distance(GameWorld.PlayerCoordinates.MapCoordinates, subjectMapCoord) * 4000f;
+            float distance = Vector3.Distance(GameWorld.PlayerCoordinates.MapCoordinates, subjectMapCoord) * SuperCoordinates.SECTOR_SIZE;
 
             // Anything within one world unit of the player is always visible.
             if (distance < 1f)

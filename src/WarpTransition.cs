@@ -46,7 +46,7 @@ public class WarpTransition : GameTransition
 		// beyond the destination.
 		adjustedMapDest = destination.MapCoordinates;
 		var offset = (destination.MapCoordinates - GameWorld.PlayerCoordinates.MapCoordinates).normalized;
-		adjustedMapDest += offset / 4000f * overshoot;
+		adjustedMapDest += offset / SuperCoordinates.SECTOR_SIZE * overshoot;
 		SoundManager.PlaySound(SoundManager.GameSound.WARP_OUT, Player.PlayerPosition, 0.5f);
 	}
 
@@ -58,7 +58,7 @@ public class WarpTransition : GameTransition
 		var dir = Vector3.RotateTowards(Player.PlayerShip.transform.forward, delta, Time.deltaTime, 0);
 		Player.PlayerShip.transform.rotation = Quaternion.LookRotation(dir);
 		// Converts map distance to the same units as overshoot and topSpeed.
-		var mapDist = delta.magnitude * 4000;
+		var mapDist = delta.magnitude * SuperCoordinates.SECTOR_SIZE;
 		switch (state)
 		{
 		case WarpState.WARP_OUT:
