@@ -299,8 +299,6 @@ public class GameWorld : Manager<GameWorld> {
             // the origin.
             if (newCoords.OutOfSector) {
                 newCoords = SuperCoordinates.Normalized(newCoords);
-                float offsetX = newCoords.localX - Player.PlayerPosition.x;
-                float offsetZ = newCoords.localZ - Player.PlayerPosition.z;
                 Player.PlayerShip.transform.position = new Vector3(newCoords.localX, 0, newCoords.localZ);
             }
             // Assigning through the property triggers sector loading and transient shifting when
