@@ -135,7 +135,7 @@ public class WarpTransition : GameTransition
 			var wn = c.GetComponent<WarpNexus>();
 			if (wn != null)
 			{
-				var dist = Vector3.Distance(Player.PlayerPosition, (Vector3) wn.Position);
+				var dist = Vector3.Distance(Player.PlayerPosition, wn.Position);
 				if (dist < closest)
 				{
 					closest = dist;
