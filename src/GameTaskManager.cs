@@ -79,11 +79,11 @@ public class GameTaskManager : Manager<GameTaskManager>
 
     public  static void AddTask(Operation todo, float delay=0, float maxTime=1)
     {
-        var op = todo.Target;
-        if (op is MonoBehaviour)
+        var target = todo.Target;
+        if (target is MonoBehaviour)
         {
             //the invoking object may be destroyed before the task runs, so the task keeps it to check before use
-            GameTask task = new GameTask(todo, ((MonoBehaviour)op).gameObject, delay, maxTime);
+            GameTask task = new GameTask(todo, ((MonoBehaviour)target).gameObject, delay, maxTime);
             // Immediate mode runs the whole task at once, with no time budget.
             if (Instance.executeImmediate)
             {
@@ -102,11 +102,11 @@ public class GameTaskManager : Manager<GameTaskManager>
 
     public static void ScheduleTask(Operation todo, float period, float initialDelay, float maxTime = 1)
     {
-        var op = todo.Target;
-        if (op is MonoBehaviour)
+        var target = todo.Target;
+        if (target is MonoBehaviour)
         {
             //the invoking object may be destroyed before the task runs, so the task keeps it to check before use
-            GameTask task = new GameTask(todo, ((MonoBehaviour)op).gameObject, initialDelay, maxTime,period,true);
+            GameTask task = new GameTask(todo, ((MonoBehaviour)target).gameObject, initialDelay, maxTime,period,true);
             Instance.pending.Add(task);
         }
         else
