@@ -20,13 +20,13 @@ public class InputController : MonoBehaviour {
 
 	Vector3 MousePosition {
 		get {
-			Vector3 viewportCoordinates = Input.mousePosition;
+			Vector3 point = Input.mousePosition;
 			// The z of a screen point is the distance from the camera, so using the camera height
 			// projects the cursor onto the y = 0 plane; this assumes a camera looking straight
 			// down.
-			viewportCoordinates.z = Camera.main.transform.position.y;
-			viewportCoordinates = Camera.main.ScreenToWorldPoint(viewportCoordinates);
-			return viewportCoordinates;
+			point.z = Camera.main.transform.position.y;
+			point = Camera.main.ScreenToWorldPoint(point);
+			return point;
 		}
 	}
 
@@ -232,7 +232,7 @@ public class InputController : MonoBehaviour {
 		Vector3 right = Vector3.Cross (Vector3.up, _playerShip.transform.forward);
 		// Sign of the stick's projection on the ship's right vector picks turn direction; Angle
 		// alone is unsigned, 0 to 180 degrees.
-		float rightWhich = Mathf.Sign(Vector3.Dot (input, right));
+		float rightSign = Mathf.Sign(Vector3.Dot (input, right));
 
 		float turnAngle = Vector3.Angle (input, _playerShip.transform.forward);
 		Vector3 v = _playerShip.Rigid.velocity;
@@ -269,7 +269,7 @@ public class InputController : MonoBehaviour {
 
 		// Turning
 		if (input.magnitude > 0.0f && Mathf.Abs(turnAngle) > 0.01f) {
-			if (rightWhich < 0) {
+			if (rightSign < 0) {
 				// 60 degrees off heading gives full turn impulse of 1; larger angles give more,
 				// for example 180 degrees gives 3.
 				_playerShip.Engines.TurnImpulse = -turnAngle / 60.0f;
@@ -303,15 +303,15 @@ public class InputController : MonoBehaviour {
 	void GamepadWeapons() {
 		if (_playerShip == null) return;
 
-		float horzObjective = Input.GetAxis ("Right Stick X Axis");
-		float vertObjective = Input.GetAxis ("Right Stick Y Axis");
+		float aimX = Input.GetAxis ("Right Stick X Axis");
+		float aimY = Input.GetAxis ("Right Stick Y Axis");
 
-		if (horzObjective != 0.0f || vertObjective != 0.0f) {
+		if (aimX != 0.0f || aimY != 0.0f) {
 			Vector3 aim = _playerShip.Position;
-			aim.x += horzObjective * _playerShip.Turrets.Range * 2.0f;
+			aim.x += aimX * _playerShip.Turrets.Range * 2.0f;
 			// Stick up reads as a negative Y axis here, so subtracting sends the aim toward +z;
 			// full deflection aims at twice turret range.
-			aim.z -= vertObjective * _playerShip.Turrets.Range * 2.0f;
+			aim.z -= aimY * _playerShip.Turrets.Range * 2.0f;
 			_playerShip.Turrets.FireTarget = aim;
 			_playerShip.Turrets.Firing = true;
 		}
