@@ -291,8 +291,7 @@ public class GameManager : Manager<GameManager>, ISaveable<GameData>
     {
         // TypeNameHandling.Auto writes $type entries for polymorphic members; loading needs the
         // same setting to restore them.
-        string json =JsonConvert.SerializeObject(gameData,Formatting.Indented,new JsonSerializerSettings{TypeNameHandling = TypeNameHandling.Auto});
-        return json;
+        return JsonConvert.SerializeObject(gameData,Formatting.Indented,new JsonSerializerSettings{TypeNameHandling = TypeNameHandling.Auto});
     }
 
     public void LoadFromData(GameData data)
@@ -336,8 +335,7 @@ public class GameManager : Manager<GameManager>, ISaveable<GameData>
         // Every $type in the JSON is checked before deserialising, so a save naming a type outside
         // the allowed set throws instead of being built.
         CheckSaveTypes(JToken.Parse(json));
-        GameData data = JsonConvert.DeserializeObject<GameData>(json,new JsonSerializerSettings{TypeNameHandling = TypeNameHandling.Auto});
-        return data;
+        return JsonConvert.DeserializeObject<GameData>(json,new JsonSerializerSettings{TypeNameHandling = TypeNameHandling.Auto});
     }
 
     private static void CheckSaveTypes(JToken root)
