@@ -77,8 +77,7 @@ public abstract class PersistentObject : MonoBehaviour, ISaveable<PersistentData
     /// </summary>
     public static string GenerateID(string sectorId, string prefabName)
     {
-        string result = prefabName + "::" + sectorId + "::" + UnityEngine.Random.Range(0, int.MaxValue);
-        return result;
+        return prefabName + "::" + sectorId + "::" + UnityEngine.Random.Range(0, int.MaxValue);
     }
 
     public GameSector Sector
@@ -267,8 +266,7 @@ public abstract class PersistentObject : MonoBehaviour, ISaveable<PersistentData
 
     protected virtual float GetDynamicVis()
     {
-        float extraVis = VisibilityManager.GetModifierAt(Position);
-        return extraVis;
+        return VisibilityManager.GetModifierAt(Position);
     }
 
     public void AutoGenerateId()
