@@ -52,8 +52,7 @@ public class PrefabSelector : MonoBehaviour
         if (lookup == null) {
             Initialize();
         }
-        GameObject prefab = selector.ChooseElement();
-        return prefab;
+        return selector.ChooseElement();
     }
 
     public GameObject RandomPrefab(System.Random rand) {
@@ -62,8 +61,7 @@ public class PrefabSelector : MonoBehaviour
         }
         // Passing the caller's generator keeps picks reproducible from a seed; NextDouble is
         // always in [0, 1).
-        GameObject prefab = selector.ChooseElement(rand.NextDouble());
-        return prefab;
+        return selector.ChooseElement(rand.NextDouble());
     }
 
 }
