@@ -17,18 +17,18 @@ public class Reflect
 
         FieldInfo[] fieldsOfType1 = type1.GetFields();
 
-        foreach (FieldInfo i in fieldsOfType1)
+        foreach (FieldInfo field in fieldsOfType1)
         {
             // Reference fields other than strings are skipped so the two objects never end up
             // sharing mutable objects.
-            if (i.FieldType.IsValueType || i.FieldType == typeof(string)) 
+            if (field.FieldType.IsValueType || field.FieldType == typeof(string)) 
             {
-                FieldInfo fieldForType2 = type2.GetField(i.Name);
+                FieldInfo fieldForType2 = type2.GetField(field.Name);
                 // A name match alone is not enough; SetValue would throw if the field types
                 // differed.
-                if (fieldForType2 != null && fieldForType2.FieldType == i.FieldType)
+                if (fieldForType2 != null && fieldForType2.FieldType == field.FieldType)
                 {
-                    fieldForType2.SetValue(obj2, i.GetValue(obj1));
+                    fieldForType2.SetValue(obj2, field.GetValue(obj1));
                 }
             }
         }
