@@ -235,18 +235,18 @@ public class EngineSystem : ShipSystem<EngineModule> {
         // Set Thrust //
         float thrust = maxThrust * this.ThrustImpulse;
 
-        float consumtion = E_PER_THRUST * thrust;
+        float consumption = E_PER_THRUST * thrust;
         if (TurboOn) {
             // Turbo gives 2.5 times the thrust for 3 times the energy.
             thrust *= 2.5f;
-            consumtion *= 3f;
+            consumption *= 3f;
         }
 
-        if (Ship.Reactor.Energy < consumtion) {
+        if (Ship.Reactor.Energy < consumption) {
             // When energy runs short, thrust is cut to what the energy buys, at the turbo rate (2.5
             // times the thrust for 3 times the energy) when turbo is on.
             thrust = Ship.Reactor.Energy / E_PER_THRUST * (TurboOn ? 2.5f / 3f : 1f);
-            consumtion = Ship.Reactor.Energy;
+            consumption = Ship.Reactor.Energy;
         }
 
         currentThrust = thrust;
@@ -254,7 +254,7 @@ public class EngineSystem : ShipSystem<EngineModule> {
         _effectiveImpulse = maxThrust > 0 ? thrust / maxThrust : 0;
 
         rigid.AddForce(transform.forward * thrust, ForceMode.Force);
-        Ship.Reactor.DrawEnergy(consumtion);
+        Ship.Reactor.DrawEnergy(consumption);
 
         _currentThrust = maxThrust * this.ThrustImpulse;
     }
