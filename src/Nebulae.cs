@@ -62,8 +62,8 @@ public class Nebula : ParallaxVolume, IVisibilityModifier, IColorSource, ICompon
     public override void LoadFromData(PersistentData data)
     {
         base.LoadFromData(data);
-        NebulaData npd = (NebulaData)data;
-        maxRange = npd.maxRange;
+        NebulaData nebulaData = (NebulaData)data;
+        maxRange = nebulaData.maxRange;
 
     }
 }
