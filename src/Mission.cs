@@ -206,7 +206,7 @@ public class Mission : MonoBehaviour, ISaveable<MissionData> {
         }
     }
 
-    #region ISavable
+    #region ISaveable
 
     public virtual void LoadFromData(MissionData data) {
         currentPhase = data.currentPhase;
