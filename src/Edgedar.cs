@@ -205,13 +205,13 @@ public class Edgedar : MonoBehaviour
         icon.offscreen = offscreen;
         icon.nearscreen = onScreen;
 
-        Vector2 screenpoint;
+        Vector2 viewportPoint;
         
         // offscreen is true only if some side plane is crossed before the target.
         if (offscreen)
         {
             // Use the point where the ray crosses the frustum edge
-            screenpoint = gameCamera.WorldToViewportPoint(closestPoint);
+            viewportPoint = gameCamera.WorldToViewportPoint(closestPoint);
             if (onScreen)
             {
                 icon.Visible = false;
@@ -236,31 +236,31 @@ public class Edgedar : MonoBehaviour
         else
         {
             // Always use real position to look smooth
-            screenpoint = gameCamera.WorldToViewportPoint(position);
+            viewportPoint = gameCamera.WorldToViewportPoint(position);
             icon.Visible = false;
         }
 
         // Moves the icon inward by half its size at each edge. At x 0 it shifts right by half the
         // width, at 1 left by half, so it stays inside the canvas.
-        float x = Mathf.Lerp(icon.RectTransform.rect.width / 2, -icon.RectTransform.rect.width / 2, screenpoint.x);
-        float y = Mathf.Lerp(icon.RectTransform.rect.height / 2, -icon.RectTransform.rect.height / 2, screenpoint.y);
+        float x = Mathf.Lerp(icon.RectTransform.rect.width / 2, -icon.RectTransform.rect.width / 2, viewportPoint.x);
+        float y = Mathf.Lerp(icon.RectTransform.rect.height / 2, -icon.RectTransform.rect.height / 2, viewportPoint.y);
 
-        // Convert Screenpoint to APP overlay
+        // Convert viewportPoint to APP overlay
         Vector2 screenPos = new Vector2(
-            screenpoint.x * canvasRect.sizeDelta.x - canvasRect.sizeDelta.x * 0.5f + x,
-            screenpoint.y * canvasRect.sizeDelta.y - canvasRect.sizeDelta.y * 0.5f + y);
+            viewportPoint.x * canvasRect.sizeDelta.x - canvasRect.sizeDelta.x * 0.5f + x,
+            viewportPoint.y * canvasRect.sizeDelta.y - canvasRect.sizeDelta.y * 0.5f + y);
         
         icon.RectTransform.anchoredPosition = screenPos;
     }
 
     public Vector2 GetScreenPos(Vector3 worldPos)
     {
-        Vector2 screenpoint = gameCamera.WorldToViewportPoint(worldPos);
+        Vector2 viewportPoint = gameCamera.WorldToViewportPoint(worldPos);
         // Canvas sizeDelta is width/height of canvas, so this maps viewport point
         // coordinates to rect with the origin in the center
         Vector2 screenPos = new Vector2(
-            screenpoint.x * canvasRect.sizeDelta.x - canvasRect.sizeDelta.x * 0.5f,
-            screenpoint.y * canvasRect.sizeDelta.y - canvasRect.sizeDelta.y * 0.5f);
+            viewportPoint.x * canvasRect.sizeDelta.x - canvasRect.sizeDelta.x * 0.5f,
+            viewportPoint.y * canvasRect.sizeDelta.y - canvasRect.sizeDelta.y * 0.5f);
         return screenPos;
     }
 
@@ -270,16 +270,16 @@ public class Edgedar : MonoBehaviour
     /// </summary>
     public float GetReticuleSize(Vector3 target, float radius)
     {
-        Vector2 screenpoint = gameCamera.WorldToViewportPoint(target);
+        Vector2 viewportPoint = gameCamera.WorldToViewportPoint(target);
         Vector2 screenPos1 = new Vector2(
-            screenpoint.x * canvasRect.sizeDelta.x - canvasRect.sizeDelta.x * 0.5f,
-            screenpoint.y * canvasRect.sizeDelta.y - canvasRect.sizeDelta.y * 0.5f);
+            viewportPoint.x * canvasRect.sizeDelta.x - canvasRect.sizeDelta.x * 0.5f,
+            viewportPoint.y * canvasRect.sizeDelta.y - canvasRect.sizeDelta.y * 0.5f);
 
-        screenpoint = gameCamera.WorldToViewportPoint(new Vector3(target.x + radius, target.y, target.z));
+        viewportPoint = gameCamera.WorldToViewportPoint(new Vector3(target.x + radius, target.y, target.z));
 
         Vector2 screenPos2 = new Vector2(
-            screenpoint.x * canvasRect.sizeDelta.x - canvasRect.sizeDelta.x * 0.5f,
-            screenpoint.y * canvasRect.sizeDelta.y - canvasRect.sizeDelta.y * 0.5f);
+            viewportPoint.x * canvasRect.sizeDelta.x - canvasRect.sizeDelta.x * 0.5f,
+            viewportPoint.y * canvasRect.sizeDelta.y - canvasRect.sizeDelta.y * 0.5f);
 
         return Mathf.Abs(screenPos1.x - screenPos2.x);
     }
