@@ -60,7 +60,7 @@ public class DialogueResponseMenu : AbstractUIResponseMenuControls
             if (first)
             {
                 // Only the first response gets focus, so a controller has a default choice.
-                respButton.GetComponent<UnityEngine.UI.Button>().Select();
+                respButton.GetComponent<Button>().Select();
                 first = false;
             }
         }

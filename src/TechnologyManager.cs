@@ -14,7 +14,7 @@ public class TechnologyData
 		public List<string> techIds;
 	}
 
-	public List<TechnologyData.TeamTechs> teamTechs = new List<TeamTechs>();
+	public List<TeamTechs> teamTechs = new List<TeamTechs>();
 }
 
 public class TechnologyManager : Manager<TechnologyManager>, ISaveable<TechnologyData>
