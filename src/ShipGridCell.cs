@@ -4,7 +4,7 @@ using UnityEngine.UI;
 public class ShipGridCell : MonoBehaviour, IHexCell
 {
 	/// <summary>
-	/// Fade duration in seconds for each colour channel.
+	/// Fade duration in seconds for each of the outline, glow and fill colours.
 	/// </summary>
 	private const float TRANSITION = 0.3f; 
 
