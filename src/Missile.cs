@@ -159,7 +159,7 @@ public class Missile : MonoBehaviour, IPoolableComponent {
         // considered.
         int hits = Physics.SphereCastNonAlloc(ray, SPHERECAST_RADIUS, hitBuffer, SPHERECAST_DISTANCE, targetMask);
         Health currentTarget = null;
-        float minDistance = float.MaxValue;
+        float minSqrDist = float.MaxValue;
         for (int i = 0; i < hits; i++)
         {
             RaycastHit hit = hitBuffer[i];
@@ -171,9 +171,9 @@ public class Missile : MonoBehaviour, IPoolableComponent {
                     //closest target
                     float sqrDist = Vector3.SqrMagnitude(transform.position-hit.point);
                     
-                    if(sqrDist < minDistance) {
+                    if(sqrDist < minSqrDist) {
                         currentTarget = health;
-                        minDistance = sqrDist;
+                        minSqrDist = sqrDist;
                     }
                 }
             }
