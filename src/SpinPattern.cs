@@ -6,7 +6,7 @@ public class SpinPattern : DronePattern {
     Quaternion lastRotation;
     #region Turn Smoothing
     float lastAngleDegrees;
-    float deltaDegrees = 0;
+    float totalDegrees = 0;
     public float turns = 1;
     public float turnMultiplier = 1;
     #endregion
@@ -31,12 +31,12 @@ public class SpinPattern : DronePattern {
         float angleDegrees = Mathf.Atan2(drone.transform.forward.z, drone.transform.forward.x) * Mathf.Rad2Deg;
         // DeltaAngle returns the shortest signed step, e.g. from 175 to -175 it adds 10 degrees
         // rather than -350, so the running total keeps growing smoothly.
-        deltaDegrees += Mathf.DeltaAngle(lastAngleDegrees, angleDegrees);
+        totalDegrees += Mathf.DeltaAngle(lastAngleDegrees, angleDegrees);
         lastAngleDegrees = angleDegrees;
 
         // Completes once the accumulated turn in either direction passes turns full circles, e.g.
         // turns 2 needs more than 720 degrees.
-        if (Mathf.Abs(deltaDegrees) > turns * 360) {
+        if (Mathf.Abs(totalDegrees) > turns * 360) {
             _isComplete = true;
         }
 
