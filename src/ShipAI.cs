@@ -459,13 +459,13 @@ public class ShipAI : MonoBehaviour {
 			//Add patrols for curiosity
 			//Add patrols to places we haven't been to or haven't been to in a while
 			if (curiosityFactor > 0) {
-				// A place never visited scores as if last seen patrolMemory seconds in the future,
-				// ranking it above places visited recently.
-				float lastPatrolTime = GameManager.GameTime + patrolMemory;
+				// A place never visited scores as if last seen patrolMemory seconds before the game
+				// began, ranking it above places visited recently.
+				float patrolAge = GameManager.GameTime + patrolMemory;
 				if (patrolTimes.ContainsKey(op)) {
-					lastPatrolTime = GameManager.GameTime - patrolTimes[op];
+					patrolAge = GameManager.GameTime - patrolTimes[op];
 				}
-				var patrol = new PatrolCommand(this, op, lastPatrolTime);
+				var patrol = new PatrolCommand(this, op, patrolAge);
 				sortedCommands.Add(patrol);
 			}
 
