@@ -421,10 +421,10 @@ public class ShipAI : MonoBehaviour {
 			yield break;
 		}
 
-		var sortedCommands = new List<ICommand>();
+		var commands = new List<ICommand>();
 
 		//Add the HomeCommand
-		sortedCommands.Add(new HomeCommand(this, homesickness));
+		commands.Add(new HomeCommand(this, homesickness));
 
 		//Collect local strength from nearby friendly ships
 		{
@@ -444,7 +444,7 @@ public class ShipAI : MonoBehaviour {
 			}
 		}
 
-		//Add sortedCommands for everything that can be seen
+		//Add commands for everything that can be seen
 		foreach (PersistentObject op in GameWorld.ActivePersistents) {
 			//Skip managers
 			if (op.Visible == null) {
@@ -466,14 +466,14 @@ public class ShipAI : MonoBehaviour {
 					patrolAge = GameManager.GameTime - patrolTimes[op];
 				}
 				var patrol = new PatrolCommand(this, op, patrolAge);
-				sortedCommands.Add(patrol);
+				commands.Add(patrol);
 			}
 
 			//Add attack commands based on the aggression value
 			if (aggressionFactor > 0) {
 				if (op is Ship other) {
 					var attack = new AttackCommand(this, other);
-					sortedCommands.Add(attack);
+					commands.Add(attack);
 				}
 			}
 
@@ -481,7 +481,7 @@ public class ShipAI : MonoBehaviour {
 			if (cowardiceFactor > 0) {
 				if (op is Ship other) {
 					var flee = new FleeCommand(this, other);
-					sortedCommands.Add(flee);
+					commands.Add(flee);
 				}
 			}
 		}
@@ -493,7 +493,7 @@ public class ShipAI : MonoBehaviour {
 		// does nothing.
 		float bestScore = 0;
 		ICommand best = null;
-		foreach (ICommand command in sortedCommands) {
+		foreach (ICommand command in commands) {
 			if (command is PatrolCommand c1) {
 				// bestPatrol, bestAttack and bestFlee are kept for the visualizer text alone and
 				// play no part in the choice.
