@@ -553,7 +553,7 @@ public class ShipAI : MonoBehaviour {
 			}
 		}
 
-		//Reset trainingRate
+		//Reset turretTraining
 		if (turretTarget != this.turretTarget) {
 			this.turretTarget = turretTarget;
 			turretTraining = 0;
