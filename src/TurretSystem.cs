@@ -106,8 +106,8 @@ public class TurretSystem : ShipSystem<TurretModule> {
         fireCharge = 0f;
         foreach (TurretModule module in modules) {
             int availableSides = 6;
-            // A cube has 6 faces, and each free face adds 0.07 cooling. For example, 2 neighbors
-            // give 0.28.
+            // A hex cell has 6 sides, and each free side adds 0.07 cooling. For example, 2
+            // neighbors give 0.28.
             availableSides -= Shipbuilder.GetNeighbors(Ship, module.coordinates).Count;
             module.coolingBoost = availableSides * 0.07f;
         }
