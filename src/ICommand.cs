@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// An object that governs attempted changes to a persistable value while saving that information for undo/redo/repeat purposes.
+/// A course of action for the ship AI; ChooseCommand picks the one with the highest Value.
 /// </summary>
 public interface ICommand
 {
