@@ -36,9 +36,9 @@ public class FighterRoll : MonoBehaviour, IPoolableComponent {
 	void Update () {
         // Yaw rate in degrees per second; a wrap from 359 to 1 reads as a large negative swing for
         // one frame.
-        float angleChange = (transform.localEulerAngles.y - lastEuler.y)/Time.deltaTime;
+        float yawRate = (transform.localEulerAngles.y - lastEuler.y)/Time.deltaTime;
         // Banks opposite to the turn direction, scaled by rollFactor.
-        targetAngle = -angleChange*rollFactor;
+        targetAngle = -yawRate*rollFactor;
 
         // Roll eases toward the target angle at no more than 90 degrees per second.
         visRoll.z = Mathf.MoveTowards(visRoll.z, targetAngle, Time.deltaTime * 90);
