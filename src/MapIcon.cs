@@ -34,7 +34,7 @@ public abstract class MapIcon : MonoBehaviour
     /// <summary>
     /// Starts at -1 so the first Update always applies a scale.
     /// </summary>
-    float mapElevation = -1f;
+    float lastMapScale = -1f;
     bool cachedIsVisible = false;
 
     float slowTimer = 0f;
@@ -145,12 +145,12 @@ public abstract class MapIcon : MonoBehaviour
 
 
         //call each frame for resizing logic
-        if (MapManager.MapScale != mapElevation)
+        if (MapManager.MapScale != lastMapScale)
         {
             // Size grows with camera elevation: scale 3 and mapScaling 0.5 give a factor of 2.5.
             float factor = 1f + MapManager.MapScale * mapScaling;
             transform.localScale = new Vector3(factor, factor, factor);
-            mapElevation = MapManager.MapScale;
+            lastMapScale = MapManager.MapScale;
         }
     }
 
