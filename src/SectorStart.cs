@@ -190,7 +190,7 @@ public class SectorStart : MonoBehaviour
         Manager<UIManager>.Instance.menuPanel.Show();
     }
 
-    void ShipDestroyed(object listener, ShipKilledEventArgs args)
+    void ShipDestroyed(object sender, ShipKilledEventArgs args)
     {
         // Deaths of ships other than the player's are ignored.
         if (args.ship == Player.PlayerShip)
