@@ -45,7 +45,7 @@ public class Orbit : MonoBehaviour, IPersistentComponent
         
         orbitPosition = transform.position;
 
-        PositionOrbitter();
+        PositionOrbiter();
     }
 
     // Update is called once per frame
@@ -73,7 +73,7 @@ public class Orbit : MonoBehaviour, IPersistentComponent
             return;
         
         
-        PositionOrbitter();
+        PositionOrbiter();
     }
 
     public object GetSaveData()
@@ -99,7 +99,7 @@ public class Orbit : MonoBehaviour, IPersistentComponent
         period = d.period;
     }
     
-    private void PositionOrbitter()
+    private void PositionOrbiter()
     {
         if (orbitted == null)
         {
