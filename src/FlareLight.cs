@@ -13,7 +13,7 @@ public class FlareLight : MonoBehaviour {
     float startFlareScale;
     float startLightIntensity;
     
-    // Start is called before the first frame update
+    // Awake is called before the first frame update
     private void Awake() {
         _flare = GetComponent<ProFlare>();
         startFlareScale = _flare.GlobalScale;
