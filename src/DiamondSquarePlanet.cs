@@ -47,7 +47,7 @@ public class DiamondSquarePlanet : Planet
         Renderer visualRend = visual.GetComponent<Renderer>();
         localPlanetMaterial = new Material(visualRend.sharedMaterial);
 
-        // Grid for power 8 is 2^8+1 = 257 samples per side, giving a 255 pixel texture after
+        // Grid for power 8 is 2^8+1 = 257 samples per side, giving a 256 pixel texture after
         // averaging.
         int power = 8;
 
