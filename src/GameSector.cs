@@ -34,7 +34,7 @@ public class GameSector : MonoBehaviour, ISaveable<SectorData>
             // has no universe.
             if (_center == null || string.IsNullOrEmpty(_center.universe))
             {
-                _center = global::SuperCoordinates.FromSectorId(sectorId);
+                _center = SuperCoordinates.FromSectorId(sectorId);
             }
             return _center;
         }
