@@ -19,7 +19,7 @@ public class LightningStorm : MonoBehaviour {
         }
         // The rate scales with the nebula's area. With a maxRange of 4000, probability is pi times
         // lightningFrequency per second.
-        var rad = nebula.maxRange / 4000f;
+        var rad = nebula.maxRange / SuperCoordinates.SECTOR_SIZE;
         var area = rad * rad * Mathf.PI;
         probability = area * lightningFrequency;
     }
