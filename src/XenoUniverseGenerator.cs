@@ -81,9 +81,9 @@ public class XenoUniverseGenerator : UniverseGenerator
 	    placement.universe = universe;
 	    placement.coordinates = coordinates;
 	    placement.sectorGenerator = generator;
-        float offsetX = -1320;
+        float offsetMinX = -1320;
         float offsetMaxX = 1320;
-        float offsetZ = -1320;
+        float offsetMinZ = -1320;
         float offsetMaxZ = 1320;
 
         foreach (SectorCoordinates neighbour in GetNeighbors(coordinates))
@@ -92,7 +92,7 @@ public class XenoUniverseGenerator : UniverseGenerator
             {
                 if (neighbour.x == coordinates.x - 1)
                 {
-                    offsetX = 0;
+                    offsetMinX = 0;
                 }
                 if (neighbour.x == coordinates.x + 1)
                 {
@@ -100,7 +100,7 @@ public class XenoUniverseGenerator : UniverseGenerator
                 }
                 if (neighbour.y == coordinates.y - 1)
                 {
-                    offsetZ = 0;
+                    offsetMinZ = 0;
                 }
                 if (neighbour.y == coordinates.y + 1)
                 {
@@ -108,8 +108,8 @@ public class XenoUniverseGenerator : UniverseGenerator
                 }
             }
         }
-        float offsetPosX = Range(offsetX, offsetMaxX, random);
-        float offsetPosZ = Range(offsetZ, offsetMaxZ, random);
+        float offsetPosX = Range(offsetMinX, offsetMaxX, random);
+        float offsetPosZ = Range(offsetMinZ, offsetMaxZ, random);
         placement.center = new Vector3(offsetPosX, 0, offsetPosZ);
 
 	    orderedPlacements.Add(placement);
