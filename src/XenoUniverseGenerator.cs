@@ -204,7 +204,6 @@ public class XenoUniverseGenerator : UniverseGenerator
         {
             List<PlanetAnomaly> willAppear = new List<PlanetAnomaly>();
             List<PlanetAnomaly> mayAppear = new List<PlanetAnomaly>();
-            List<PlanetData> planets = new List<PlanetData>();
             foreach (PlanetAnomaly anomaly in generator.anomalies)
             {
                 for (int i = 0; i < anomaly.minOccurrences; i++)
