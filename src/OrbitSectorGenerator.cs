@@ -71,7 +71,6 @@ public class OrbitSectorGenerator : SectorGenerator
                 sectorData.persistents.Add(starfieldData);
             }
 
-            Vector3 position = new Vector3(coreData.x, 0, coreData.z);
             // Radii grow outward. Padding 50 and orbit widths of 200 put the first orbit at 150
             // and the second at 400.
             minimumSpacing += 100;
