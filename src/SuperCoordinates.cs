@@ -92,8 +92,7 @@ public class SuperCoordinates
 	{
 		// Measured in map units so positions in different sectors compare, then scaled back to
 		// world units; the universe is not compared.
-		float result = Vector3.Distance (s1.MapCoordinates, s2.MapCoordinates) * SECTOR_SIZE;
-		return result;
+		return Vector3.Distance (s1.MapCoordinates, s2.MapCoordinates) * SECTOR_SIZE;
 	}
 
 	public Vector3 LocalCoordinates
@@ -136,8 +135,7 @@ public class SuperCoordinates
 
 	public string GetSectorId ()
 	{
-		string result = "sector_" + universe + "_" + uX.ToString () + "_" + uZ.ToString ();
-		return result;
+		return "sector_" + universe + "_" + uX.ToString () + "_" + uZ.ToString ();
 	}
 
 	public string DisplayFormat
