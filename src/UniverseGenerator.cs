@@ -23,9 +23,7 @@ public abstract class UniverseGenerator : MonoBehaviour
         }
 
         float range = max - min;
-        float result = min + (float)(range * rand.NextDouble());
-
-        return result;
+        return min + (float)(range * rand.NextDouble());
     }
 
     /// <summary>
