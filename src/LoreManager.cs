@@ -47,8 +47,7 @@ public class LoreManager : Manager<LoreManager>, ISaveable<List<Lore>> {
 
     public List<Lore> GetSaveData() {
         // A copy is returned so saving does not expose the live set.
-        var list = new List<Lore>(playerLore);
-        return list;
+        return new List<Lore>(playerLore);
     }
 
     public void LoadFromData(List<Lore> data) {
