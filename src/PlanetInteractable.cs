@@ -223,8 +223,7 @@ public class PlanetInteractable : Interactable
         {
             if (anomaly.scanDiscovery != null)
             {
-                Discovery discovery = anomaly.scanDiscovery;
-                DiscoveryManager.PlayerDiscovered(discovery);
+                DiscoveryManager.PlayerDiscovered(anomaly.scanDiscovery);
             }
 
             if (anomaly.surfaceEncounter)
