@@ -159,8 +159,7 @@ public class OrbitSectorGenerator : SectorGenerator
         float dx = end.coordinates.x - start.coordinates.x;
         float dy = end.coordinates.y - start.coordinates.y;
 
-        float angle = Mathf.Atan2(dy, dx);
-        return angle;
+        return Mathf.Atan2(dy, dx);
     }
 }
 
