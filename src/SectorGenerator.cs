@@ -137,7 +137,6 @@ public abstract class SectorGenerator : MonoBehaviour
         float dx = sectorEnd.x - sectorStart.x;
         float dz = sectorEnd.y - sectorStart.y; // using z rather than y but keeping x&y to use sector coords
         Vector3 diff = new Vector3(dx, 0, dz).normalized;
-        Vector3 nexusLocalPosition = diff*nexusDistance;
-        return nexusLocalPosition;
+        return diff*nexusDistance;
     }
 }
