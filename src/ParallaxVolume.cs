@@ -62,8 +62,7 @@ public class ParallaxVolume : PersistentObject {
 
 	protected virtual float GetLocalDensity(Vector3 pos){
 		float dist = Vector3.Distance(Position, pos);
-        float localDensity = GetLocalDensityAtDistance(dist);
-		return localDensity;
+		return GetLocalDensityAtDistance(dist);
 	}
 
 	void InitVolume(ParallaxRegion volume){
