@@ -138,8 +138,7 @@ public class AnomalyManager : Manager<AnomalyManager>, ISaveable<AnomalyManagerD
         // Saves every loaded anomaly, including ones never visited.
         foreach (var anom in anomalyLookUp.Values)
         {
-            AnomalyData anomData = anom.GetSaveData();
-            data.anomalyData.Add(anomData);
+            data.anomalyData.Add(anom.GetSaveData());
         }
         return data;
     }
