@@ -88,15 +88,15 @@ public class WarpNexus : PersistentObject {
 	public override void LoadFromData(PersistentData data)
 	{
 		base.LoadFromData(data);
-		var gd = (WarpNexusData)data;
-		used = gd.used;
-		active = gd.active;
+		var nexusData = (WarpNexusData)data;
+		used = nexusData.used;
+		active = nexusData.active;
 		// The destination is copied so the loaded data and this nexus do not share the same
 		// coordinates object.
-		destination = new SuperCoordinates(gd.destination);
-		traversed = gd.traversed;
-		showLine = gd.showLine;
-        isNavigator = gd.isNavigator;
+		destination = new SuperCoordinates(nexusData.destination);
+		traversed = nexusData.traversed;
+		showLine = nexusData.showLine;
+        isNavigator = nexusData.isNavigator;
 	}
 
 	public override PersistentData GetSaveData()
