@@ -58,7 +58,7 @@ public class WarpTransition : GameTransition
 		var dir = Vector3.RotateTowards(Player.PlayerShip.transform.forward, delta, Time.deltaTime, 0);
 		Player.PlayerShip.transform.rotation = Quaternion.LookRotation(dir);
 		// Converts map distance to the same units as overshoot and topSpeed.
-		var mapDist = delta.magnitude * SuperCoordinates.SECTOR_SIZE;
+		var distance = delta.magnitude * SuperCoordinates.SECTOR_SIZE;
 		switch (state)
 		{
 		case WarpState.WARP_OUT:
@@ -70,7 +70,7 @@ public class WarpTransition : GameTransition
 			{
 				state = WarpState.MOVE;
 				MapManager.IsMapMode = true;
-				Player.Instance.cameraController.SetMapElevation(mapDist * 10);
+				Player.Instance.cameraController.SetMapElevation(distance * 10);
 			}
 			flashInstance.transform.position = Player.PlayerPosition;
 			break;
@@ -79,10 +79,10 @@ public class WarpTransition : GameTransition
 			Player.PlayerShip.Engines.TurnImpulse = 0;
 			// Speed is half the remaining distance plus overshoot, capped at topSpeed. Example:
 			// 1000 away with overshoot 80 gives 540, clamped to 300.
-			Player.PlayerShip.Rigid.velocity = Vector3.ClampMagnitude(delta.normalized * ((mapDist + overshoot) / 2f), topSpeed);
+			Player.PlayerShip.Rigid.velocity = Vector3.ClampMagnitude(delta.normalized * ((distance + overshoot) / 2f), topSpeed);
 			// Reached once within overshoot of the adjusted target, which puts the ship near the
 			// real destination.
-			if (mapDist <= overshoot)
+			if (distance <= overshoot)
 			{
 				state = WarpState.WARP_IN;
 				flashInstance = Instantiate(warpFlashPrefab);
@@ -91,21 +91,21 @@ public class WarpTransition : GameTransition
 				MarkTraversed();
 				GameEventManager.WarpComplete(origin, destination);
 			}
-			else if (mapDist < 500)
+			else if (distance < 500)
 			{
 				MapManager.IsMapMode = false;
 			}
 			break;
 
 		case WarpState.WARP_IN:
-			Player.PlayerShip.Rigid.velocity = Vector3.ClampMagnitude(delta.normalized * ((mapDist + overshoot) / 2f), topSpeed);
+			Player.PlayerShip.Rigid.velocity = Vector3.ClampMagnitude(delta.normalized * ((distance + overshoot) / 2f), topSpeed);
 			Player.PlayerShip.transform.localScale = Vector3.MoveTowards(Player.PlayerShip.transform.localScale, Vector3.one, Time.deltaTime * 4);
 			if (flashInstance != null)
 			{
 				flashInstance.transform.position = Player.PlayerPosition;
 			}
 			// Ends only when the ship is near full scale and within 1 unit of the adjusted target.
-			if (Player.PlayerShip.transform.localScale.magnitude > 0.95f && mapDist < 1)
+			if (Player.PlayerShip.transform.localScale.magnitude > 0.95f && distance < 1)
 			{
 				EndTransition();
 			}
