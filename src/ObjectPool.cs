@@ -93,19 +93,19 @@ public class ObjectPool
     {
         // Nothing is removed while the list holds no more than initialPoolSize entries, and no more
         // inactive objects than the excess are removed.
-        int numberOfInactiveObjects = pooledObjects.Count - initialPoolSize;
-        if (numberOfInactiveObjects <= 0)
+        int excess = pooledObjects.Count - initialPoolSize;
+        if (excess <= 0)
             return;
 
         // Walks backwards so removals do not shift entries not yet visited.
-        for (int i = pooledObjects.Count - 1; i >= 0 && numberOfInactiveObjects > 0; i--)
+        for (int i = pooledObjects.Count - 1; i >= 0 && excess > 0; i--)
         {
             if (pooledObjects[i] != null && !pooledObjects[i].gameObject.activeSelf)
             {
                 PooledObject toRemove = pooledObjects[i];
                 pooledObjects.Remove(toRemove);
                 GameObject.Destroy(toRemove.gameObject);
-                numberOfInactiveObjects--;
+                excess--;
             }
         }
     }
