@@ -110,9 +110,7 @@ public class VisibilityManager : Manager<VisibilityManager>
          float detectionRange = viewer.Stats.GetStatValue(Stat.DETECTION_RANGE);
         float distance = Vector3.Distance(viewer.Position, visible.transform.position);
 
-        float modifier = visible.Visibility;
-
-        float apparentDistance = GetApparentDistance(distance, modifier);
+        float apparentDistance = GetApparentDistance(distance, visible.Visibility);
         // Under one unit of apparent distance counts as always seen, which also avoids dividing by
         // zero.
         if (apparentDistance < 1f)
