@@ -235,7 +235,6 @@ public class InputController : MonoBehaviour {
 		float rightSign = Mathf.Sign(Vector3.Dot (input, right));
 
 		float turnAngle = Vector3.Angle (input, _playerShip.transform.forward);
-		Vector3 v = _playerShip.Rigid.velocity;
 
 		if (cruiseOn) {
 			// Held by Cruise
