@@ -19,7 +19,7 @@ public class GameManager : Manager<GameManager>, ISaveable<GameData>
 
     public enum GameContext {IN_GAME,STATION,MODAL_DIALOG,START_MENU};
 
-    public GameManager.Date gameStartDate;
+    public Date gameStartDate;
 
     public Transform transients;
 
