@@ -189,11 +189,11 @@ public class DevUtil : MonoBehaviour, IStatModifier {
         // Jumps the player to the next sector in save order, wrapping to the first.
         if (Input.GetKeyDown(KeyCode.F12)) {
             var gameData = GameManager.GameData;
-            var name = GameWorld.PlayerSector.sectorId;
+            var currentId = GameWorld.PlayerSector.sectorId;
             var index = -1;
 
             for (var i = 0; i < gameData.sectors.Count; ++i) {
-                if (gameData.sectors[i].sectorId == name) {
+                if (gameData.sectors[i].sectorId == currentId) {
                     index = i;
                     break;
                 }
@@ -207,7 +207,7 @@ public class DevUtil : MonoBehaviour, IStatModifier {
                 nextId = gameData.sectors[0].sectorId;
             }
 
-            Debug.Log("Jumping from " + name + " to " + nextId);
+            Debug.Log("Jumping from " + currentId + " to " + nextId);
             GameWorld.PlayerCoordinates = SuperCoordinates.FromSectorId(nextId);
         }
     }
