@@ -121,7 +121,7 @@ public class GameWorld : Manager<GameWorld> {
     }
 
     /// <summary>
-    /// Performs all PeristentObject initialization steps
+    /// Performs all PersistentObject initialization steps
     /// </summary>
     public static PersistentObject SpawnPersistent(string prefabName, GameSector sector) {
         // ------ creation
@@ -187,7 +187,7 @@ public class GameWorld : Manager<GameWorld> {
     }
 
     /*
-     * Check that all of our PersistentObjects have unique persistent_ids
+     * Check that all of our PersistentObjects have unique persistentIds
      */
     public static void ValidateWorld() {
         HashSet<string> idSet = new HashSet<string>();
